@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BigWinEffect1 : WinEffectMegaInstantiator 
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ButtonToggleHighRoller : MonoBehaviour {
+	
+	void OnClick()
+	{
+		FD.Execute<HighRollerManager>("toggleHighRollerMode");	
+	}
+	
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class DarkenReelsOnActivate : MonoBehaviour
+{
+    public bool unDarkenOnDeactivate = true;
+
+    void OnEnable()
+    {
+        WinBoxes.Instance.DarkenReels();
+    }
+
+    void OnDisable()
+    {
+        WinBoxes.Instance.Undarken();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FreeSpinPrefab : MonoBehaviour 
+{
+	private bool preInitialize = false;
+}

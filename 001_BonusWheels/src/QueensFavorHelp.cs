@@ -1,0 +1,6 @@
+public class QueensFavorHelp : QueensFavorPopup
+{
+	public QueensFavorHelp()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class QueensFavorUnlockInfo : QueensFavorPopup
+{
+	public QueensFavorUnlockInfo()
+	{
+	}
+}

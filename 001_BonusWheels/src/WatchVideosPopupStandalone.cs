@@ -1,0 +1,12 @@
+using UnityEngine;
+using Com.HitItRich.Feature.OfferWall;
+
+public class WatchVideosPopupStandalone : MonoSingleton<WatchVideosPopupStandalone>
+{
+	private void OnEnable()
+	{
+#if !UNITY_EDITOR && UNITY_IOS
+		NGUITools.SetActive(gameObject, false);
+#endif
+	}
+}
