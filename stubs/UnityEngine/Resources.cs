@@ -1,0 +1,154 @@
+// Stand-in for the Unity engine: Resources read from 001_BonusWheels/Resources (text assets, plain view files, blank art).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+	public sealed class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
+
+		public static string Root
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		static string FindFile(string path, params string[] extensions)
+		{
+			foreach (string ext in extensions)
+			{
+				string file = Path.Combine(Root, path + ext);
+				if (File.Exists(file))
+					return file;
+			}
+			return null;
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path, Type type)
+		{
+			string key = path + "|" + type.FullName;
+			Object asset;
+			if (loaded.TryGetValue(key, out asset) && asset)
+				return asset;
+			asset = LoadFresh(path, type);
+			if (asset != null)
+				loaded[key] = asset;
+			return asset;
+		}
+
+		static Object LoadFresh(string path, Type type)
+		{
+			string view = FindFile(path, ".view");
+			if (view != null && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			{
+				GameObject template = World.AsTemplate(() => ViewFile.Build(File.ReadAllLines(view), Path.GetFileName(path)));
+				return type == typeof(Object) || type == typeof(GameObject) ? template : template.GetComponent(type);
+			}
+			string text = FindFile(path, textExtensions);
+			if (text != null && (type == typeof(Object) || type == typeof(TextAsset)))
+				return new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
+			if (text != null && typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				ScriptableObject data = (ScriptableObject)System.Text.Json.JsonSerializer.Deserialize(File.ReadAllText(text), type,
+					new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+				data.name = Path.GetFileName(path);
+				return data;
+			}
+			return Placeholder(type, Path.GetFileName(path));
+		}
+
+		// Art that no file holds: a blank object of the engine's or the widget plugin's type, named after the path.
+		internal static Object Placeholder(Type type, string name)
+		{
+			if (type.Assembly != typeof(Object).Assembly || type.IsAbstract || type == typeof(Object) || type == typeof(GameObject)
+				|| type == typeof(TextAsset))
+				return null;
+			if (typeof(Component).IsAssignableFrom(type))
+				return World.AsTemplate(() => new GameObject(name)).AddComponent(type);
+			Object blank = (Object)Activator.CreateInstance(type, true);
+			blank.name = name;
+			return blank;
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			string folder = Path.Combine(Root, path);
+			if (!Directory.Exists(folder))
+				return new T[0];
+			return Directory.GetFiles(folder).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
+				.Select(n => Load<T>(Path.Combine(path, n))).Where(a => a != null).ToArray();
+		}
+
+		public static ResourceRequest LoadAsync(string path)
+		{
+			return new ResourceRequest { asset = Load(path), isDone = true };
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation { isDone = true };
+		}
+
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			return World.FindComponents(typeof(T), true).Cast<T>().ToArray();
+		}
+	}
+
+	// A view file names an object's components and, indented under it, its children: "Name: Type, Type".
+	static class ViewFile
+	{
+		internal static GameObject Build(string[] lines, string rootName)
+		{
+			var parents = new List<KeyValuePair<int, Transform>>();
+			GameObject root = null;
+			foreach (string raw in lines)
+			{
+				string line = raw.TrimEnd();
+				if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
+					continue;
+				int depth = line.Length - line.TrimStart().Length;
+				string[] parts = line.Trim().Split(new[] { ':' }, 2);
+				Type[] types = parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(t => t.Trim()).Where(t => t.Length > 0).Select(TypeNamed).ToArray();
+				while (parents.Count > 0 && parents[parents.Count - 1].Key >= depth)
+					parents.RemoveAt(parents.Count - 1);
+				Transform parent = parents.Count > 0 ? parents[parents.Count - 1].Value : null;
+				GameObject go = World.Build(parts[0].Trim(), parent, types);
+				if (root == null)
+					root = go;
+				parents.Add(new KeyValuePair<int, Transform>(depth, go.transform));
+			}
+			return root ?? World.Build(rootName, null);
+		}
+
+		static Type TypeNamed(string name)
+		{
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = assembly.GetType(name);
+				if (t != null && typeof(Component).IsAssignableFrom(t))
+					return t;
+			}
+			throw new InvalidDataException("No component type named " + name);
+		}
+	}
+}
