@@ -43,6 +43,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }

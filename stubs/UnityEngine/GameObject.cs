@@ -149,6 +149,11 @@ namespace UnityEngine
 			return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 		}
 
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
+		}
+
 		public T GetComponentInParent<T>()
 		{
 			for (Transform p = t; p != null; p = p.parent)

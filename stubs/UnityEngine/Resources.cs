@@ -113,42 +113,4 @@ namespace UnityEngine
 			return World.FindComponents(typeof(T), true).Cast<T>().ToArray();
 		}
 	}
-
-	// A view file names an object's components and, indented under it, its children: "Name: Type, Type".
-	static class ViewFile
-	{
-		internal static GameObject Build(string[] lines, string rootName)
-		{
-			var parents = new List<KeyValuePair<int, Transform>>();
-			GameObject root = null;
-			foreach (string raw in lines)
-			{
-				string line = raw.TrimEnd();
-				if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
-					continue;
-				int depth = line.Length - line.TrimStart().Length;
-				string[] parts = line.Trim().Split(new[] { ':' }, 2);
-				Type[] types = parts.Length < 2 ? new Type[0] : parts[1].Split(',').Select(t => t.Trim()).Where(t => t.Length > 0).Select(TypeNamed).ToArray();
-				while (parents.Count > 0 && parents[parents.Count - 1].Key >= depth)
-					parents.RemoveAt(parents.Count - 1);
-				Transform parent = parents.Count > 0 ? parents[parents.Count - 1].Value : null;
-				GameObject go = World.Build(parts[0].Trim(), parent, types);
-				if (root == null)
-					root = go;
-				parents.Add(new KeyValuePair<int, Transform>(depth, go.transform));
-			}
-			return root ?? World.Build(rootName, null);
-		}
-
-		static Type TypeNamed(string name)
-		{
-			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = assembly.GetType(name);
-				if (t != null && typeof(Component).IsAssignableFrom(t))
-					return t;
-			}
-			throw new InvalidDataException("No component type named " + name);
-		}
-	}
 }

@@ -23,6 +23,16 @@ namespace UnityEngine
 			request = client.GetAsync(url);
 		}
 
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			var message = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData) };
+			foreach (KeyValuePair<string, string> header in headers)
+				if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
+					message.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+			request = client.SendAsync(message);
+		}
+
 		WWW(string url, int version) : this(url)
 		{
 			this.version = version;

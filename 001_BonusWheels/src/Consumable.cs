@@ -1,0 +1,5 @@
+public enum Consumable
+{
+	credits,
+	sale
+}

@@ -1,0 +1,45 @@
+// The umbrella apps (game collections) of this code base; SlotsApp.umbrellaGame names the running one.
+public static class UmbrellaGames
+{
+	public enum GameNames
+	{
+		mobile,
+		Affirm,
+		CHALLENGES,
+		Castle,
+		Eyren,
+		Fortune_888,
+		Fortune_Coin_Hir_Mix,
+		GAME_CASINO_DELUXE_NYE,
+		GenieWishes,
+		HIR_Main_Game,
+		Halloween,
+		IGT_BAM,
+		JUNGLE_DELIGHTS,
+		Jackpot2,
+		Jackpot3,
+		LightAndThunder,
+		MoreGems,
+		OceanOfFortunes,
+		SUPER_LOCO_CHARMS,
+		SlotMachine,
+		Slot_BonusGame,
+		TIKI_WHEEL,
+		UMBRELLA1,
+		UMBRELLA10,
+		UMBRELLA11,
+		UMBRELLA12,
+		UMBRELLA13,
+		UMBRELLA14,
+		UMBRELLA2,
+		UMBRELLA3,
+		UMBRELLA4,
+		UMBRELLA5,
+		UMBRELLA6,
+		UMBRELLA7,
+		UMBRELLA8,
+		UMBRELLA9,
+		VIP,
+		WheelOfPhoenix
+	}
+}

@@ -1,0 +1,166 @@
+// Stand-in for the game's server: JSON over HTTP on 127.0.0.1 that keeps what it is sent in memory and answers from it.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using MiniJSON;
+
+namespace GameServer
+{
+	// A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
+	// at its path (a new document gets an "id"), a GET answers that document, a DELETE drops it; every answer also
+	// holds "success": true. Social profiles (/api/social/profile) are kept per member and answered as "membership",
+	// /api/social/online answers the other members' profiles, and the other social requests are only acknowledged.
+	public static class Server
+	{
+		const string SocialPath = "/api/social/";
+		static readonly string[] socialRequestKeys = { "user_id", "membership_id", "ser", "hsh", "fields" };
+		static readonly Dictionary<string, Dictionary<string, object>> documents = new Dictionary<string, Dictionary<string, object>>();
+		static readonly List<string> requests = new List<string>();
+		static HttpListener listener;
+		static int lastId;
+
+		public static void Start(int port)
+		{
+			Stop();
+			lock (documents)
+			{
+				documents.Clear();
+				requests.Clear();
+				lastId = 0;
+			}
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			HttpListener serving = listener;
+			new Thread(() => Serve(serving)) { IsBackground = true }.Start();
+		}
+
+		public static void Stop()
+		{
+			if (listener != null)
+				listener.Close();
+			listener = null;
+		}
+
+		// The document kept at a path (a copy), or null.
+		public static Dictionary<string, object> Get(string path)
+		{
+			lock (documents)
+			{
+				Dictionary<string, object> document;
+				return documents.TryGetValue(path, out document) ? new Dictionary<string, object>(document) : null;
+			}
+		}
+
+		// Puts a document at a path, as the server's own data (the knobs, the tournaments ...).
+		public static void Put(string path, Dictionary<string, object> document)
+		{
+			lock (documents)
+				documents[path] = new Dictionary<string, object>(document);
+		}
+
+		public static string[] Paths()
+		{
+			lock (documents)
+				return documents.Keys.ToArray();
+		}
+
+		// Every request so far, "METHOD /path {parameters}".
+		public static string[] Requests()
+		{
+			lock (documents)
+				return requests.ToArray();
+		}
+
+		static void Serve(HttpListener serving)
+		{
+			try
+			{
+				while (true)
+					Answer(serving.GetContext());
+			}
+			catch (HttpListenerException)
+			{
+			}
+			catch (System.ObjectDisposedException)
+			{
+			}
+		}
+
+		static void Answer(HttpListenerContext context)
+		{
+			HttpListenerRequest request = context.Request;
+			string method = request.Headers["X-HTTP-Method-Override"] ?? request.HttpMethod;
+			string path = request.Url.AbsolutePath;
+			var parameters = Json.Deserialize(new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd()) as Dictionary<string, object>
+				?? new Dictionary<string, object>();
+			foreach (string key in request.QueryString.AllKeys.Where(k => k != null))
+				parameters[key] = Json.Deserialize(request.QueryString[key]) ?? request.QueryString[key];
+			Dictionary<string, object> answer;
+			lock (documents)
+			{
+				requests.Add(method + " " + path + " " + Json.Serialize(parameters));
+				answer = path.StartsWith(SocialPath) ? Social(method, path.Substring(SocialPath.Length), parameters) : Document(method, path, parameters);
+			}
+			byte[] body = Encoding.UTF8.GetBytes(Json.Serialize(answer));
+			context.Response.ContentType = "application/json";
+			context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
+		}
+
+		static Dictionary<string, object> Document(string method, string path, Dictionary<string, object> parameters)
+		{
+			Dictionary<string, object> document;
+			documents.TryGetValue(path, out document);
+			if (method == "DELETE")
+			{
+				documents.Remove(path);
+				document = null;
+			}
+			else if (method != "GET")
+			{
+				if (document == null)
+					documents[path] = document = new Dictionary<string, object> { { "id", (++lastId).ToString() } };
+				foreach (KeyValuePair<string, object> p in parameters)
+					document[p.Key] = p.Value;
+			}
+			var answer = document == null ? new Dictionary<string, object>() : new Dictionary<string, object>(document);
+			answer["success"] = true;
+			return answer;
+		}
+
+		static Dictionary<string, object> Social(string method, string socialObject, Dictionary<string, object> parameters)
+		{
+			string user = parameters.TryGetValue("user_id", out object u) ? u.ToString() : "";
+			string member = parameters.TryGetValue("membership_id", out object m) && m != null && m.ToString() != "me" ? m.ToString() : user;
+			var answer = new Dictionary<string, object> { { "success", true } };
+			if (socialObject == "profile")
+			{
+				string path = SocialPath + "profile/" + member;
+				Dictionary<string, object> profile;
+				if (!documents.TryGetValue(path, out profile))
+				{
+					if (method == "GET")
+						return new Dictionary<string, object> { { "success", false } };
+					documents[path] = profile = new Dictionary<string, object>();
+				}
+				if (method != "GET")
+					foreach (KeyValuePair<string, object> p in parameters.Where(p => !socialRequestKeys.Contains(p.Key)))
+						profile[p.Key] = p.Value;
+				answer["membership"] = Membership(profile, member, member == user);
+			}
+			else if (socialObject == "online")
+				answer["online"] = documents.Where(d => d.Key.StartsWith(SocialPath + "profile/") && d.Key != SocialPath + "profile/" + user)
+					.Select(d => (object)Membership(d.Value, d.Key.Substring(SocialPath.Length + 8), false)).ToList();
+			return answer;
+		}
+
+		static Dictionary<string, object> Membership(Dictionary<string, object> profile, string member, bool me)
+		{
+			return new Dictionary<string, object>(profile) { ["m_id"] = member, ["me"] = me };
+		}
+	}
+}
