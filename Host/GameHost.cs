@@ -36,10 +36,7 @@ namespace Host
 					World.RunFor(seconds);
 					return "";
 				case "key":
-					KeyCode key;
-					if (!Enum.TryParse(arg, out key))
-						return "no key named " + arg;
-					Input.Press(key);
+					Input.Press(arg);
 					World.Step();
 					return "";
 				case "screen":

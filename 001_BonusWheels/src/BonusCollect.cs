@@ -4,7 +4,7 @@ using pririto.plugins;
 using pririto.storage;
 using UnityEngine;
 
-public class BonusCollect
+public class BonusCollect : MonoBehaviour
 {
     protected const string TIMER_STATE = "timer_state";
     protected const string COLLECT_STATE = "collect_state";

@@ -525,7 +525,7 @@ public class CasinoDeluxeSlotMachine : SlotMachine
 			else 
 			{
 				bool won = false;
-				for(int line = 0; line < lineCreditValues.Count; line++) 
+				for(int line = 0; line < lineCreditValues.Length; line++) 
 				{
 					if(lineCreditValues[line] > 0) 
 					{

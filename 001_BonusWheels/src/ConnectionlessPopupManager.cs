@@ -4,6 +4,11 @@ using System.Collections.Generic;
 
 public class ConnectionlessPopupManager : MonoSingleton<ConnectionlessPopupManager> 
 {
+	public static class Priority
+	{
+		public const int CONNECTIONLESS_SUPPRESSABLE = 255;
+	}
+
 	private PrefabsFromSlots _slotsLoader;
 	private PrefabsFromSlots slotsLoader 
 	{

@@ -94,7 +94,7 @@ public class FeatureLocker : PersistentGameObject
 		return IsFeatureUnlocked(FeatureLockerConfig.TranslateStringToFeatureName(featureName), defaultUnlockLevel, returnFalseIfNotFound);
 	}
 
-	static public bool IsFeatureUnlocked(FeatureLockerConfig.FeatureNames featureName, int defaultUnlockLevel, bool returnFalseIfNotFound = true)
+	static public bool IsFeatureUnlocked(FeatureLockerConfig.FeatureNames featureName, int defaultUnlockLevel = 0, bool returnFalseIfNotFound = true)
 	{
 		if (featureName == FeatureLockerConfig.FeatureNames.NONE)
 			return true;

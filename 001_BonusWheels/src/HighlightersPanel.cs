@@ -11,7 +11,7 @@ public class HighlightersPanel : MonoBehaviour {
 	// easily change this back when we have control over camera
 	void Start()
 	{
-		if(MonoSingleton<SymbolPositionManager>.Instance.GetWinboxCameraSpace() == SymbolPositionManager.WinboxCameraSpaces.Screen)
+		if(MonoSingleton<SymbolPositionManager>.Instance.GetWinboxCameraSpace() == SymbolPositionManager.E_CAMERA_SPACE.GAME)
 		{
 			this.enabled = false;
 			return;

@@ -21,7 +21,7 @@ public class SetLoadScreenBasedOnLevel : MonoBehaviour {
             else
             {
                 string machineName = LevelManager.CurrentLevel.levelName + "_LS";
-                t = LevelAtlasLoader.Instance.LoadTextureFromBundle(LevelManager.currentLevelName, machineName, downloadOnly: LevelManager.CurrentLevel.downloadOnly);
+                t = LevelAtlasLoader.Instance.LoadTextureFromBundle(LevelManager.currentLevelName, machineName, isDownloadable: LevelManager.CurrentLevel.downloadOnly);
             }
 
             // Unity object comparison treats a missing or destroyed texture as false, so the

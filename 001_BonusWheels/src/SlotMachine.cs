@@ -272,6 +272,7 @@ public abstract class SlotMachine
         FREESPIN = 3,
         RESPIN = 4,
         TOURNAMENT = 5,
+        REGULAR = NORMAL,
     }
 
     //machine management
@@ -1481,7 +1482,7 @@ if (this.spinType != SpinType.NORMAL)
         return confirm;
     }
 
-    public virtual void AddJackpotSymbols(int count, bool isWin, decimal winFactor, bool jHit, decimal jPayout)
+    public virtual void AddJackpotSymbols(int count, bool isWin, decimal winFactor, bool jHit = false, decimal jPayout = 0)
     {
         this.jackpotHit = jHit;
 

@@ -24,7 +24,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
         MINIGAME = 8,
         REDEEMING = 16,
         RESPIN = 32,
-        AUTOSPIN = 64
+        AUTOSPIN = 64,
+        MINIGAME_PAYOUT_FROM_HITS = 128
     }
 
 	public const int racewayTargetPos = 24;

@@ -312,7 +312,7 @@ public class StoreController : MonoSingleton<StoreController>
 	/// <param name="consumable">Consumable.</param>
 	/// <param name="priceTarget">Price target.</param>
 	/// <param name="numToReturn">Number to return.</param>
-	public static List<PurchaseModel> GetPackageList_NearestToPrice( Consumable consumable, float priceTarget, int numToReturn )
+	public static List<PurchaseModel> GetPackageList_NearestToPrice( Consumable consumable, float priceTarget, int numToReturn = 1 )
 	{
 		List<PurchaseModel> packages = TranslatePackages( consumable );
 		return PullNearestPackagesFromList( packages, priceTarget, numToReturn );

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
+	public GameObject tweenTarget;
 	public Color defaultColor = Color.white, disabledColor = Color.grey, hover = Color.white, pressed = Color.grey;
 
 	public bool isEnabled

@@ -50,6 +50,10 @@ namespace UnityEngine.StandIn
 				return;
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
+				if (f.GetValue(target) is Array items && IsPlainSerializable(f.FieldType.GetElementType()))
+					for (int i = 0; i < items.Length; i++)
+						if (items.GetValue(i) == null)
+							items.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
 				if (f.GetValue(target) != null)
 					continue;
 				Type t = f.FieldType;

@@ -28,13 +28,15 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<string> down = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase),
+			held = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase), up = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
 
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
+		public static bool GetKeyDown(string key) { return down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
 
-		public static void Press(KeyCode key)
+		public static void Press(string key)
 		{
 			down.Add(key);
 			held.Add(key);

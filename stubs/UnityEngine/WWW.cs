@@ -96,6 +96,11 @@ namespace UnityEngine
 
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
+		public Texture2D texture
+		{
+			get { return error == null ? (Texture2D)Resources.Placeholder(typeof(Texture2D), url) : null; }
+		}
+
 		public AssetBundle assetBundle
 		{
 			get

@@ -1,0 +1,7 @@
+public class AdamEveSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.AdamEve);
+	}
+}

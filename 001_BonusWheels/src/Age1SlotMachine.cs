@@ -1,0 +1,7 @@
+public class Age1SlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Age1);
+	}
+}

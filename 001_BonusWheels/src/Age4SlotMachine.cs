@@ -1,0 +1,7 @@
+public class Age4SlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Age4);
+	}
+}

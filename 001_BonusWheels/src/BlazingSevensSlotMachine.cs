@@ -1,0 +1,7 @@
+public class BlazingSevensSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.BlazingSevens);
+	}
+}

@@ -1,0 +1,5 @@
+public enum ContributionCondition
+{
+	LEVEL_UP,
+	BIG_WIN
+}

@@ -1,0 +1,7 @@
+// Imported by VipFridayGift, which uses nothing from it.
+namespace CustomLog
+{
+	internal class Placeholder
+	{
+	}
+}

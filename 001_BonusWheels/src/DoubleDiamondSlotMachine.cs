@@ -1,0 +1,7 @@
+public class DoubleDiamondSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.DoubleDiamond);
+	}
+}

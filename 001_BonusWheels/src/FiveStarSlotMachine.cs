@@ -1,0 +1,7 @@
+public class FiveStarSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.FiveStar);
+	}
+}

@@ -1,0 +1,7 @@
+public class FlamingPhoenixSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.FlamingPhoenix);
+	}
+}

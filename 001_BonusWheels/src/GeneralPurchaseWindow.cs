@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The in-game "get more" purchase window.
+public class GeneralPurchaseWindow : MonoBehaviour
+{
+}

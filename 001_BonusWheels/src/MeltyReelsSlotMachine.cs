@@ -1,0 +1,7 @@
+public class MeltyReelsSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.MeltyReels, 3);
+	}
+}

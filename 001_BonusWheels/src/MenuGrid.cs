@@ -1,0 +1,4 @@
+// The grid that lays out the legacy menu's items.
+public class MenuGrid : UIGrid
+{
+}

@@ -1,0 +1,7 @@
+public class MysteryStacksSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.MysteryStacks);
+	}
+}

@@ -1,0 +1,5 @@
+// How store packages are ordered on display.
+public enum PackageOrder
+{
+	PRICE
+}

@@ -1,0 +1,7 @@
+public class PhoenixDeluxeSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.PhoenixDeluxe);
+	}
+}

@@ -1,0 +1,7 @@
+public class PitsSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Pits);
+	}
+}

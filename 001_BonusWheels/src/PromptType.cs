@@ -1,0 +1,5 @@
+// The buttons of a store notification.
+public enum PromptType
+{
+	OK
+}

@@ -1,0 +1,7 @@
+public class RacetrackSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Racetrack);
+	}
+}

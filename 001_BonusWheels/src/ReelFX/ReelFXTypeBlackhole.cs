@@ -1,0 +1,7 @@
+namespace ReelFX
+{
+	public class ReelFXTypeBlackhole : ReelFXType
+	{
+		public BlackholeEffect blackholeEffect;
+	}
+}

@@ -1,0 +1,7 @@
+namespace ReelFX
+{
+	public class ReelFXTypeCatapultReel : ReelFXType
+	{
+		public CatapultReelEffect catapultReelEffect;
+	}
+}

@@ -1,0 +1,6 @@
+namespace ReelFX
+{
+	public class ReelFXTypeFlamingReelBorder : ReelFXType
+	{
+	}
+}

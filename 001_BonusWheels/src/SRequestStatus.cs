@@ -1,0 +1,6 @@
+public enum SRequestStatus
+{
+	Success,
+	NoReachable,
+	InvalidRequest
+}

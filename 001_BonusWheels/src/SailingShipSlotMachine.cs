@@ -1,0 +1,7 @@
+public class SailingShipSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.SailingShip);
+	}
+}

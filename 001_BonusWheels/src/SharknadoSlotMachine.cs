@@ -1,0 +1,7 @@
+public class SharknadoSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Sharknado);
+	}
+}

@@ -1,0 +1,4 @@
+// Singular attribution: a tracker that no title attaches.
+public class SingularPlugin : Tracker
+{
+}

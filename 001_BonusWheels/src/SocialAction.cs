@@ -1,0 +1,7 @@
+public enum SocialAction
+{
+	GET,
+	CREATE,
+	UPDATE,
+	DELETE
+}

@@ -1,0 +1,7 @@
+public class StackedSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Stacked);
+	}
+}

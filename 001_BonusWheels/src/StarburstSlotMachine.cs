@@ -1,0 +1,7 @@
+public class StarburstSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Starburst);
+	}
+}

@@ -1,0 +1,7 @@
+public class StickyScattersSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.StickyScatters);
+	}
+}

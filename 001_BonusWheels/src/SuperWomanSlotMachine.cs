@@ -1,0 +1,7 @@
+public class SuperWomanSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.SuperWoman);
+	}
+}

@@ -1,0 +1,7 @@
+public class SupernovaSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Supernova);
+	}
+}

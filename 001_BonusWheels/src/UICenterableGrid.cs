@@ -1,0 +1,7 @@
+public class UICenterableGrid : UIGrid
+{
+	private void Awake()
+	{
+		center = Center.Horizontal;
+	}
+}

@@ -1,0 +1,6 @@
+// The screen layouts that a saved layout keeps a transform for.
+public enum UISavedLayoutType
+{
+	Landscape,
+	Portrait
+}

@@ -1,0 +1,7 @@
+public class VampireSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.Vampire);
+	}
+}

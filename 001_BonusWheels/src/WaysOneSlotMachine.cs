@@ -1,0 +1,7 @@
+public class WaysOneSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.WaysOne);
+	}
+}

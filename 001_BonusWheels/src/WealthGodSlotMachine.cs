@@ -1,0 +1,7 @@
+public class WealthGodSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.WealthGod);
+	}
+}

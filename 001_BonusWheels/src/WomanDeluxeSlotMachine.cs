@@ -1,0 +1,7 @@
+public class WomanDeluxeSlotMachine : StandardSlotMachine
+{
+	protected override void InitMachineData()
+	{
+		InitStandard(MachineType.WomanDeluxe);
+	}
+}

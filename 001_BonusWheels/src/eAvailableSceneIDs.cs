@@ -1,0 +1,5 @@
+// Scene ids compared with GameLevelLoadLogic.GetCurrentLoadedScene().
+public static class eAvailableSceneIDs
+{
+	public const Game.GameScenes LOBBY = Game.GameScenes.lobby;
+}

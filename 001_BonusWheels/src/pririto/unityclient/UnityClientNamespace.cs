@@ -1,0 +1,7 @@
+namespace pririto.unityclient
+{
+	// SocialManager imports this namespace and uses nothing from it.
+	internal static class UnityClientNamespace
+	{
+	}
+}

@@ -1,0 +1,7 @@
+// Imported by SetProfileImage, which uses nothing from it.
+namespace pririto.utils
+{
+	internal class Placeholder
+	{
+	}
+}
