@@ -14,6 +14,8 @@ namespace Host
 		public static void Start()
 		{
 			World.Reset();
+			string settings = Resources.Load<TextAsset>(App.SETTINGS_PATH).text;
+			GameServer.Server.Start(new Uri(new Configuration(settings).appConfig.GetServerURL()).Port);
 			Scenes.Register();
 			World.LoadScene(Scenes.First);
 			World.Step();

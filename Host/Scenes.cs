@@ -1,30 +1,31 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 
 namespace Host
 {
-	// The scenes that the game loads by name, each built with the real classes that its scene file would hold.
+	// The scenes that the game loads by name. Each holds the objects of the plain view files in
+	// Resources/scenes/<scene>/, built with the real classes, in file name order.
 	public static class Scenes
 	{
-		public const string First = "Start";
+		public const string First = GameSceneEnum.MAIN_MENU_SCENE_NAME;
 		public const string Game = "SlotsGame";
 
 		public static void Register()
 		{
-			World.RegisterScene(First, BuildStart);
-			World.RegisterScene(Game, BuildGame);
+			foreach (string scene in new[] { First, Game })
+				World.RegisterScene(scene, () => Build(scene));
 		}
 
-		static void BuildStart()
+		static void Build(string scene)
 		{
-			GameObject camera = World.Build("Main Camera", null, typeof(Camera), typeof(EnableCameraOnLevelWasLoaded));
-			camera.tag = "MainCamera";
-			Object.DontDestroyOnLoad(camera);
-		}
-
-		static void BuildGame()
-		{
-			World.Build("CoinStackGlow", null, typeof(Coin3DGlowEffect));
+			string folder = Path.Combine(Resources.Root, "scenes", scene);
+			foreach (string file in Directory.GetFiles(folder, "*.view").OrderBy(f => f))
+			{
+				GameObject view = Resources.Load<GameObject>("scenes/" + scene + "/" + Path.GetFileNameWithoutExtension(file));
+				Object.Instantiate(view).name = view.name;
+			}
 		}
 	}
 }

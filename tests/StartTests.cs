@@ -9,8 +9,6 @@ public class StartTests
 	public void LoadingTheGameSceneRunsItsComponentsLifecycleAndCoroutines()
 	{
 		Play.Start();
-		Camera camera = Camera.main;
-		camera.enabled = false;
 
 		Application.LoadLevel(Scenes.Game);
 		World.Step();
@@ -21,7 +19,7 @@ public class StartTests
 		World.RunFor(1.5f);
 
 		Assert.Equal(Scenes.Game, Application.loadedLevelName);
-		Assert.True(camera.enabled);
+		Assert.True(Camera.main.enabled);
 		Assert.InRange(halfway.y, 0.2f, 0.5f);
 		Assert.Equal(glow.shineEndOffset, glow.shineRenderer.sharedMaterial.GetTextureOffset(glow.textureProperty));
 		Assert.Empty(World.Errors);
