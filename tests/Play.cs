@@ -1,17 +1,75 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the program as the Host does, in a fresh world with its own PlayerPrefs folder.
+// Starts the program as the Host does, in a fresh world with its own PlayerPrefs folder; the game's static fields
+// start from their first values again, as they do when the app starts.
 static class Play
 {
+	static List<KeyValuePair<FieldInfo, object>> firstValues;
+
 	public static string Start(string prefsFolder = null)
 	{
 		prefsFolder = prefsFolder ?? Path.Combine(Path.GetTempPath(), "bonuswheels-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("BONUSWHEELS_PREFS", prefsFolder);
+		UnityEngine.StandIn.World.Reset();
+		RestoreStatics();
 		Host.GameHost.Start();
 		return prefsFolder;
+	}
+
+	static void RestoreStatics()
+	{
+		if (firstValues == null)
+		{
+			firstValues = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type type in typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			{
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral)
+						firstValues.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+			return;
+		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+		{
+			if (!first.Key.IsInitOnly)
+				first.Key.SetValue(null, Copy(first.Value));
+			else if (first.Key.GetValue(null) is IDictionary dictionary)
+			{
+				dictionary.Clear();
+				foreach (DictionaryEntry entry in (IDictionary)first.Value)
+					dictionary.Add(entry.Key, entry.Value);
+			}
+			else if (first.Key.GetValue(null) is IList list && !list.IsFixedSize)
+			{
+				list.Clear();
+				foreach (object item in (IList)first.Value)
+					list.Add(item);
+			}
+		}
+	}
+
+	static object Copy(object value)
+	{
+		if (value is Array array)
+			return array.Clone();
+		if (value is IEnumerable && !(value is string) && value.GetType().GetConstructor(new[] { typeof(IEnumerable<>).MakeGenericType(ItemType(value.GetType())) }) is ConstructorInfo fromItems)
+			return fromItems.Invoke(new[] { value });
+		return value;
+	}
+
+	static Type ItemType(Type collection)
+	{
+		Type enumerable = collection.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
+		return enumerable == null ? typeof(object) : enumerable.GetGenericArguments()[0];
 	}
 }

@@ -4,6 +4,11 @@ using UnityEngine;
 public class UIButton : MonoBehaviour
 {
 	public GameObject tweenTarget;
+
+	public UIButton()
+	{
+		tweenTarget = gameObject;
+	}
 	public Color defaultColor = Color.white, disabledColor = Color.grey, hover = Color.white, pressed = Color.grey;
 
 	public bool isEnabled

@@ -73,22 +73,25 @@ namespace UnityEngine.StandIn
 		}
 
 		// A scene or a view holds an object for each engine or widget field of a game component: the object's own
-		// component of that type, else a blank child named after the field.
-		internal static void FillChildren(Component c)
+		// component of that type, else its child named after the field, else a blank child of that name.
+		internal static void FillChildren(object target, Component owner, int depth = 0)
 		{
-			if (IsEngineType(c.GetType()))
+			if (IsEngineType(target.GetType()) || depth > 7)
 				return;
-			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
 				Type t = f.FieldType;
-				if (t.IsArray && f.GetValue(c) is Array array && Blank(t.GetElementType()))
+				object value = f.GetValue(target);
+				if (t.IsArray && value is Array array && Blank(t.GetElementType()))
 				{
 					for (int i = 0; i < array.Length; i++)
-						if (array.GetValue(i) == null)
-							array.SetValue(MakeChild(c, f.Name, t.GetElementType()), i);
+						if (Object.IsNull(array.GetValue(i) as Object))
+							array.SetValue(MakeChild(owner, f.Name, t.GetElementType()), i);
 				}
-				else if (Blank(t) && Object.IsNull(f.GetValue(c) as Object))
-					f.SetValue(c, MakeChild(c, f.Name, t));
+				else if (Blank(t) && Object.IsNull(value as Object))
+					f.SetValue(target, MakeChild(owner, f.Name, t));
+				else if (value != null && IsPlainSerializable(t))
+					FillChildren(value, owner, depth + 1);
 			}
 		}
 
@@ -102,6 +105,9 @@ namespace UnityEngine.StandIn
 			Component own = t == typeof(Transform) || t == typeof(GameObject) ? null : owner.gameObject.GetComponent(t);
 			if (own != null)
 				return own;
+			Transform named = owner.transform.Find(name);
+			if (named != null)
+				return t == typeof(GameObject) ? named.gameObject : t == typeof(Transform) ? (Object)named : named.GetComponent(t) ?? named.gameObject.AddComponent(t);
 			GameObject child = new GameObject(name);
 			child.transform.SetParent(owner.transform, false);
 			if (t == typeof(GameObject))

@@ -256,32 +256,32 @@ namespace UnityEngine
 		}
 	}
 
-	// The controller's graph is art that no file holds: the scene that owns an Animator lists which state each trigger or bool value leads to.
+	// The controller's graph is art that no file holds: the scene or view that owns an Animator lists, as
+	// "parameter>state" or "parameter=true>state", which state each trigger or bool value leads to.
 	public class Animator : Behaviour
 	{
-		[Serializable]
-		public struct Transition
-		{
-			public string parameter, state;
-			public bool value;
-		}
-
 		[NonSerialized] string state = "";
 
-		public List<Transition> transitions = new List<Transition>();
+		public string[] transitions = new string[0];
+
+		void Go(string parameter)
+		{
+			foreach (string t in transitions)
+			{
+				string[] parts = t.Split('>');
+				if (parts.Length == 2 && parts[0].Trim() == parameter)
+					state = parts[1].Trim();
+			}
+		}
 
 		public void SetTrigger(string name)
 		{
-			foreach (Transition t in transitions)
-				if (t.parameter == name)
-					state = t.state;
+			Go(name);
 		}
 
 		public void SetBool(string name, bool value)
 		{
-			foreach (Transition t in transitions)
-				if (t.parameter == name && t.value == value)
-					state = t.state;
+			Go(name + "=" + value.ToString().ToLowerInvariant());
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

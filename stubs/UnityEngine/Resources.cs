@@ -79,13 +79,14 @@ namespace UnityEngine
 		// Art that no file holds: a blank object of the engine's or the widget plugin's type, named after the path.
 		internal static Object Placeholder(Type type, string name)
 		{
-			if (type.Assembly != typeof(Object).Assembly || type.IsAbstract || type == typeof(Object) || type == typeof(GameObject)
-				|| type == typeof(TextAsset))
+			if ((type.Assembly != typeof(Object).Assembly && !typeof(ScriptableObject).IsAssignableFrom(type)) || type.IsAbstract
+				|| type == typeof(Object) || type == typeof(GameObject) || type == typeof(TextAsset))
 				return null;
 			if (typeof(Component).IsAssignableFrom(type))
 				return World.AsTemplate(() => new GameObject(name)).AddComponent(type);
 			Object blank = (Object)Activator.CreateInstance(type, true);
 			blank.name = name;
+			Cloner.FillData(blank);
 			return blank;
 		}
 

@@ -135,16 +135,27 @@ namespace UnityEngine.StandIn
 		// (blank children for empty engine and widget fields), then activated, so that Awake sees a whole object.
 		public static GameObject Build(string name, Transform parent, params Type[] componentTypes)
 		{
+			GameObject go = Make(name, parent, componentTypes);
+			Fill(go);
+			go.SetActive(true);
+			return go;
+		}
+
+		internal static GameObject Make(string name, Transform parent, Type[] componentTypes)
+		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
 			if (parent != null)
 				go.transform.SetParent(parent, false);
 			foreach (Type type in componentTypes)
 				go.AddComponent(type);
-			foreach (Component c in go.components.ToArray())
-				Cloner.FillChildren(c);
-			go.SetActive(true);
 			return go;
+		}
+
+		internal static void Fill(GameObject go)
+		{
+			foreach (Component c in go.components.ToArray())
+				Cloner.FillChildren(c, c);
 		}
 
 		public static T Build<T>(string name) where T : Component
