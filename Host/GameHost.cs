@@ -16,6 +16,7 @@ namespace Host
 			World.Reset();
 			string settings = Resources.Load<TextAsset>(App.SETTINGS_PATH).text;
 			GameServer.Server.Start(new Uri(new Configuration(settings).appConfig.GetServerURL()).Port);
+			BundleServer.Server.Start(new Uri(new Configuration(settings).appConfig.GetCdnURL()).Port, Resources.Root + "/bundles");
 			Scenes.Register();
 			World.LoadScene(Scenes.First);
 			World.Step();

@@ -2,8 +2,8 @@ using System;
 using pririto.storage;
 
 /// <summary>
-/// The application's settings: its names, the game server, how the player collects the bonus, and the keys of
-/// the outside services by name.
+/// The application's settings: its names, the game server, where machines' bundles download from, how the player
+/// collects the bonus, and the keys of the outside services by name.
 /// </summary>
 public class ApplicationConfig
 {
@@ -22,6 +22,7 @@ public class ApplicationConfig
 	public readonly string facebook_app_id;
 	public readonly string amplitudeApiKey;
 	private readonly string serverUrl;
+	private readonly string cdnUrl;
 	private readonly JsonDictionary keys;
 
 	public ApplicationConfig(JsonDictionary app)
@@ -35,12 +36,18 @@ public class ApplicationConfig
 		facebook_app_id = app.getString("facebookAppId");
 		amplitudeApiKey = app.getString("amplitudeApiKey");
 		serverUrl = app.getString("serverUrl");
+		cdnUrl = app.getString("cdnUrl");
 		keys = app.getJsonDictionary("keys") ?? new JsonDictionary();
 	}
 
 	public string GetServerURL()
 	{
 		return serverUrl;
+	}
+
+	public string GetCdnURL()
+	{
+		return cdnUrl;
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ public class LoadRemoteAsset : MonoBehaviour
 
                 // The URL is filled with the resources data path and the DLC version, so each DLC
                 // version reads from its own folder; bundle file names are appended to it.
-                string newCdnUrl = "https://cdn.assets.example/{0}/v{1}/";
+                string newCdnUrl = App.Configuration.appConfig.GetCdnURL() + "{0}/v{1}/";
                 instance.urlToLoad = string.Format(newCdnUrl, App.Configuration.appConfig.ResourcesDataPath,
                                        LevelManager.Instance.DLC_Version);
             }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: immediate-mode GUI (no screen to draw on), SystemInfo, LayerMask, RenderSettings, Android bridges (no Java VM), UnityEvent, Caching.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
@@ -105,23 +106,39 @@ namespace UnityEngine
 		}
 	}
 
+	// Downloaded bundles kept by URL and version in the app's data folder (beside the PlayerPrefs), as the engine keeps them on disk.
 	public static class Caching
 	{
-		static readonly HashSet<string> cached = new HashSet<string>();
-
-		internal static void MarkCached(string url, int version)
+		static string Folder
 		{
-			cached.Add(url + "#" + version);
+			get { return Path.Combine(PlayerPrefs.Folder, "Cache"); }
+		}
+
+		static string FilePath(string url, int version)
+		{
+			return Path.Combine(Folder, Uri.EscapeDataString(url) + "." + version);
+		}
+
+		internal static void Keep(string url, int version, byte[] bundle)
+		{
+			Directory.CreateDirectory(Folder);
+			File.WriteAllBytes(FilePath(url, version), bundle);
+		}
+
+		internal static byte[] Load(string url, int version)
+		{
+			return IsVersionCached(url, version) ? File.ReadAllBytes(FilePath(url, version)) : null;
 		}
 
 		public static bool IsVersionCached(string url, int version)
 		{
-			return cached.Contains(url + "#" + version);
+			return File.Exists(FilePath(url, version));
 		}
 
 		public static bool CleanCache()
 		{
-			cached.Clear();
+			if (Directory.Exists(Folder))
+				Directory.Delete(Folder, true);
 			return true;
 		}
 	}

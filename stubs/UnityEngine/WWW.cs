@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW over HttpClient, and asset bundles as JSON objects of named text assets.
+// Stand-in for the Unity engine: WWW over HttpClient (bundles of a cached version from the cache), and asset bundles as JSON objects of named text assets.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -33,9 +33,13 @@ namespace UnityEngine
 			request = client.SendAsync(message);
 		}
 
-		WWW(string url, int version) : this(url)
+		WWW(string url, int version)
 		{
+			this.url = url;
 			this.version = version;
+			body = Caching.Load(url, version);
+			if (body == null)
+				request = client.GetAsync(url);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -56,7 +60,7 @@ namespace UnityEngine
 				{
 					body = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 					if (version >= 0)
-						Caching.MarkCached(url, version);
+						Caching.Keep(url, version, body);
 				}
 			}
 			catch (Exception e)
