@@ -30,7 +30,7 @@ static class Play
 		if (firstValues == null)
 		{
 			firstValues = new List<KeyValuePair<FieldInfo, object>>();
-			foreach (Type type in typeof(App).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (Type type in typeof(App).Assembly.GetTypes().SelectMany(BaseTypes).Where(t => !t.ContainsGenericParameters).Distinct())
 			{
 				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -56,6 +56,13 @@ static class Play
 					list.Add(item);
 			}
 		}
+	}
+
+	// A class and the classes it derives from, so that the statics of a generic base (MonoSingleton<SlotsEngine>) count too.
+	static IEnumerable<Type> BaseTypes(Type type)
+	{
+		for (Type t = type; t != null && t.Assembly == typeof(App).Assembly; t = t.BaseType)
+			yield return t;
 	}
 
 	static object Copy(object value)

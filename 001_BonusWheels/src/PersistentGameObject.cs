@@ -13,6 +13,10 @@ public class PersistentGameObject : MonoBehaviour
 				return;
 			}
 		}
+	}
+
+	void OnEnable()
+	{
 		DontDestroyOnLoad(gameObject);
 	}
 }
