@@ -3,7 +3,8 @@ using Com.Scheduler;
 using UnityEngine;
 using ButtonState = MachineStateManager_03.MachineButtonState;
 
-// One machine in the lobby: its name, what its state lets the player do, and a tap that downloads or launches it.
+// One machine in the lobby: its name, what its state lets the player do, and a tap that downloads or launches it
+// or, while it is locked, shows why in the level manager's locked message.
 public class MachineDisplayRoot_03 : MonoBehaviour
 {
 	public UILabel nameLabel;
@@ -117,7 +118,7 @@ public class MachineDisplayRoot_03 : MonoBehaviour
 			case ButtonState.limitedTimeEventAvailable:
 				return Localization.Localize("limited_time", "LIMITED TIME");
 			default:
-				return string.Empty;
+				return LevelManager.isMachineNew(level) ? Localization.Localize("new_machine", "NEW") : string.Empty;
 		}
 	}
 
@@ -134,6 +135,10 @@ public class MachineDisplayRoot_03 : MonoBehaviour
 		else if (CanLaunch)
 		{
 			MonoSingleton<MachineStateManager_03>.Instance.ClickAMachine(machineName);
+		}
+		else if (LevelManager.Instance.lockedMessage != null)
+		{
+			LevelManager.Instance.lockedMessage.ShowMessage(StateText());
 		}
 	}
 }
