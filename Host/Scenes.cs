@@ -6,7 +6,7 @@ using UnityEngine.StandIn;
 namespace Host
 {
 	// The scenes that the game loads by name. Each holds the objects of the plain view files in
-	// Resources/scenes/<scene>/, built with the real classes, in file name order.
+	// Resources/scenes/<scene>/ and Resources/scenes/Shared/, built with the real classes, in file name order.
 	public static class Scenes
 	{
 		public const string First = GameSceneEnum.MAIN_MENU_SCENE_NAME;
@@ -20,12 +20,17 @@ namespace Host
 
 		static void Build(string scene)
 		{
-			string folder = Path.Combine(Resources.Root, "scenes", scene);
-			foreach (string file in Directory.GetFiles(folder, "*.view").OrderBy(f => f))
+			foreach (string path in new[] { "Shared", scene }.SelectMany(Views).OrderBy(Path.GetFileName))
 			{
-				GameObject view = Resources.Load<GameObject>("scenes/" + scene + "/" + Path.GetFileNameWithoutExtension(file));
+				GameObject view = Resources.Load<GameObject>(path);
 				Object.Instantiate(view).name = view.name;
 			}
+		}
+
+		static string[] Views(string folder)
+		{
+			return Directory.GetFiles(Path.Combine(Resources.Root, "scenes", folder), "*.view")
+				.Select(f => "scenes/" + folder + "/" + Path.GetFileNameWithoutExtension(f)).ToArray();
 		}
 	}
 }
