@@ -1,16 +1,15 @@
 using UnityEngine;
 
-// The bonus wheel's tally as the window closes: its tweens play when it is shown.
+// The bonus wheel's tally close: a tap, once the wheel stands still, closes the wheel and hands its winnings to the
+// bonus collect window.
 public class BonusWheelTallyCloseAnimation : MonoBehaviour
 {
-	public UITweener[] tweens;
-
-	void OnEnable()
+	void OnClick()
 	{
-		foreach (UITweener tween in tweens)
+		BonusWheelWindow window = GetComponentInParent<BonusWheelWindow>();
+		if (!window.IsSpinning)
 		{
-			tween.Reset();
-			tween.Play(true);
+			window.ShowBonusCompleteWindow();
 		}
 	}
 }

@@ -40,7 +40,7 @@ public class Localization
 				{
 					int eq = line.IndexOf('=');
 					if (eq > 0 && !line.TrimStart().StartsWith("//"))
-						strings[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim().Replace("\\n", "\n");
+						strings[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).TrimStart().TrimEnd('\r').Replace("\\n", "\n");
 				}
 		}
 		string value;
