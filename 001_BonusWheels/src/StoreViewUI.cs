@@ -152,6 +152,7 @@ public class StoreViewUI : MonoSingleton<StoreViewUI>
 
 	public void ShowPurchaseFailed()
 	{
+		RefreshTabs();
 		ShowMessage(Localization.Localize("purchase_failed", "Your purchase was not completed.", false), false);
 	}
 

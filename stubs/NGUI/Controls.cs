@@ -1,4 +1,4 @@
-// Stand-in for the NGUI widget plugin: buttons, the event listener, slider, checkbox and popup list.
+// Stand-in for the NGUI widget plugin: buttons, the button message, the event listener, slider, checkbox and popup list.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -76,6 +76,23 @@ public class UIButtonActivate : MonoBehaviour
 	{
 		if (target != null && UIButton.Tappable(gameObject))
 			NGUITools.SetActive(target, state);
+	}
+}
+
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	public UIButtonMessage()
+	{
+		target = gameObject;
+	}
+
+	void OnClick()
+	{
+		if (UIButton.Tappable(gameObject))
+			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

@@ -129,7 +129,7 @@ namespace UnityEngine.StandIn
 				return copy;
 			}
 			var map = new Dictionary<Object, Object>();
-			GameObject clone = CloneTree(source, map, true);
+			GameObject clone = CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
 				if (pair.Key is Component c && !(c is Transform))
@@ -141,11 +141,10 @@ namespace UnityEngine.StandIn
 			return map[original];
 		}
 
-		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, bool root)
+		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
 			GameObject clone = new GameObject(source.name);
-			if (root || !source.activeSelf)
-				clone.SetActive(false);
+			clone.SetActive(false);
 			clone.tag = source.tag;
 			clone.layer = source.layer;
 			map[source] = clone;
@@ -163,7 +162,11 @@ namespace UnityEngine.StandIn
 				}
 			foreach (Transform child in source.transform.children)
 				if (!child.destroyed)
-					CloneTree(child.gameObject, map, false).transform.SetParent(clone.transform, false);
+				{
+					GameObject copy = CloneTree(child.gameObject, map);
+					copy.transform.SetParent(clone.transform, false);
+					copy.SetActive(child.gameObject.activeSelf);
+				}
 			return clone;
 		}
 
