@@ -61,8 +61,8 @@ public class BYOCTournamentDef
 		if (at < defobj.Count)
 		{
 			IList bpwObj = (IList)defobj[at++];
-			foreach (int bpw in bpwObj)
-				botProfileWeights.Add(bpw);
+			foreach (object bpw in bpwObj)
+				botProfileWeights.Add(Convert.ToInt32(bpw));
 		}
 
 		if (at < defobj.Count) baselineBetLevel = decimal.Parse(defobj[at++].ToString());

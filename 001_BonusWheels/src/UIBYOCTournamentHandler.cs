@@ -22,8 +22,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 
 	void Start()
 	{
-		BYOCTournamentManager manager = MonoSingleton<BYOCTournamentManager>.Instance;
-		StartNewTournament(manager == null ? null : manager.getTournamentForMachine(Game.levelName));
+		StartNewTournament(null);
 	}
 
 	void Update()
@@ -60,14 +59,14 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		resultLabel.text = prize > 0
 			? string.Format(Localization.Localize("tournament_won", "You finished {0} and won {1}!"), Ordinal.GetOrdinalFormat(ended.getPlayerPlace()), prize.ToString(Game.numberFormatInt))
 			: Localization.Localize("tournament_over", "The tournament is over.");
-		currentTornament = manager == null ? null : manager.getTournamentForMachine(Game.levelName);
 		Refresh();
 	}
 
 	private void Refresh()
 	{
 		refresh = 1f;
-		BYOCTournament tournament = currentTornament;
+		BYOCTournamentManager manager = MonoSingleton<BYOCTournamentManager>.Instance;
+		BYOCTournament tournament = currentTornament = manager == null ? null : manager.getTournamentForMachine(Game.levelName);
 		if (tournament == null)
 		{
 			nameLabel.text = timeLabel.text = placeLabel.text = prizeLabel.text = string.Empty;
