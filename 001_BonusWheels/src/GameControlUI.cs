@@ -710,7 +710,7 @@ public class GameControlUI : MonoSingleton<GameControlUI>
 			CheckLowCredits();
 		}
 
-		if (Game.DubZilch.last_awarded_amount > 0 && slotsEngine.machine.NextToken() == SlotMachine.SpinType.NORMAL && slotsEngine.currentGameEvent == null)
+		if (Game.DubZilch.last_awarded_amount > 0 && slotsEngine.machine.NextToken() <= SlotMachine.SpinType.NORMAL && slotsEngine.currentGameEvent == null)
 		{
 			ToggleDoubleUpButton(true);
 		}

@@ -47,6 +47,7 @@ public static class LimitedTimePerksDisplay
 				small = "2nd Chance";
 				big = "Double Up";
 				break;
+			case SaleType.TimedSale1_RespinOrFreespin:
 			case SaleType.TimedSale4_Respin:
 				small = "Respin";
 				big = "Free Spins";

@@ -142,15 +142,20 @@ public class UICheckbox : MonoBehaviour
 	bool isOn = true;
 
 	public UISprite checkSprite;
+	public GameObject eventReceiver;
+	public string functionName;
 
 	public bool isChecked
 	{
 		get { return isOn; }
 		set
 		{
+			bool changed = isOn != value;
 			isOn = value;
 			if (checkSprite != null)
 				checkSprite.alpha = value ? 1f : 0f;
+			if (changed && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
