@@ -19,7 +19,7 @@ static class Play
 	{
 		prefsFolder = prefsFolder ?? Path.Combine(Path.GetTempPath(), "bonuswheels-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("BONUSWHEELS_PREFS", prefsFolder);
-		UnityEngine.StandIn.World.Reset();
+		UnityEngine.StandIn.World.Reset(1);
 		RestoreStatics();
 		Host.GameHost.Start();
 		return prefsFolder;

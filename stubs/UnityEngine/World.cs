@@ -37,8 +37,10 @@ namespace UnityEngine.StandIn
 
 		internal static bool MakingTemplate { get { return templateDepth > 0; } }
 
-		public static void Reset()
+		public static void Reset(int? randomSeed = null)
 		{
+			if (randomSeed.HasValue)
+				Random.Seed(randomSeed.Value);
 			foreach (GameObject g in roots.ToArray())
 				DestroyNow(g);
 			roots.Clear();
