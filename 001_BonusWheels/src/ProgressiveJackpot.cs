@@ -37,7 +37,7 @@ public class ProgressiveJackpot
 	{
 		get
 		{
-			decimal hours = (decimal)Math.Max(0.0, (DateTimeCheat.UtcNow - growingSince).TotalHours);
+			decimal hours = (decimal)Math.Floor(Math.Max(0.0, (DateTimeCheat.UtcNow - growingSince).TotalHours));
 			return Math.Floor(seed * (1m + GrowthPerHour * hours) * BetMultiplier);
 		}
 	}
