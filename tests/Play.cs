@@ -25,6 +25,12 @@ static class Play
 		return prefsFolder;
 	}
 
+	[ModuleInitializer]
+	internal static void RecordStatics()
+	{
+		RestoreStatics();
+	}
+
 	static void RestoreStatics()
 	{
 		if (firstValues == null)

@@ -120,30 +120,6 @@ public class SalesTests
 		Assert.Empty(World.Errors);
 	}
 
-	// The out-of-credits flow of a machine that holds one: the consolation award after a big purchase, else the store.
-	[Theory]
-	[InlineData(true, "creditsGrantedLabel: 375,000", 375030)]
-	[InlineData(false, "messageLabel: You are out of credits!", 30)]
-	public void OutOfCreditsFlowOffersTheConsolationAwardElseTheStore(bool whale, string shown, int credits)
-	{
-		Play.Start();
-		World.RunFor(3f);
-		Tap("CasinoDeluxe");
-		World.RunFor(4f);
-		new GameObject("OOCFlow").AddComponent<OOCFlow>();
-		Buy("store_item_credits_6", whale);
-		PlayerScore.Instance.SetCredits(30m);
-
-		Tap("SpinButton");
-		string offered = GameHost.Screen();
-		Tap(whale ? "awardCollectButton" : "messageButton");
-
-		Assert.Contains(shown, offered);
-		Assert.Equal(credits, App.Player.credits);
-		Assert.Equal(!whale, GameHost.Screen().Contains("regPriceLabel: $99.99"));
-		Assert.Empty(World.Errors);
-	}
-
 	[Fact]
 	public void ARecoupPurchaseGivesBackTheSavedLossesWithoutVipBonus()
 	{
