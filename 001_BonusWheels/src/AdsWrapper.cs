@@ -4,8 +4,8 @@ using UnityEngine;
 
 // The game's side of the ad networks. A purchaser or an excluded game sees no ads. Interstitials (Chartboost first,
 // else AppLovin) come at start and after a losing spin, at most once every GamesToShowAds spins and once the ADS
-// feature is unlocked. The rewarded video is offered once after each server update; watching it hands the reward to
-// RewardedVideosCallback. The Force switches are the debug panel's.
+// feature is unlocked. The rewarded video is offered once after each server update; the ad network calls
+// RewardedVideosCallback when it was watched. The Force switches are the debug panel's.
 public static class AdsWrapper
 {
 	private const string FTUX_VIDEO_KEY = "ads_ftux_video_applied";
@@ -87,16 +87,6 @@ public static class AdsWrapper
 		return InterstitialDue() && (AdsNonBuyerScore.Instance.DisplayPopup() || ShowInterstitial("Ingame"));
 	}
 
-	public static void ShowRewardedVideo()
-	{
-		if (!AppLovinWrapper.VideoReady)
-		{
-			return;
-		}
-		ShowingVideoAd = true;
-		AppLovinWrapper.ShowRewardedVideo(OnRewardedVideoWatched);
-	}
-
 	public static void ForceAdsToShow()
 	{
 		forceAds = true;
@@ -151,16 +141,5 @@ public static class AdsWrapper
 		}
 		playsAtLastInterstitial = App.Player.LifetimePlays;
 		return true;
-	}
-
-	private static void OnRewardedVideoWatched()
-	{
-		ShowingVideoAd = false;
-		Action reward = RewardedVideosCallback;
-		RewardedVideosCallback = null;
-		if (reward != null)
-		{
-			reward();
-		}
 	}
 }

@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 
 // AppLovin: the ad network that shows interstitials and rewarded videos, and the tracker that sends it the events
-// registered with AddEvent. The SDK's part records what it is asked in requests and sent; a shown rewarded video is
-// watched to the end at once.
+// registered with AddEvent. The SDK's part records what it is asked in requests and sent.
 public class AppLovinWrapper : Tracker
 {
 	public static readonly List<string> requests = new List<string>();
@@ -37,13 +35,6 @@ public class AppLovinWrapper : Tracker
 	public static void ShowInterstitial(string placement)
 	{
 		requests.Add("showInterstitial " + placement);
-	}
-
-	public static void ShowRewardedVideo(Action onRewarded)
-	{
-		requests.Add("showRewardedVideo");
-		VideoReady = false;
-		onRewarded();
 	}
 
 	public void AddEvent(string eventName)

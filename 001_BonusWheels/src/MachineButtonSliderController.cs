@@ -22,6 +22,7 @@ public class MachineButtonSliderController : MonoSingleton<MachineButtonSliderCo
 	public void HandleMachinesPopulated()
 	{
 		populated = true;
+		FD.Execute<ReviewPromptManager>(ReviewPromptFDConst.tryAddingSliderButton, gridObject.gameObject);
 		RefreshSlider();
 	}
 
