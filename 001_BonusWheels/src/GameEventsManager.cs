@@ -5,7 +5,8 @@ using MiniJSON;
 using pririto.storage;
 
 // The game events: their definitions come from the server (and are cached for the next start), each event's
-// progress is kept on the device. An event machine that is loaded plays its event while the event runs.
+// progress is kept on the device; the lobby asks the server again whenever its machines are created. An event
+// machine that is loaded plays its event while the event runs.
 public class GameEventsManager : MonoSingleton<GameEventsManager>
 {
 	public const string EventsUrl = "/api/game_events";
@@ -24,11 +25,16 @@ public class GameEventsManager : MonoSingleton<GameEventsManager>
 			return;
 		}
 		DontDestroyOnLoad(gameObject);
+		NotificationCenter.DefaultCenter.AddObserver(this, "OnMachinesCreated");
 	}
 
 	void Start()
 	{
 		LoadDefinitions(Json.Deserialize(PlayerPrefs.GetString(KEY_DEFINITIONS, "[]")) as IList);
+	}
+
+	private void OnMachinesCreated()
+	{
 		if (App.ApiRequester != null)
 		{
 			App.ApiRequester.DoGet(EventsUrl, OnEventsResponse);
@@ -43,6 +49,10 @@ public class GameEventsManager : MonoSingleton<GameEventsManager>
 		}
 		PlayerPrefs.SetString(KEY_DEFINITIONS, Json.Serialize(data["events"]));
 		LoadDefinitions((IList)data["events"]);
+		if (MonoSingleton<MachineStateManager_03>.Exists)
+		{
+			MachineStateManager_03.Instance.OnCheckMachineButtonStates();
+		}
 	}
 
 	private void LoadDefinitions(IList definitions)
