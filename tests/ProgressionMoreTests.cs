@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class ProgressionMoreTests
+{
+	static void Tap(string name, float seconds)
+	{
+		Assert.Equal("", GameHost.Execute("click " + name));
+		World.RunFor(seconds);
+	}
+
+	static void EnterCasinoDeluxe()
+	{
+		Play.Start();
+		World.RunFor(3f);
+		Tap("CasinoDeluxe", 5f);
+	}
+
+	[Fact]
+	public void AWinAboveAThresholdEarnsAStarThatTheCollectionWindowShows()
+	{
+		EnterCasinoDeluxe();
+		Tap("maxBetButton", 1f);
+		GameHost.Execute("click SpinButton");
+		SlotMachine machine = SlotsEngine.Instance.machine;
+		for (int reel = 0; reel < 3; reel++)
+			machine.SetSymbol(reel, 0, "10");
+		machine.Tally();
+		World.RunFor(10f);
+		decimal won = decimal.Parse(Regex.Match(GameHost.Screen(), @"WinLabel: ([\d,]+)").Groups[1].Value, System.Globalization.NumberStyles.Any);
+		string hud = GameHost.Screen();
+		Tap("bigWinBox", 1f);
+		string shown = GameHost.Screen();
+
+		Assert.InRange(won, 200, 599);
+		Assert.Equal(2, Regex.Matches(hud, "star\\d: sprite bigwin_star").Count);
+		Assert.Equal(2, Regex.Matches(shown, "check: sprite bigwin_check").Count);
+		Assert.Contains("amountLabel: 600", shown);
+		Assert.DoesNotContain("amountLabel: 200", shown);
+		Assert.Equal(won, BigWinCollectionsManager.getLastSavedBigWin("CasinoDeluxe"));
+		Assert.Contains("bestBigWinLabel: " + won.ToString("#,##0"), shown);
+		Assert.Empty(World.Errors);
+	}
+
+	// Casino Deluxe's stars and diamonds: the cheapest credit pack (20,000) times 0.005, then times 2, 3, 4, 5, 2.
+	[Theory]
+	[InlineData(99, -1)]
+	[InlineData(100, 0)]
+	[InlineData(599, 1)]
+	[InlineData(600, 2)]
+	[InlineData(12000, 4)]
+	[InlineData(1000000, 5)]
+	public void AWinEarnsTheStarsOfTheThresholdsItReaches(int amount, int level)
+	{
+		Play.Start();
+		World.RunFor(1f);
+
+		Assert.Equal(level, BigWinCollectionsManager.getClosestLevelFromAmount("CasinoDeluxe", amount));
+	}
+}
