@@ -47,6 +47,47 @@ public class ProgressionMoreTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void HighRollerOnBetsAShareOfTheBalanceAndOffBringsTheLevelsBetsBack()
+	{
+		Play.Start();
+		World.RunFor(3f);
+		App.Player.AddCredits(10000000m - 10000m, Events.DO_NOT_TRACK);
+		Tap("HighRollerButton", 1f);
+		Tap("CasinoDeluxe", 5f);
+		string lowest = GameHost.Screen();
+		Tap("maxBetButton", 1f);
+		string top = GameHost.Screen();
+		Tap("BackButton", 5f);
+		Tap("HighRollerButton", 1f);
+		Tap("CasinoDeluxe", 5f);
+		Tap("maxBetButton", 1f);
+
+		Assert.Contains("betLabel: 1,000\n", lowest);
+		Assert.Contains("betLabel: 100,000\n", top);
+		Assert.False(HighRollerManager.isEnabled);
+		Assert.Contains("betLabel: 500\n", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	// High roller bets are 0.01% to 1% of the balance, held between 5 and 500,000,000 of the $1.99 credit pack (20,000).
+	[Theory]
+	[InlineData(10000, 50, 1000)]
+	[InlineData(10000000, 1000, 100000)]
+	[InlineData(100000000000000, 1000000000, 100000000000)]
+	public void HighRollerBetsFollowTheBalance(long credits, long lowest, long top)
+	{
+		Play.Start();
+		World.RunFor(3f);
+		Tap("CasinoDeluxe", 5f);
+		App.Player.AddCredits(credits - App.Player.credits, Events.DO_NOT_TRACK);
+		FD.Execute<HighRollerManager>("toggleHighRollerMode");
+		SlotMachine machine = SlotsEngine.Instance.machine;
+
+		Assert.Equal(lowest, machine.PlayPriceForBetLevel(Economy.getBet(0)));
+		Assert.Equal(top, machine.PlayPriceForBetLevel(Economy.getBet(Economy.getBetCount() - 1)));
+	}
+
 	// Casino Deluxe's stars and diamonds: the cheapest credit pack (20,000) times 0.005, then times 2, 3, 4, 5, 2.
 	[Theory]
 	[InlineData(99, -1)]

@@ -327,13 +327,13 @@ namespace UnityEngine.StandIn
 				if (mb.started && mb.running)
 					Messages.Call(mb, "LateUpdate", null, false);
 			StepCoroutines(true);
+			if (pendingScene != null)
+				LoadScene(pendingScene);
 			foreach (KeyValuePair<Object, float> d in destroys.Where(d => d.Value <= Time.time).ToArray())
 			{
 				destroys.Remove(d);
 				DestroyNow(d.Key);
 			}
-			if (pendingScene != null)
-				LoadScene(pendingScene);
 			Input.EndFrame();
 			FrameEnded?.Invoke();
 		}
