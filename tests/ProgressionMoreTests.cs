@@ -70,6 +70,26 @@ public class ProgressionMoreTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void TheThirdGoalOfATierDoneCollectsTheTiersReward()
+	{
+		EnterCasinoDeluxe();
+		DailyGoalsManager goals = DailyGoalsManager.Instance;
+		for (int i = 0; i < 2; i++)
+			ChallengeTracker.Instance.debugMakeComplete(goals.getCurrentGoalInfo(i).challengeId);
+		World.RunFor(5f);
+		string twoDone = GameHost.Screen();
+		ChallengeTracker.Instance.debugMakeComplete(goals.getCurrentGoalInfo(2).challengeId);
+		World.RunFor(5f);
+
+		Assert.Equal(500m, DailyGoalTierManager.GetReward(DailyGoalTierManager.DailyGoalTier.Bronze));
+		Assert.Contains("CreditsLabel: 10,000\n", twoDone);
+		Assert.Contains("CreditsLabel: 10,500\n", GameHost.Screen());
+		Assert.True(goals.getCurrentGoalInfo(2).completed);
+		Assert.False(goals.getCurrentGoalInfo(3).completed);
+		Assert.Empty(World.Errors);
+	}
+
 	// High roller bets are 0.01% to 1% of the balance, held between 5 and 500,000,000 of the $1.99 credit pack (20,000).
 	[Theory]
 	[InlineData(10000, 50, 1000)]
