@@ -21,10 +21,9 @@ public class ProgressionMoreTests
 		Tap("CasinoDeluxe", 5f);
 	}
 
-	[Fact]
-	public void AWinAboveAThresholdEarnsAStarThatTheCollectionWindowShows()
+	// Three tens on the top row at the top bet: a win of 390.
+	static void WinAtTheTopBet()
 	{
-		EnterCasinoDeluxe();
 		Tap("maxBetButton", 1f);
 		GameHost.Execute("click SpinButton");
 		SlotMachine machine = SlotsEngine.Instance.machine;
@@ -32,6 +31,13 @@ public class ProgressionMoreTests
 			machine.SetSymbol(reel, 0, "10");
 		machine.Tally();
 		World.RunFor(10f);
+	}
+
+	[Fact]
+	public void AWinAboveAThresholdEarnsAStarThatTheCollectionWindowShows()
+	{
+		EnterCasinoDeluxe();
+		WinAtTheTopBet();
 		decimal won = decimal.Parse(Regex.Match(GameHost.Screen(), @"WinLabel: ([\d,]+)").Groups[1].Value, System.Globalization.NumberStyles.Any);
 		string hud = GameHost.Screen();
 		Tap("bigWinBox", 1f);
@@ -88,6 +94,41 @@ public class ProgressionMoreTests
 		Assert.True(goals.getCurrentGoalInfo(2).completed);
 		Assert.False(goals.getCurrentGoalInfo(3).completed);
 		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void AWinAboveTheTaskCompletesTheLevelAndTheProfileShowsTheNextOne()
+	{
+		Play.Start();
+		World.RunFor(3f);
+		Tap("ProfileButton", 2f);
+		string before = GameHost.Screen();
+		Tap("backButton", 2f);
+		Tap("CasinoDeluxe", 5f);
+		WinAtTheTopBet();
+		Tap("BackButton", 5f);
+		Tap("ProfileButton", 2f);
+		string after = GameHost.Screen();
+
+		Assert.Contains("levelNameLabel: ROOKIE", before);
+		Assert.Contains("progressLabel: 1/2", before);
+		Assert.Contains("levelNameLabel: PRO", after);
+		Assert.Contains("progressLabel: 0/1", after);
+		Assert.Equal(1, PlayerPrefs.GetInt("abl_curr_level_key"));
+		Assert.Empty(World.Errors);
+	}
+
+	// A task's target: a biggest win or balance is a share of the $1.99 credit pack (20,000); a level is its number.
+	[Theory]
+	[InlineData(ChallengeType.RecordWinAmount, 0.01f, "", 200)]
+	[InlineData(ChallengeType.RecordCreditBalance, 2.5f, "", 50000)]
+	[InlineData(ChallengeType.RecordPlayerLevel, 0f, "10", 10)]
+	[InlineData(ChallengeType.FacebookTask, 0f, "", 1)]
+	public void AnAchievementTasksTargetFollowsItsType(ChallengeType type, float multiplier, string targetValue, int target)
+	{
+		AchievementTask task = new AchievementTask(new System.Collections.Generic.Dictionary<string, object> { { "TaskType", (int)type }, { "targetValue", targetValue }, { "multiplier", multiplier }, { "completed", false } });
+
+		Assert.Equal(target, AchievementTask.TargetValue(task));
 	}
 
 	// High roller bets are 0.01% to 1% of the balance, held between 5 and 500,000,000 of the $1.99 credit pack (20,000).

@@ -68,12 +68,38 @@ namespace UnityEngine
 				return new TextAsset(File.ReadAllText(text)) { name = Path.GetFileName(path) };
 			if (text != null && typeof(ScriptableObject).IsAssignableFrom(type))
 			{
-				ScriptableObject data = (ScriptableObject)System.Text.Json.JsonSerializer.Deserialize(File.ReadAllText(text), type,
-					new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+				ScriptableObject data = (ScriptableObject)FromJson(System.Text.Json.JsonDocument.Parse(File.ReadAllText(text)).RootElement, type);
 				data.name = Path.GetFileName(path);
 				return data;
 			}
 			return Placeholder(type, Path.GetFileName(path));
+		}
+
+		// Data as the engine stores it: public and [SerializeField] fields, made without running a constructor.
+		static object FromJson(System.Text.Json.JsonElement e, Type type)
+		{
+			if (e.ValueKind == System.Text.Json.JsonValueKind.Null)
+				return null;
+			if (type == typeof(string))
+				return e.ToString();
+			if (type.IsEnum)
+				return e.ValueKind == System.Text.Json.JsonValueKind.String ? Enum.Parse(type, e.GetString()) : Enum.ToObject(type, e.GetInt32());
+			if (type.IsPrimitive || type == typeof(decimal))
+				return Convert.ChangeType(e.ToString(), type, System.Globalization.CultureInfo.InvariantCulture);
+			if (type.IsArray)
+			{
+				Array array = Array.CreateInstance(type.GetElementType(), e.GetArrayLength());
+				int i = 0;
+				foreach (System.Text.Json.JsonElement item in e.EnumerateArray())
+					array.SetValue(FromJson(item, type.GetElementType()), i++);
+				return array;
+			}
+			object o = typeof(ScriptableObject).IsAssignableFrom(type) ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			for (Type t = type; t != null && t != typeof(ScriptableObject); t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if ((f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false)) && e.TryGetProperty(f.Name, out System.Text.Json.JsonElement v))
+						f.SetValue(o, FromJson(v, f.FieldType));
+			return o;
 		}
 
 		// Art that no file holds: a blank object of the engine's or the widget plugin's type, named after the path.
