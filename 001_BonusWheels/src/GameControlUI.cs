@@ -705,7 +705,7 @@ public class GameControlUI : MonoSingleton<GameControlUI>
 		}
 
 		// Show low credits slide down if the machine has no more free spins
-		if (slotsEngine.machine.NextToken() == SlotMachine.SpinType.NORMAL)
+		if (slotsEngine.machine.NextToken() <= SlotMachine.SpinType.NORMAL)
 		{
 			CheckLowCredits();
 		}
@@ -749,7 +749,7 @@ public class GameControlUI : MonoSingleton<GameControlUI>
 	private void CheckLowCredits()
 	{
 		// Can play actual credits and NOT Odd spins
-		if (slotsEngine.machine.NextToken() == SlotMachine.SpinType.NORMAL && App.Player.credits <= lowCreditsThreshold)
+		if (slotsEngine.machine.NextToken() <= SlotMachine.SpinType.NORMAL && App.Player.credits <= lowCreditsThreshold)
 		{
 			if (null != OOCFlow.Instance)
 			{
