@@ -7,12 +7,6 @@ using Xunit;
 
 public class BonusTests
 {
-	static void Tap(string name, float seconds)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(seconds);
-	}
-
 	[Fact]
 	public void TheFreeSpinWinsAWedgeThatCollectingPaysAndTheWheelThenWaitsForTheNextFreeSpin()
 	{
@@ -20,13 +14,13 @@ public class BonusTests
 		World.RunFor(3f);
 		Assert.Contains("numSpinsLabel: 1", GameHost.Screen());
 
-		Tap("spinButton", 17f);
+		Play.Tap("spinButton", 17f);
 		decimal prize = Economy.bonusWheelResult;
-		Tap("continueButton", 1f);
+		Play.Tap("continueButton", 1f);
 		string collect = GameHost.Screen();
-		Tap("collectButton", 3f);
+		Play.Tap("collectButton", 3f);
 		string lobby = GameHost.Screen();
-		Tap("WheelButton", 1f);
+		Play.Tap("WheelButton", 1f);
 		string wheel = GameHost.Screen();
 
 		Assert.Contains("amountLabel: " + prize.ToString("#,##0"), collect);
@@ -42,14 +36,14 @@ public class BonusTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("spinButton", 17f);
+		Play.Tap("spinButton", 17f);
 		decimal prize = Economy.bonusWheelResult;
-		Tap("continueButton", 1f);
-		Tap("closeButton", 1f);
+		Play.Tap("continueButton", 1f);
+		Play.Tap("closeButton", 1f);
 
-		Tap("WheelButton", 1f);
+		Play.Tap("WheelButton", 1f);
 		string shown = GameHost.Screen();
-		Tap("collectButton", 3f);
+		Play.Tap("collectButton", 3f);
 
 		Assert.DoesNotContain("spinButton", shown);
 		Assert.Contains("amountLabel: " + prize.ToString("#,##0"), shown);
@@ -63,11 +57,11 @@ public class BonusTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("spinButton", 17f);
-		Tap("continueButton", 1f);
-		Tap("collectButton", 1f);
+		Play.Tap("spinButton", 17f);
+		Play.Tap("continueButton", 1f);
+		Play.Tap("collectButton", 1f);
 
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("CasinoDeluxe", 5f);
 		string hud = GameHost.Screen();
 
 		Assert.Contains("nextBonusLabel: NEXT BONUS IN", hud);

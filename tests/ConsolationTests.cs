@@ -5,31 +5,25 @@ using Xunit;
 
 public class ConsolationTests
 {
-	static void Tap(string name)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(1f);
-	}
-
 	[Fact]
 	public void ALosingSpinLowOnCreditsAfterABigPurchaseOffersTheConsolationAwardThatPays()
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe");
+		Play.Tap("CasinoDeluxe");
 		World.RunFor(4f);
-		Tap("Credits/MoreButton");
+		Play.Tap("Credits/MoreButton");
 		AppStore.paid = true;
 		try
 		{
-			Tap("store_item_credits_6");
+			Play.Tap("store_item_credits_6");
 		}
 		finally
 		{
 			AppStore.paid = false;
 		}
-		Tap("receiptButton");
-		Tap("storeFront/closeButton");
+		Play.Tap("receiptButton");
+		Play.Tap("storeFront/closeButton");
 		PlayerScore.Instance.SetCredits(100m);
 
 		GameHost.Execute("click SpinButton");
@@ -40,7 +34,7 @@ public class ConsolationTests
 		machine.Tally();
 		World.RunFor(10f);
 		string offered = GameHost.Screen();
-		Tap("awardCollectButton");
+		Play.Tap("awardCollectButton");
 
 		Assert.Contains("creditsGrantedLabel: 375,000", offered);
 		Assert.Equal(50m + 375000m, App.Player.credits);

@@ -6,12 +6,6 @@ using Xunit;
 
 public class EventTests
 {
-	static void Tap(string name, float seconds)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(seconds);
-	}
-
 	[Fact]
 	public void TheServersEventIsOfferedInTheLobbyItsMachineSpinsOnExchangedTicketsAndAWinReachesItsReward()
 	{
@@ -23,16 +17,16 @@ public class EventTests
 			{ "rewards", new List<object> { new Dictionary<string, object> { { "name", "First" }, { "target", 1L }, { "credits", 500L } } } },
 		} } } });
 		World.RunFor(3f);
-		Tap("spinButton", 17f);
-		Tap("continueButton", 1f);
-		Tap("collectButton", 3f);
+		Play.Tap("spinButton", 17f);
+		Play.Tap("continueButton", 1f);
+		Play.Tap("collectButton", 3f);
 		string lobby = GameHost.Screen();
-		Tap("PlayEventButton", 8f);
+		Play.Tap("PlayEventButton", 8f);
 		GameEvent gameEvent = SlotsEngine.Instance.currentGameEvent;
 		SlotsEngine.Instance.ExchangeSpinWithHardCurrency();
 		decimal credits = App.Player.credits;
 
-		Tap("SpinButton", 0f);
+		Play.Tap("SpinButton", 0f);
 		SlotMachine machine = SlotsEngine.Instance.machine;
 		for (int reel = 0; reel < 5; reel++)
 			for (int row = 0; row < 4; row++)

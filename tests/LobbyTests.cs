@@ -20,19 +20,13 @@ public class LobbyTests
 		return prefs;
 	}
 
-	static void Tap(string name, float seconds = 0.5f)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(seconds);
-	}
-
 	[Fact]
 	public void TappingALockedMachineShowsWhyForAWhile()
 	{
 		Play.Start();
 		World.RunFor(3f);
 
-		Tap("Slider/Knight");
+		Play.Tap("Slider/Knight", 0.5f);
 		string shown = GameHost.Screen();
 		World.RunFor(3f);
 
@@ -46,9 +40,9 @@ public class LobbyTests
 	{
 		StartLobby();
 
-		Tap("SettingsButton");
+		Play.Tap("SettingsButton", 0.5f);
 		string open = GameHost.Screen();
-		Tap("closeButton");
+		Play.Tap("closeButton", 0.5f);
 
 		Assert.Contains("titleLabel: SETTINGS", open);
 		Assert.Contains("soundLabel: SOUND: ON", open);
@@ -61,14 +55,14 @@ public class LobbyTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("SettingsButton");
-		Tap("QuitButton");
+		Play.Tap("SettingsButton", 0.5f);
+		Play.Tap("QuitButton", 0.5f);
 		Assert.DoesNotContain("SETTINGS", GameHost.Screen());
 
 		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
 		World.RunFor(0.5f);
 		string first = GameHost.Screen();
-		Tap("cancelButton");
+		Play.Tap("cancelButton", 0.5f);
 
 		Assert.Contains("QUIT THE GAME?", first);
 		Assert.DoesNotContain("SETTINGS", first);
@@ -101,9 +95,9 @@ public class LobbyTests
 		Application.LoadLevel(Scenes.Game);
 		World.RunFor(1f);
 
-		Tap("HelpButton");
+		Play.Tap("HelpButton", 0.5f);
 		bool full = FullScreenManager.isFullScreenView;
-		Tap("closeButton");
+		Play.Tap("closeButton", 0.5f);
 
 		Assert.True(full);
 		Assert.False(FullScreenManager.isFullScreenView);
@@ -117,13 +111,13 @@ public class LobbyTests
 		Play.Start();
 		Application.LoadLevel(Scenes.Game);
 		World.RunFor(1f);
-		Tap("HelpButton");
+		Play.Tap("HelpButton", 0.5f);
 
 		string first = GameHost.Screen();
-		Tap("arrowRight");
-		Tap("arrowRight");
+		Play.Tap("arrowRight", 0.5f);
+		Play.Tap("arrowRight", 0.5f);
 		string last = GameHost.Screen();
-		Tap("arrowLeft");
+		Play.Tap("arrowLeft", 0.5f);
 
 		Assert.Contains("page_0: PAYS FOR 3, 4, 5 IN A LINE", first);
 		Assert.DoesNotContain("page_1", first);
@@ -143,7 +137,7 @@ public class LobbyTests
 		GameHost.Execute("key Escape");
 		World.RunFor(0.5f);
 		Assert.Contains("messageLabel: QUIT THE GAME?", GameHost.Screen());
-		Tap("quitButton");
+		Play.Tap("quitButton", 0.5f);
 		Assert.True(World.QuitRequested);
 		Assert.Empty(World.Errors);
 

@@ -25,6 +25,13 @@ static class Play
 		return prefsFolder;
 	}
 
+	// A player's tap on the object of that name, then that much game time.
+	public static void Tap(string name, float seconds = 1f)
+	{
+		Assert.Equal("", Host.GameHost.Execute("click " + name));
+		UnityEngine.StandIn.World.RunFor(seconds);
+	}
+
 	[ModuleInitializer]
 	internal static void RecordStatics()
 	{

@@ -8,23 +8,17 @@ using Xunit;
 
 public class ProgressionMoreTests
 {
-	static void Tap(string name, float seconds)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(seconds);
-	}
-
 	static void EnterCasinoDeluxe()
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("CasinoDeluxe", 5f);
 	}
 
 	// Three tens on the top row at the top bet: a win of 390.
 	static void WinAtTheTopBet()
 	{
-		Tap("maxBetButton", 1f);
+		Play.Tap("maxBetButton", 1f);
 		GameHost.Execute("click SpinButton");
 		SlotMachine machine = SlotsEngine.Instance.machine;
 		for (int reel = 0; reel < 3; reel++)
@@ -40,7 +34,7 @@ public class ProgressionMoreTests
 		WinAtTheTopBet();
 		decimal won = decimal.Parse(Regex.Match(GameHost.Screen(), @"WinLabel: ([\d,]+)").Groups[1].Value, System.Globalization.NumberStyles.Any);
 		string hud = GameHost.Screen();
-		Tap("bigWinBox", 1f);
+		Play.Tap("bigWinBox", 1f);
 		string shown = GameHost.Screen();
 
 		Assert.InRange(won, 200, 599);
@@ -59,15 +53,15 @@ public class ProgressionMoreTests
 		Play.Start();
 		World.RunFor(3f);
 		App.Player.AddCredits(10000000m - 10000m, Events.DO_NOT_TRACK);
-		Tap("HighRollerButton", 1f);
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("HighRollerButton", 1f);
+		Play.Tap("CasinoDeluxe", 5f);
 		string lowest = GameHost.Screen();
-		Tap("maxBetButton", 1f);
+		Play.Tap("maxBetButton", 1f);
 		string top = GameHost.Screen();
-		Tap("BackButton", 5f);
-		Tap("HighRollerButton", 1f);
-		Tap("CasinoDeluxe", 5f);
-		Tap("maxBetButton", 1f);
+		Play.Tap("BackButton", 5f);
+		Play.Tap("HighRollerButton", 1f);
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("maxBetButton", 1f);
 
 		Assert.Contains("betLabel: 1,000\n", lowest);
 		Assert.Contains("betLabel: 100,000\n", top);
@@ -101,13 +95,13 @@ public class ProgressionMoreTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("ProfileButton", 2f);
+		Play.Tap("ProfileButton", 2f);
 		string before = GameHost.Screen();
-		Tap("backButton", 2f);
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("backButton", 2f);
+		Play.Tap("CasinoDeluxe", 5f);
 		WinAtTheTopBet();
-		Tap("BackButton", 5f);
-		Tap("ProfileButton", 2f);
+		Play.Tap("BackButton", 5f);
+		Play.Tap("ProfileButton", 2f);
 		string after = GameHost.Screen();
 
 		Assert.Contains("levelNameLabel: ROOKIE", before);
@@ -140,7 +134,7 @@ public class ProgressionMoreTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("CasinoDeluxe", 5f);
 		App.Player.AddCredits(credits - App.Player.credits, Events.DO_NOT_TRACK);
 		FD.Execute<HighRollerManager>("toggleHighRollerMode");
 		SlotMachine machine = SlotsEngine.Instance.machine;

@@ -8,17 +8,11 @@ using Xunit;
 
 public class ProgressionTests
 {
-	static void Tap(string name, float seconds)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(seconds);
-	}
-
 	static void EnterCasinoDeluxeAtLevel(int level)
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe", 5f);
+		Play.Tap("CasinoDeluxe", 5f);
 		App.Player.level = level;
 		Economy.setLevel(level);
 	}
@@ -28,13 +22,13 @@ public class ProgressionTests
 	{
 		EnterCasinoDeluxeAtLevel(14);
 		App.Player.experience = Economy.xpNeeded - 1;
-		Tap("SpinButton", 10f);
-		Tap("collectButton", 2f);
+		Play.Tap("SpinButton", 10f);
+		Play.Tap("collectButton", 2f);
 		string offer = GameHost.Screen();
 		string[] perks = Regex.Matches(offer, @"iconSprite: sprite perk_(\w+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 
-		Tap("perkB/checkBox", 0.5f);
-		Tap("activateButton", 1f);
+		Play.Tap("perkB/checkBox", 0.5f);
+		Play.Tap("activateButton", 1f);
 
 		Assert.Contains("PICK A FREE PERK!", offer);
 		Assert.Equal(new[] { "Double_Up", "TimedSale1_RespinOrFreespin" }, perks.OrderBy(p => p));
@@ -53,9 +47,9 @@ public class ProgressionTests
 		EnterCasinoDeluxeAtLevel(11);
 		bool lockedBefore = FeatureLocker.IsFeatureUnlocked(FeatureLockerConfig.FeatureNames.CLUBS);
 		App.Player.experience = Economy.xpNeeded - 1;
-		Tap("SpinButton", 10f);
+		Play.Tap("SpinButton", 10f);
 		string game = GameHost.Screen();
-		Tap("BackButton", 5f);
+		Play.Tap("BackButton", 5f);
 		string lobby = GameHost.Screen();
 
 		Assert.False(lockedBefore);
@@ -79,9 +73,9 @@ public class ProgressionTests
 		World.RunFor(10f);
 		decimal won = Game.DubZilch.last_awarded_amount;
 		decimal credits = App.Player.credits;
-		Tap("Button_DoubleUp", 1f);
+		Play.Tap("Button_DoubleUp", 1f);
 		string offer = GameHost.Screen();
-		Tap("doubleButton", 1f);
+		Play.Tap("doubleButton", 1f);
 		string result = GameHost.Screen();
 		bool doubled = result.Contains("You Doubled Up!");
 

@@ -8,26 +8,20 @@ using Xunit;
 
 public class SalesTests
 {
-	static void Tap(string name)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(1f);
-	}
-
 	static void Buy(string item, bool paid = true)
 	{
-		Tap("Credits/MoreButton");
+		Play.Tap("Credits/MoreButton");
 		AppStore.paid = paid;
 		try
 		{
-			Tap(item);
+			Play.Tap(item);
 		}
 		finally
 		{
 			AppStore.paid = false;
 		}
-		Tap(paid ? "receiptButton" : "messageButton");
-		Tap("storeFront/closeButton");
+		Play.Tap(paid ? "receiptButton" : "messageButton");
+		Play.Tap("storeFront/closeButton");
 	}
 
 	[Fact]
@@ -35,12 +29,12 @@ public class SalesTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe");
+		Play.Tap("CasinoDeluxe");
 		World.RunFor(4f);
 		PlayerScore.Instance.SetCredits(30m);
 
-		Tap("SpinButton");
-		Tap("storeButton");
+		Play.Tap("SpinButton");
+		Play.Tap("storeButton");
 		string store = GameHost.Screen();
 
 		Assert.DoesNotContain("OUT OF CREDITS", store);
@@ -57,12 +51,12 @@ public class SalesTests
 		App.Player.TotalPurchase = 99.99f;
 		App.Player.LastPurchasePrice = 99.99f;
 		World.RunFor(3f);
-		Tap("spinButton");
+		Play.Tap("spinButton");
 		World.RunFor(16f);
-		Tap("continueButton");
-		Tap("closeButton");
+		Play.Tap("continueButton");
+		Play.Tap("closeButton");
 
-		Tap("SaleButton");
+		Play.Tap("SaleButton");
 		string offered = GameHost.Screen();
 		DateTimeCheat.offset = TimeSpan.FromMinutes(1);
 		World.RunFor(1f);
@@ -105,14 +99,14 @@ public class SalesTests
 		Play.Start(prefs);
 		DateTimeCheat.offset = friday - DateTime.Now;
 		World.RunFor(3f);
-		Tap("spinButton");
+		Play.Tap("spinButton");
 		World.RunFor(16f);
-		Tap("continueButton");
-		Tap("collectButton");
+		Play.Tap("continueButton");
+		Play.Tap("collectButton");
 		World.RunFor(2f);
 		string gift = GameHost.Screen();
 		decimal before = App.Player.credits;
-		Tap("collectGiftButton");
+		Play.Tap("collectGiftButton");
 
 		Assert.Contains("giftAmountLabel: 600", gift);
 		Assert.Equal(600m + VipHandler.Instance.GetAdditionalAmountByAmount(600m, false), App.Player.credits - before);

@@ -16,18 +16,12 @@ public class SocialTests
 		World.RunFor(1f);
 	}
 
-	static void Tap(string name)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(1f);
-	}
-
 	[Fact]
 	public void TheLobbysProfileButtonOpensThePlayersOwnProfileFromTheServerAndBackClosesIt()
 	{
 		StartInTheLobby();
 
-		Tap("ProfileButton");
+		Play.Tap("ProfileButton");
 		World.RunFor(1f);
 		string shown = GameHost.Screen();
 
@@ -36,7 +30,7 @@ public class SocialTests
 		Assert.Contains("LevelLabel: 1", shown);
 		Assert.Contains("background: sprite PurpleButton\n              label: PROFILE", shown);
 		Assert.DoesNotContain("LOADING", shown);
-		Tap("backButton");
+		Play.Tap("backButton");
 		Assert.DoesNotContain("label: PROFILE", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
@@ -47,7 +41,7 @@ public class SocialTests
 		StartInTheLobby();
 		Server.Stop();
 
-		Tap("ProfileButton");
+		Play.Tap("ProfileButton");
 		World.RunFor(2f);
 
 		Assert.Contains("messageLabel: No Internet Connection", GameHost.Screen());
@@ -59,10 +53,10 @@ public class SocialTests
 	{
 		OpenAnnsProfile();
 		string shown = GameHost.Screen();
-		Tap("FollowButton");
+		Play.Tap("FollowButton");
 		World.RunFor(1f);
 		string followed = GameHost.Screen();
-		Tap("FollowingButton");
+		Play.Tap("FollowingButton");
 		World.RunFor(1f);
 
 		Assert.Contains("PlayerNameLabel: Ann", shown);
@@ -79,7 +73,7 @@ public class SocialTests
 	{
 		StartInTheLobby();
 		Server.Put("/api/social/profile/7", new Dictionary<string, object> { { "name", "Ann" }, { "level", 12 } });
-		Tap("ProfileButton");
+		Play.Tap("ProfileButton");
 		UIPlayerProfileHandler.ShowPlayerProfile("7");
 		World.RunFor(2f);
 	}
@@ -94,15 +88,15 @@ public class SocialTests
 	{
 		OpenAnnsProfile();
 
-		Tap("ProfileHeader/settingsButton");
+		Play.Tap("ProfileHeader/settingsButton");
 		string popup = GameHost.Screen();
-		Tap("Switch");
-		Tap("CloseButton");
+		Play.Tap("Switch");
+		Play.Tap("CloseButton");
 		World.RunFor(1f);
 		bool blocked = SocialManager.Instance.IsBlockedPlayer("7");
-		Tap("ProfileHeader/settingsButton");
+		Play.Tap("ProfileHeader/settingsButton");
 		string list = GameHost.Screen();
-		Tap("Plate1");
+		Play.Tap("Plate1");
 		World.RunFor(1f);
 
 		Assert.Contains("PlayerNameLabel: Ann\n          Switch: sprite switch_block\n            Button: sprite switch_knob\n          OffText: NOT BLOCKED", popup);
@@ -119,9 +113,9 @@ public class SocialTests
 	{
 		OpenAnnsProfile();
 
-		Tap("WriteButton");
+		Play.Tap("WriteButton");
 		string popup = GameHost.Screen();
-		Tap("postButton");
+		Play.Tap("postButton");
 		World.RunFor(1f);
 
 		Assert.Contains("playerNameLabel: Ann\n          messageLabel: Good luck!", popup);

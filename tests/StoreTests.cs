@@ -8,21 +8,15 @@ using Xunit;
 
 public class StoreTests
 {
-	static void Tap(string name)
-	{
-		Assert.Equal("", GameHost.Execute("click " + name));
-		World.RunFor(1f);
-	}
-
 	[Fact]
 	public void TheLobbysMoreCreditsButtonOpensTheStoreWithItsPackagesAndItsCloseButtonClosesIt()
 	{
 		Play.Start();
 		World.RunFor(3f);
 
-		Tap("Credits/MoreButton");
+		Play.Tap("Credits/MoreButton");
 		string open = GameHost.Screen();
-		Tap("storeFront/closeButton");
+		Play.Tap("storeFront/closeButton");
 
 		Assert.Contains("VipBonusLabel: +20% ON FIRST PURCHASE", open);
 		Assert.Contains("valueLabel: 24,000\n              regPriceLabel: $1.99", open);
@@ -36,16 +30,16 @@ public class StoreTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("CasinoDeluxe");
+		Play.Tap("CasinoDeluxe");
 		World.RunFor(4f);
 
-		Tap("Credits/MoreButton");
+		Play.Tap("Credits/MoreButton");
 		int asked = AppStore.requests.Count;
-		Tap("store_item_credits_4");
+		Play.Tap("store_item_credits_4");
 		string failed = GameHost.Screen();
-		Tap("messageButton");
-		Tap("store_item_credits_4");
-		Tap("messageButton");
+		Play.Tap("messageButton");
+		Play.Tap("store_item_credits_4");
+		Play.Tap("messageButton");
 
 		Assert.Equal(Scenes.Game, Application.loadedLevelName);
 		Assert.Equal(new[] { "slots_credits4", "slots_credits4" }, AppStore.requests.Skip(asked));
@@ -62,11 +56,11 @@ public class StoreTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Tap("Credits/MoreButton");
+		Play.Tap("Credits/MoreButton");
 		AppStore.paid = true;
 		try
 		{
-			Tap("store_item_credits_1");
+			Play.Tap("store_item_credits_1");
 		}
 		finally
 		{
