@@ -11,11 +11,14 @@ namespace Host
 	{
 		public const string First = GameSceneEnum.MAIN_MENU_SCENE_NAME;
 		public const string Game = "SlotsGame";
+		// The same scene as the debug tools name it: the settings' gamePathName and "_Game".
+		public const string GameByPath = "BonusWheels_Game";
 
 		public static void Register()
 		{
 			foreach (string scene in new[] { First, Game })
 				World.RegisterScene(scene, () => Build(scene));
+			World.RegisterScene(GameByPath, () => Build(Game));
 		}
 
 		static void Build(string scene)

@@ -75,6 +75,31 @@ public static bool		playing = false;
 		}
 	}
 	
+	public void SpinAgain()
+	{
+		if ( !playing )
+			return;
+		if ( SlotsEngine.Instance.IsIdle() )
+			SlotsEngine.Instance.PlayerPressSpinButton();
+		else
+			Invoke( "SpinAgain", 0.5f );
+	}
+	
+	public void OnSpinStarted( Notification notification )
+	{
+		spinsPlayed++;
+		spinsLeft--;
+		updateInfoLabel();
+	}
+	
+	public void OnSpinEnded( Notification notification )
+	{
+		if ( playing && spinsLeft > 0 )
+			Invoke( "SpinAgain", 0.5f );
+		else if ( playing )
+			backButtonForLevelChange.SendMessage( "OnClick" );
+	}
+	
 	public void OnMiniGameComplete( Notification notification )
 	{
 		stairwaysPlayed++;

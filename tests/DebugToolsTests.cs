@@ -1,0 +1,56 @@
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class DebugToolsTests
+{
+	// A device on the company's list of test devices (its id is the first of AllowedDevices' list).
+	static void StartOnATestDevice()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "bonuswheels-test-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(prefs);
+		File.WriteAllText(Path.Combine(prefs, "device_id"), "an-dc8bf509fef6164f");
+		Play.Start(prefs);
+		World.RunFor(3f);
+	}
+
+	[Fact]
+	public void TheLevelSelectOpensAMachineThatIsStillLocked()
+	{
+		StartOnATestDevice();
+		Play.Tap("DebugButton");
+		Assert.Contains("levelNameLabel: Knight", GameHost.Screen());
+
+		Play.Tap("DebugLevelSelectButton(Clone)001", 6f);
+
+		Assert.Equal("BonusWheels_Game", Application.loadedLevelName);
+		Assert.IsType<KnightSlotMachine>(SlotsEngine.Instance.machine);
+		Assert.Contains("SpinButton: sprite button_spin", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void AutoPlaySpinsByItself()
+	{
+		StartOnATestDevice();
+		Play.Tap("CasinoDeluxe", 5f);
+
+		Play.Tap("AutoPlayButton", 15f);
+
+		Assert.NotEqual(10000m, App.Player.credits);
+		Assert.InRange(AutoPlaySelf.spinsPlayed, 3, 14);
+		Assert.Contains("infoLabel: Total Spins: " + AutoPlaySelf.spinsPlayed, GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheDebugPanelIsHiddenOnOtherDevices()
+	{
+		Play.Start();
+		World.RunFor(3f);
+
+		Assert.DoesNotContain("DebugButton", GameHost.Screen());
+	}
+}
