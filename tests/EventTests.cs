@@ -6,15 +6,20 @@ using Xunit;
 
 public class EventTests
 {
+	static Dictionary<string, object> Reward(string name, long target, long credits)
+	{
+		return new Dictionary<string, object> { { "name", name }, { "target", target }, { "credits", credits } };
+	}
+
 	[Fact]
-	public void TheServersEventIsOfferedInTheLobbyItsMachineSpinsOnExchangedTicketsAndAWinReachesItsReward()
+	public void TheServersEventIsOfferedInTheLobbyItsModeButtonOpensItsMachineATicketBuysSpinsAndAWinReachesItsReward()
 	{
 		Play.Start();
 		GameServer.Server.Put("/api/game_events", new Dictionary<string, object> { { "events", new List<object> { new Dictionary<string, object>
 		{
 			{ "type", "WinningsTarget" }, { "end", DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400 }, { "tickets", 2 },
 			{ "exchange", new Dictionary<string, object> { { "Play Credits", 5 } } },
-			{ "rewards", new List<object> { new Dictionary<string, object> { { "name", "First" }, { "target", 1L }, { "credits", 500L } } } },
+			{ "rewards", new List<object> { Reward("Bronze", 1, 500), Reward("Silver", 1000, 5000), Reward("Gold", 10000, 50000) } },
 		} } } });
 		World.RunFor(3f);
 		Play.Tap("spinButton", 17f);
@@ -23,7 +28,9 @@ public class EventTests
 		string lobby = GameHost.Screen();
 		Play.Tap("PlayEventButton", 8f);
 		GameEvent gameEvent = SlotsEngine.Instance.currentGameEvent;
-		SlotsEngine.Instance.ExchangeSpinWithHardCurrency();
+		Play.Tap("SpinButton");
+		string outOfSpins = GameHost.Screen();
+		Play.Tap("ExchangeButton");
 		decimal credits = App.Player.credits;
 
 		Play.Tap("SpinButton", 0f);
@@ -33,12 +40,17 @@ public class EventTests
 				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
 		machine.Tally();
 		World.RunFor(10f);
+		Play.Tap("PrizesButton");
+		string hud = GameHost.Screen();
 
 		Assert.Contains("nameLabel: Casino Royale\n      stateLabel: LIMITED TIME", lobby);
 		Assert.Contains("timerLabel: 00:23:59:5", lobby);
 		Assert.Equal(GameEventsManager.Instance.getEvent(GameEvent.Type.WinningsTarget), gameEvent);
-		Assert.Equal(1, gameEvent.hardCurrencyAmount);
-		Assert.Equal(4, gameEvent.softCurrencies["Play Credits"]);
+		Assert.Contains("Tooltip: Out of spins", outOfSpins);
+		Assert.Contains("scoreLabel: SCORE: " + machine.finalCreditPayout + "\n  targetLabel: TARGET: 1,000\n  totalNumberOfSpinsLabel: 4\nSPINS", hud);
+		Assert.Contains("totalNumberOfTicketsLabel: 1", hud);
+		Assert.Contains("nameLabel: BRONZE\n        targetLabel: 1\n        prizeLabel: 500\n", hud);
+		Assert.DoesNotContain("betLabel", hud);
 		Assert.Equal(machine.finalCreditPayout, gameEvent.softCurrencies["Winnings"]);
 		Assert.Equal(GameEventReward.Completion.Completed, gameEvent.rewards[0].completion);
 		Assert.Equal(credits + 500, App.Player.credits);

@@ -25,6 +25,19 @@ public class TournamentTests
 		return BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
 	}
 
+	// A spin whose reels show three "10" on the top line.
+	static SlotMachine WinningSpin()
+	{
+		GameHost.Execute("click SpinButton");
+		SlotMachine machine = SlotsEngine.Instance.machine;
+		for (int reel = 0; reel < 5; reel++)
+			for (int row = 0; row < 4; row++)
+				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
+		machine.Tally();
+		World.RunFor(10f);
+		return machine;
+	}
+
 	[Fact]
 	public void TheServersTournamentRunsOnItsMachineASpinsWinMovesThePlayerPastABotAndTheEndPaysByPlace()
 	{
@@ -37,13 +50,7 @@ public class TournamentTests
 		World.RunFor(1f);
 		string before = Label("nameLabel") + " " + Label("placeLabel");
 
-		GameHost.Execute("click SpinButton");
-		SlotMachine machine = SlotsEngine.Instance.machine;
-		for (int reel = 0; reel < 5; reel++)
-			for (int row = 0; row < 4; row++)
-				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
-		machine.Tally();
-		World.RunFor(10f);
+		SlotMachine machine = WinningSpin();
 		string after = Label("placeLabel") + " " + Label("prizeLabel");
 		decimal credits = App.Player.credits;
 		tournament.timeEnd = DateTime.Now.AddSeconds(-1);
@@ -57,6 +64,27 @@ public class TournamentTests
 		Assert.Equal(credits + 1000, App.Player.credits);
 		Assert.Equal("You finished 2nd and won 1,000!", Label("resultLabel"));
 		Assert.NotSame(tournament, BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe"));
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void AJoinedTournamentAndItsScoreAreThereAfterARestart()
+	{
+		StartWithServerTournament();
+		string prefs = Environment.GetEnvironmentVariable("BONUSWHEELS_PREFS");
+		GameHost.Execute("click CasinoDeluxe");
+		World.RunFor(5f);
+		decimal score = WinningSpin().finalCreditPayout;
+		BYOCTournamentManager.Instance.lastSaved = DateTime.MinValue;
+		GameHost.Execute("quit");
+
+		Play.Start(prefs);
+		World.RunFor(5f);
+		BYOCTournament tournament = BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
+
+		Assert.True(score > 0);
+		Assert.Equal("Deluxe Tournament", tournament.name);
+		Assert.Equal(score, tournament.playerScore);
 		Assert.Empty(World.Errors);
 	}
 

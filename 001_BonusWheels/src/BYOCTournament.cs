@@ -566,14 +566,14 @@ public class BYOCTournament
 			botPlayRate = decimal.Parse(data["bpr"].ToString());
 			botDropOutChance = decimal.Parse(data["bdoc"].ToString());
 			newBotInterval = decimal.Parse(data["nbi"].ToString());
-			newBotCountBase = (int)data["nbcb"];
-			newBotCountRange = (int)data["nbcr"];
+			newBotCountBase = Convert.ToInt32(data["nbcb"]);
+			newBotCountRange = Convert.ToInt32(data["nbcr"]);
 			List<object>o = (List<object>)data["ml"];
 			foreach (string machine in o)
 			{
 				machineList.Add(machine);
 			}
-			totalPlayers = (int)data["tp"];
+			totalPlayers = Convert.ToInt32(data["tp"]);
 
 			firstPlayed = data.ContainsKey("fp") ? DateTime.Parse(data["fp"].ToString()) : DateTime.MinValue;
 			lastMachinePlayed = data.ContainsKey("lmp") ? (string)data["lmp"] : "none";
@@ -581,7 +581,7 @@ public class BYOCTournament
 			if (data.ContainsKey("bpw"))
 			{
 				List<object> jsonBPW = (List<object>)data["bpw"];
-				List<int> bpw = jsonBPW.Select(item => (int)item).ToList();
+				List<int> bpw = jsonBPW.Select(item => Convert.ToInt32(item)).ToList();
 				setupBotProfileWeights(bpw);
 			}
 			else

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 
-// Announces a running game event: its time left and a button that opens the event's machine. Closing it lets the
-// events controller announce the next event.
+// Announces a running game event: its time left and the event's mode button, which opens the event's machine.
+// Closing it lets the events controller announce the next event.
 public class EventsPromoPopup : MonoBehaviour
 {
 	[SerializeField] private UILabel timerLabel;
@@ -15,7 +15,7 @@ public class EventsPromoPopup : MonoBehaviour
 
 	void Awake()
 	{
-		UIEventListener.Get(playButton).onClick += OnPlay;
+		UIEventListener.Get(playButton).onClick += OnClose;
 		UIEventListener.Get(closeButton).onClick += OnClose;
 	}
 
@@ -23,6 +23,7 @@ public class EventsPromoPopup : MonoBehaviour
 	{
 		gameEvent = currEvent;
 		eventSprite.spriteName = "Event_" + currEvent.type + "_Promo";
+		playButton.GetComponent<EventsModeButton>().SetupButton((int)currEvent.type);
 		UpdateTimer();
 		OtherWindowsManager.Instance.ShowWindow(gameObject, 128);
 	}
@@ -47,16 +48,6 @@ public class EventsPromoPopup : MonoBehaviour
 		timerLabel.text = left.TotalSeconds > 0
 			? string.Format("{0:00}:{1:00}:{2:00}:{3:00}", left.Days, left.Hours, left.Minutes, left.Seconds)
 			: Localization.Localize("event_ended_lower", "Event Ended").ToUpper();
-	}
-
-	private void OnPlay(GameObject sender)
-	{
-		LevelDefinition level = Array.Find(LevelManager.Instance.levels, l => l.isGameEvent && l.gameEventType == gameEvent.type);
-		OnClose(sender);
-		if (level != null && MonoSingleton<MachineStateManager_03>.Instance != null)
-		{
-			MonoSingleton<MachineStateManager_03>.Instance.ClickAMachine(level.levelName);
-		}
 	}
 
 	private void OnClose(GameObject sender)

@@ -1,12 +1,13 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using pririto.storage;
 
 // The game events: their definitions come from the server (and are cached for the next start), each event's
-// progress is kept on the device; the lobby asks the server again whenever its machines are created. An event
-// machine that is loaded plays its event while the event runs.
+// progress is kept on the device; the lobby asks the server again whenever its machines are created. An event mode
+// button opens its event's machine, which plays the event with the machine's event panel while the event runs.
 public class GameEventsManager : MonoSingleton<GameEventsManager>
 {
 	public const string EventsUrl = "/api/game_events";
@@ -26,6 +27,7 @@ public class GameEventsManager : MonoSingleton<GameEventsManager>
 		}
 		DontDestroyOnLoad(gameObject);
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnMachinesCreated");
+		NotificationCenter.DefaultCenter.AddObserver(this, "EventButtonTrigger");
 	}
 
 	void Start()
@@ -75,6 +77,16 @@ public class GameEventsManager : MonoSingleton<GameEventsManager>
 		NotificationCenter.DefaultCenter.PostNotification(this, OnEventsLoaded);
 	}
 
+	private void EventButtonTrigger(Notification n)
+	{
+		GameEvent.Type type = (GameEvent.Type)n.data["modeButton"];
+		LevelDefinition level = Array.Find(LevelManager.Instance.levels, l => l.isGameEvent && l.gameEventType == type);
+		if (level != null && getEvent(type) != null && MonoSingleton<MachineStateManager_03>.Exists)
+		{
+			MachineStateManager_03.Instance.ClickAMachine(level.levelName);
+		}
+	}
+
 	public List<GameEvent> getActiveEvents()
 	{
 		return events.FindAll(e => e.IsActive);
@@ -102,12 +114,19 @@ public class GameEventsManager : MonoSingleton<GameEventsManager>
 		if (gameEvent != null)
 		{
 			SlotsEngine.Instance.ActivateGameEvent(gameEvent);
-			NotificationCenter.DefaultCenter.PostNotification(this, "OnGameEventUIEnabled");
+			Instantiate(Resources.Load<GameObject>("prefabs/Events/" + level.levelName));
+			// once the scene's objects have started and listen
+			Invoke("EnableEventUI", 0f);
 		}
 		else if (MonoSingleton<SlotsEngine>.Exists && SlotsEngine.Instance.currentGameEvent != null)
 		{
 			storeData();
 			SlotsEngine.Instance.DeactivateGameEvent();
 		}
+	}
+
+	private void EnableEventUI()
+	{
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnGameEventUIEnabled");
 	}
 }
