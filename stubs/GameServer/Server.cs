@@ -137,7 +137,8 @@ namespace GameServer
 			string user = parameters.TryGetValue("user_id", out object u) ? u.ToString() : "";
 			string member = parameters.TryGetValue("membership_id", out object m) && m != null && m.ToString() != "me" ? m.ToString() : user;
 			var answer = new Dictionary<string, object> { { "success", true } };
-			if (socialObject == "profile")
+			string what = socialObject.Split('/')[0];
+			if (what == "profile")
 			{
 				string path = SocialPath + "profile/" + member;
 				Dictionary<string, object> profile;
@@ -145,17 +146,69 @@ namespace GameServer
 				{
 					if (method == "GET")
 						return new Dictionary<string, object> { { "success", false } };
-					documents[path] = profile = new Dictionary<string, object>();
+					documents[path] = profile = new Dictionary<string, object> { { "name", "Player" } };
 				}
 				if (method != "GET")
 					foreach (KeyValuePair<string, object> p in parameters.Where(p => !socialRequestKeys.Contains(p.Key)))
 						profile[p.Key] = p.Value;
 				answer["membership"] = Membership(profile, member, member == user);
+				Relations(answer, user, member);
 			}
-			else if (socialObject == "online")
+			else if (what == "online")
 				answer["online"] = documents.Where(d => d.Key.StartsWith(SocialPath + "profile/") && d.Key != SocialPath + "profile/" + user)
 					.Select(d => (object)Membership(d.Value, d.Key.Substring(SocialPath.Length + 8), false)).ToList();
+			else if (what == "wall_posts" && method == "POST")
+				List("wall_posts", member).Add(new Dictionary<string, object> { { "poster", user }, { "message", parameters["message"] }, { "timestamp", (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() } });
+			else if (what == "donations" && method == "POST")
+				List("donations", member).Add(new Dictionary<string, object> { { "donor", user }, { "uncollected", parameters["amount"] } });
+			else if (what == "donations" && method == "DELETE")
+				List("donations", user).ForEach(d => ((Dictionary<string, object>)d)["collected"] = true);
+			else if (what == "follows" || what == "blocks")
+			{
+				List<object> list = List(what, user);
+				list.Remove(member);
+				if (method == "POST")
+					list.Add(member);
+			}
 			return answer;
+		}
+
+		// A member's relations as the profile answer lists them: ids, with "me" for the asking player's own, and the
+		// memberships of every member named.
+		static void Relations(Dictionary<string, object> answer, string user, string member)
+		{
+			var named = new HashSet<string>();
+			System.Func<object, object> id = i =>
+			{
+				named.Add(i.ToString());
+				return i.ToString() == user ? "me" : i.ToString();
+			};
+			List<object> donations = List("donations", member);
+			answer["followers"] = documents.Where(d => d.Key.StartsWith(SocialPath + "follows/") && ((List<object>)d.Value["list"]).Contains(member))
+				.Select(d => id(d.Key.Substring(SocialPath.Length + 8))).ToList();
+			answer["following"] = List("follows", member).Select(f => (object)new Dictionary<string, object> { { "following", id(f) } }).ToList();
+			answer["wall_posts"] = List("wall_posts", member).Cast<Dictionary<string, object>>()
+				.Select(w => (object)new Dictionary<string, object>(w) { ["poster"] = id(w["poster"]) }).ToList();
+			answer["monthly_donors"] = donations.Cast<Dictionary<string, object>>().GroupBy(d => d["donor"].ToString())
+				.Select(g => (object)new Dictionary<string, object> { { "donor", id(g.Key) }, { "monthly", g.Sum(d => decimal.Parse(d["uncollected"].ToString())) } }).ToList();
+			if (member == user)
+			{
+				answer["blocked"] = List("blocks", user).Select(id).ToList();
+				answer["uncollected_donations"] = donations.Cast<Dictionary<string, object>>().Where(d => !d.ContainsKey("collected"))
+					.Select(d => (object)new Dictionary<string, object>(d) { ["donor"] = id(d["donor"]) }).ToList();
+			}
+			answer["related_memberships"] = named.Where(n => n != user)
+				.Select(n => (object)Membership(documents.TryGetValue(SocialPath + "profile/" + n, out var p) ? p : new Dictionary<string, object>(), n, false)).ToList();
+		}
+
+		// The list kept for a member under one social object (wall posts on their wall, members they follow or block,
+		// donations they received).
+		static List<object> List(string socialObject, string member)
+		{
+			string path = SocialPath + socialObject + "/" + member;
+			if (!documents.ContainsKey(path))
+				documents[path] = new Dictionary<string, object> { { "list", new List<object>() } };
+			return (List<object>)documents[path]["list"];
 		}
 
 		static Dictionary<string, object> Membership(Dictionary<string, object> profile, string member, bool me)

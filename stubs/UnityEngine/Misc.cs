@@ -102,7 +102,7 @@ namespace UnityEngine
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(methodName) : default(T);
 		}
 	}
 

@@ -70,6 +70,7 @@ namespace UnityEngine
 			{
 				ScriptableObject data = (ScriptableObject)FromJson(System.Text.Json.JsonDocument.Parse(File.ReadAllText(text)).RootElement, type);
 				data.name = Path.GetFileName(path);
+				Cloner.FillData(data);
 				return data;
 			}
 			return Placeholder(type, Path.GetFileName(path));
@@ -82,6 +83,8 @@ namespace UnityEngine
 				return null;
 			if (type == typeof(string))
 				return e.ToString();
+			if (typeof(Object).IsAssignableFrom(type) && e.ValueKind == System.Text.Json.JsonValueKind.String)
+				return Load(e.GetString(), type);
 			if (type.IsEnum)
 				return e.ValueKind == System.Text.Json.JsonValueKind.String ? Enum.Parse(type, e.GetString()) : Enum.ToObject(type, e.GetInt32());
 			if (type.IsPrimitive || type == typeof(decimal))

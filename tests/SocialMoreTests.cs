@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class SocialMoreTests
+{
+	static string StartInTheLobby(string prefs = null)
+	{
+		prefs = Play.Start(prefs);
+		World.RunFor(3f);
+		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
+		World.RunFor(1f);
+		return prefs;
+	}
+
+	static Dictionary<string, object> Listed(params object[] items)
+	{
+		return new Dictionary<string, object> { { "list", items.ToList() } };
+	}
+
+	// Ann (member 7) and the player (member 1) follow each other.
+	static void AnnIsAFriend()
+	{
+		Server.Put("/api/social/profile/7", new Dictionary<string, object> { { "name", "Ann" }, { "level", 12 } });
+		Server.Put("/api/social/follows/7", Listed("1"));
+		Server.Put("/api/social/follows/1", Listed("7"));
+	}
+
+	[Fact]
+	public void ThePlayerChangesTheAvatarAndKeepsItAfterARestart()
+	{
+		string prefs = StartInTheLobby();
+
+		Play.Tap("ProfileButton", 2f);
+		Play.Tap("ProfileHeader/avatarSlot");
+		Play.Tap("changeAvatarButton");
+		string picker = GameHost.Screen();
+		Play.Tap("RightArrow");
+		Play.Tap("selectButton");
+		string edited = GameHost.Screen();
+		StartInTheLobby(prefs);
+
+		Assert.Contains("Avatar0: sprite avatar_0\n              Avatar1: sprite avatar_1", picker);
+		Assert.Contains("avatarSprite: sprite avatar_1\n          changeAvatarButton", edited);
+		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_1", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void APostOnAnotherPlayersWallIsReadBackWithTheirProfile()
+	{
+		StartInTheLobby();
+		AnnIsAFriend();
+		Play.Tap("ProfileButton");
+		UIPlayerProfileHandler.ShowPlayerProfile("7");
+		World.RunFor(2f);
+
+		Play.Tap("WriteButton");
+		Play.Tap("postButton", 2f);
+		string wall = GameHost.Screen();
+
+		Assert.Contains("label: WALL\n              detailLabel: 1", wall);
+		Assert.Contains("\n                messageLabel: Good luck!", wall);
+		Assert.Equal("me", SocialManager.Instance.GetCachedProfile("7").WallPosts.Single().MemberId);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void ThePlayerDonatesAShareOfAWinToAFriendChosenInTheGame()
+	{
+		StartInTheLobby();
+		AnnIsAFriend();
+		Play.Tap("ProfileButton");
+		Play.Tap("backButton");
+		Play.Tap("CasinoDeluxe", 5f);
+
+		Play.Tap("DonateButton");
+		string list = GameHost.Screen();
+		Play.Tap("Plate1");
+		GameHost.Execute("click SpinButton");
+		SlotMachine machine = SlotsEngine.Instance.machine;
+		string[] reels = "10 02 03 04,10 05 06 07,10 08 09 02,03 04 05 06,07 08 09 02".Split(',');
+		for (int reel = 0; reel < 5; reel++)
+			for (int row = 0; row < 4; row++)
+				machine.SetSymbol(reel, row, reels[reel].Split(' ')[row]);
+		machine.Tally();
+		World.RunFor(10f);
+
+		Assert.Contains("playerNameLabel: Ann", list);
+		Assert.Equal(26m, machine.finalCreditPayout);
+		Assert.Equal(10000m - 50m + 26m - 2m, App.Player.credits);
+		Assert.Contains(Server.Requests(), r => r.StartsWith("POST /api/social/donations {") && r.Contains("\"membership_id\":\"7\"") && r.Contains("\"amount\":\"2\""));
+		Assert.Empty(World.Errors.Where(e => !e.Message.Contains("FiveOfAKind")));
+	}
+
+	[Fact]
+	public void ConnectingFacebookGivesThePlayerTheirFacebookName()
+	{
+		Facebook.Unity.AccessToken.CurrentAccessToken = null;
+		try
+		{
+			StartInTheLobby();
+
+			Play.Tap("ConnectButton");
+			string lobby = GameHost.Screen();
+			Play.Tap("ProfileButton", 2f);
+			Play.Tap("ProfileHeader/avatarSlot");
+
+			Assert.Contains("LogInWithReadPermissions email,user_friends", Facebook.Unity.FB.Calls);
+			Assert.DoesNotContain("ConnectButton", lobby);
+			Assert.Contains("nameLabel: Test P.", GameHost.Screen());
+			Assert.Empty(World.Errors);
+		}
+		finally
+		{
+			Facebook.Unity.AccessToken.CurrentAccessToken = null;
+		}
+	}
+
+	[Fact]
+	public void TheProfileButtonsBadgeCountsNewWallPostsFollowersAndDonations()
+	{
+		StartInTheLobby();
+		AnnIsAFriend();
+		Server.Put("/api/social/wall_posts/1", Listed(new Dictionary<string, object> { { "poster", "7" }, { "message", "Hi" }, { "timestamp", 100 } }));
+		Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } }));
+
+		Play.Tap("ProfileButton", 2f);
+		Play.Tap("backButton");
+
+		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_0\n      notificationLabel: 3", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	// New activity: wall posts newer than the newest seen at the last fetch, and followers beyond the count seen then.
+	[Theory]
+	[InlineData("", 0, 0, 0, 0)]
+	[InlineData("5,9", 6, 0, 0, 1)]
+	[InlineData("5", 5, 0, 0, 0)]
+	[InlineData("", 0, 3, 1, 2)]
+	[InlineData("", 0, 1, 3, 0)]
+	[InlineData("7,8", 0, 2, 0, 4)]
+	public void NewActivityCountsUnseenWallPostsAndFollowers(string posts, int lastSeenPost, int followers, int seenFollowers, int expected)
+	{
+		Play.Start();
+		PlayerPrefs.SetInt("profile_stats_last_wall_post", lastSeenPost);
+		PlayerPrefs.SetInt("profile_stats_followers", seenFollowers);
+		var answer = new Dictionary<string, object>
+		{
+			{ "success", true },
+			{ "membership", new Dictionary<string, object> { { "m_id", "1" }, { "me", true } } },
+			{ "related_memberships", Enumerable.Range(10, 3).Select(id => (object)new Dictionary<string, object> { { "m_id", id.ToString() } }).ToList() },
+			{ "followers", Enumerable.Range(10, followers).Select(id => (object)id.ToString()).ToList() },
+			{ "wall_posts", posts.Split(',', System.StringSplitOptions.RemoveEmptyEntries).Select(t => (object)new Dictionary<string, object> { { "poster", "10" }, { "timestamp", int.Parse(t) } }).ToList() },
+		};
+
+		SocialManager.Instance.ProcessRequest(new SocialRequest(App.Player, "/api/social/", SocialAction.GET, SocialObject.profile) { MemberId = "me" }, answer);
+
+		Assert.Equal(expected, SocialManager.stats.NewActivity);
+	}
+}
