@@ -46,6 +46,10 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		NGUITools.SetActive(resultsWindow, false);
 		NGUITools.SetActive(birthdayPartyChoice, false);
 		NGUITools.SetActive(spinsGainedLabel.gameObject, false);
+		if (!freeSpinsThunderBuffalo && Engine.machine is ThunderBuffaloSlotMachine)
+		{
+			freeSpinsThunderBuffalo = Resources.FindObjectsOfTypeAll<FreeSpinsThunderBuffalo>()[0];
+		}
 		ShowStatusBar(Engine.machine != null && Engine.machine.GetTokenCount(SlotMachine.SpinType.FREESPIN) > 0);
 	}
 
