@@ -39,6 +39,16 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 
 	private void Start()
 	{
+		if (battleArena == null)
+		{
+			foreach (UIBattleArena arena in Resources.FindObjectsOfTypeAll<UIBattleArena>())
+			{
+				if (arena.transform.parent.gameObject.activeInHierarchy)
+				{
+					battleArena = arena;
+				}
+			}
+		}
 		UIEventListener.Get(freeSpinWindow).onClick += OnFreeSpinWindow;
 		UIEventListener.Get(resultsWindow).onClick += OnResultsWindow;
 		UIEventListener.Get(birthdayPartyChoice).onClick += OnBirthdayPartyChoice;

@@ -1,0 +1,149 @@
+using System.Text.RegularExpressions;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class MachineScreensDTests
+{
+	static SlotsEngine Enter(string machine)
+	{
+		Play.Start();
+		World.RunFor(3f);
+		App.Player.level = 5;
+		MonoSingleton<MachineStateManager_03>.Instance.OnCheckMachineButtonStates();
+		Play.Tap(machine, 5f);
+		return SlotsEngine.Instance;
+	}
+
+	// Runs frames until the screen shows the text (at most two minutes).
+	static string ScreenWhen(string text)
+	{
+		for (int step = 0; step < 480 && !GameHost.Screen().Contains(text); step++)
+			World.RunFor(0.25f);
+		return GameHost.Screen();
+	}
+
+	[Fact]
+	public void ThreeWerewolfBonusSymbolsLockTheBetToWarmUpAndWinningRespinsKeepTheHotStreakAndItsWinningsUntilOneLoses()
+	{
+		SlotsEngine engine = Enter("Werewolf");
+		engine.debugForceMinigame = true;
+		Play.Tap("SpinButton", 0f);
+		string warming = ScreenWhen("HEATING UP");
+		engine.debugForceMinigame = false;
+		engine.debugForceFixed = true;
+		engine.debugFixedResults = new[] { "10", "10", "10", "10", "10" };
+		string hot = ScreenWhen("HOT STREAK");
+		ScreenWhen("winnings: ");
+		World.RunFor(1.5f);
+		string streak = GameHost.Screen();
+		WerewolfSlotMachine machine = (WerewolfSlotMachine)engine.machine;
+		decimal streakTotal = machine.totalFreespinPayout;
+		engine.debugForceFixed = false;
+		string results = ScreenWhen("resultsTotalLabel");
+
+		Assert.Contains("warmingRoot: HEATING UP", warming);
+		Assert.DoesNotContain("HOT STREAK", warming);
+		Assert.DoesNotContain("HEATING UP", hot);
+		Assert.Contains("hotStreakRoot: HOT STREAK", streak);
+		Assert.Contains("winnings: " + streakTotal.ToString("n0"), streak);
+		Assert.True(streakTotal > 0);
+		Assert.Contains("resultsTotalLabel: " + machine.totalFreespinPayout.ToString("n0"), results);
+		Assert.DoesNotContain("HOT STREAK", results);
+		Assert.False(machine.hotStreak);
+		Assert.False(engine.betSelectionLocked);
+		Assert.False(MonoSingleton<ReelsManager>.Instance.GetSymbolObject(0, 0).GetComponentInChildren<SpecialSymbolAnimation>(true).gameObject.activeSelf);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void SevenWildsAndTopSymbolsOnPlatoLockForThreeRespinsThatTheIndicatorCountsDown()
+	{
+		SlotsEngine engine = Enter("Plato");
+		engine.debugForceWildCount = 8;
+		Play.Tap("SpinButton", 0f);
+		string locked = ScreenWhen("LOCKED IN");
+		engine.debugForceWildCount = 0;
+		PlatoSlotMachine machine = (PlatoSlotMachine)engine.machine;
+		int respins = machine.respinFeatureSpins;
+		string respin = ScreenWhen("respins: 2");
+		ScreenWhen("respins: 0");
+		for (int step = 0; step < 480 && !engine.IsIdle(); step++)
+			World.RunFor(0.25f);
+
+		Assert.Equal(3, respins);
+		Assert.Contains("unlockedWild: sprite new_wild", locked);
+		Assert.Contains("respinsCounterGroup: RESPINS", locked);
+		Assert.Contains("respins: 3", locked);
+		Assert.Contains("lockedIn: LOCKED IN", respin);
+		Assert.DoesNotContain("LOCKED IN", GameHost.Screen());
+		Assert.DoesNotContain("RESPINS", GameHost.Screen());
+		Assert.Equal(0, machine.respinFeatureSpins);
+		Assert.True(engine.IsIdle());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void KnightsFreeSpinsOpenTheArenaWhoseChestsRevealTheMachinesPrizeAndMultiplier()
+	{
+		SlotsEngine engine = Enter("Knight");
+		engine.debugForceFreespin = true;
+		Play.Tap("SpinButton", 8f);
+		engine.debugForceFreespin = false;
+		string prizes = GameHost.Screen();
+		Play.Tap("chest(Clone)");
+		string prize = GameHost.Screen();
+		World.RunFor(1f);
+		string odds = GameHost.Screen();
+		Play.Tap("multiplier(Clone)");
+		string multiplier = GameHost.Screen();
+		World.RunFor(2f);
+		KnightSlotMachine machine = (KnightSlotMachine)engine.machine;
+
+		Assert.Contains("titleText: PICK YOUR BONUS PRIZE", prizes);
+		Assert.Equal(5, Regex.Matches(prizes, "chestSprite: sprite arena_chest").Count);
+		Assert.Contains("numberLabel: " + machine.freegamePrize.ToString("n0"), prize);
+		Assert.Contains("bonusWonLabel: " + MetricSystem.Abbreviate(machine.freegamePrize), prize);
+		Assert.Contains("titleText: PICK MULTIPLIER", odds);
+		Assert.Equal(5, Regex.Matches(odds, "chestSprite: sprite arena_multiplier").Count);
+		Assert.Contains("numberLabel: x" + machine.colosseumMult, multiplier);
+		Assert.Contains("multiplierWonLabel: " + machine.colosseumMult, multiplier);
+		Assert.DoesNotContain("PICK", GameHost.Screen());
+		Assert.Contains("freeSpinCountLabel", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void ThunderBuffalosSpecialSymbolsGlowInTheirColourAndItsFreeSpinsOpenNoArena()
+	{
+		SlotsEngine engine = Enter("ThunderBuffalo");
+		engine.debugForceFreespin = true;
+		Play.Tap("SpinButton", 8f);
+		SlotMachine machine = engine.machine;
+		int bonusSymbols = 0;
+		Color bonusGlow = Color.white;
+		for (int reel = 0; reel < machine.numberOfReels; reel++)
+			for (int row = 0; row < machine.numberOfRows; row++)
+			{
+				string symbol = machine.GetSymbol(reel, row);
+				ReelSymbol shown = MonoSingleton<ReelsManager>.Instance.GetSymbolObject(reel, row);
+				SpecialSymbolAnimation fx = shown.GetComponentInChildren<SpecialSymbolAnimation>(true);
+				Assert.Equal(symbol, shown.sprite.spriteName);
+				Assert.Equal(!machine.IsLineSymbol(symbol) && !machine.IsWild(symbol), fx.textRoot.gameObject.activeSelf);
+				Color particles = shown.GetComponentInChildren<ParticleSystem>(true).startColor;
+				Assert.Equal(fx.GetSymbolColor(symbol), particles);
+				if (symbol == SlotMachine.SYMBOL_FREESPIN)
+				{
+					bonusSymbols++;
+					bonusGlow = particles;
+				}
+			}
+
+		Assert.True(bonusSymbols >= 3);
+		Assert.Equal((1f, 0.1f, 0.1f), (bonusGlow.r, bonusGlow.g, bonusGlow.b));
+		Assert.Contains("freeSpinWindow", GameHost.Screen());
+		Assert.DoesNotContain("PICK", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+}
