@@ -106,7 +106,7 @@ public class BlazingFactorySlotMachine : StandardSlotMachine
 		}
 	}
 
-	// In freespins a wild expands over its reel and stays until the freespins end.
+	// In freespins a wild expands over its reel and stays until the freespins end (or every reel is wild).
 	public class LibertyFreespinsFeature : BlazingFeature
 	{
 		public override BlazingFeatureType type()
@@ -146,6 +146,11 @@ public class BlazingFactorySlotMachine : StandardSlotMachine
 			for (int r = 0; r < machine.numberOfReels; r++)
 			{
 				machine.reelsLocked[r] = !lastFreespin && (machine.reelsLocked[r] || machine.reelsExpanding[r]);
+			}
+			// Once every reel is wild none is left to spin: the reels all spin again.
+			if (System.Array.TrueForAll(machine.reelsLocked, locked => locked))
+			{
+				System.Array.Clear(machine.reelsLocked, 0, machine.numberOfReels);
 			}
 		}
 	}

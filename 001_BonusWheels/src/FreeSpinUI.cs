@@ -61,6 +61,54 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 			freeSpinsThunderBuffalo = Resources.FindObjectsOfTypeAll<FreeSpinsThunderBuffalo>()[0];
 		}
 		ShowStatusBar(Engine.machine != null && Engine.machine.GetTokenCount(SlotMachine.SpinType.FREESPIN) > 0);
+		NotificationCenter.DefaultCenter.AddObserver(this, "OnSpinEnded");
+		if (!iceDiamondFreeSpinEffect)
+		{
+			iceDiamondFreeSpinEffect = FindObjectOfType<IceDiamondFreeSpinEffect>();
+		}
+	}
+
+	// The factory machines' free spins screen, up while their free spins play.
+	private void ShowFactoryFreeSpins(bool show)
+	{
+		BenHurFreeSpinEffect effect = Engine.machine is BlazingFactorySlotMachine ? FindObjectOfType<BenHurFreeSpinEffect>() : null;
+		if (effect && show)
+		{
+			effect.ShowEffect();
+		}
+		else if (effect)
+		{
+			effect.HideEffect();
+		}
+	}
+
+	// The factory's respin screen of its mode: up when a spin earns respins (then their counter), down when they end.
+	private void OnSpinEnded(Notification n)
+	{
+		BlazingFactorySlotMachine factory = Engine.machine as BlazingFactorySlotMachine;
+		BlazingFactoryFreeSpinEffect effect = factory == null ? null : System.Array.Find(FindObjectsOfType<BlazingFactoryFreeSpinEffect>(), e => !(e is BenHurFreeSpinEffect));
+		if (effect == null)
+		{
+			return;
+		}
+		if (factory.NextToken() != SlotMachine.SpinType.RESPIN)
+		{
+			effect.HideEffect();
+			return;
+		}
+		LightningRewindFreeSpinEffect lightning = effect as LightningRewindFreeSpinEffect;
+		if (lightning)
+		{
+			lightning.ShowEffect(factory.GetTokenCount(SlotMachine.SpinType.RESPIN));
+		}
+		else
+		{
+			effect.ShowEffect();
+		}
+		if (factory.spinType != SlotMachine.SpinType.RESPIN)
+		{
+			effect.DisableAnimGroup();
+		}
 	}
 
 	public void ShowFreeSpinWindow()
@@ -86,6 +134,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		{
 			ShowStatusBar(true);
 		}
+		ShowFactoryFreeSpins(true);
 		if (GameControlUI.Instance != null)
 		{
 			GameControlUI.Instance.HideStatusBar(ToggleStatusBarBase.ControlsType.BetControls);
@@ -247,6 +296,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		CancelInvoke("CloseResults");
 		NGUITools.SetActive(resultsWindow, false);
 		ShowStatusBar(false);
+		ShowFactoryFreeSpins(false);
 		if (GameControlUI.Instance != null)
 		{
 			GameControlUI.Instance.ShowStatusBar(ToggleStatusBarBase.ControlsType.BetControls);

@@ -53,7 +53,7 @@ public class IceDiamondRespinCounter : MonoBehaviour
 		int respinCount = MonoSingletonSelfGenerating<SlotsEngine>.Instance.factory.GetTokenCount(SlotMachine.SpinType.RESPIN);
 		SetLabel(respinCount);
 
-		if (MonoSingletonSelfGenerating<SlotsEngine>.Instance.factory.NextToken() == SlotMachine.SpinType.REGULAR)
+		if (MonoSingletonSelfGenerating<SlotsEngine>.Instance.factory.NextToken() <= SlotMachine.SpinType.REGULAR)
 		{
 			NGUITools.SetActive(objectToggle, false);
 		}

@@ -17,12 +17,14 @@ public class LinesManager : MonoSingleton<LinesManager>
 		{
 			lines[i] = NGUITools.AddChild(linesRoot.gameObject);
 			lines[i].name = "line" + (i + 1);
-			for (int column = -1; column <= machine.numberOfReels; column++)
+			int[] line = machine.lineStrings[i];
+			bool byReel = machine.type == SlotMachine.MachineType.TheFruit;
+			for (int column = byReel ? 0 : -1; column <= (byReel ? line.Length - 1 : machine.numberOfReels); column++)
 			{
 				GameObject point = NGUITools.AddChild(lines[i]);
 				point.name = "point";
-				int row = machine.lineStrings[i][Mathf.Clamp(column, 0, machine.numberOfReels - 1)] + 1;
-				point.transform.position = MonoSingleton<SymbolPositionManager>.Instance.GetLinePosition(column, row);
+				int step = line[Mathf.Clamp(column, 0, line.Length - 1)];
+				point.transform.position = MonoSingleton<SymbolPositionManager>.Instance.GetLinePosition(byReel ? step : column, byReel ? 1 : step + 1);
 			}
 			lines[i].SetActive(false);
 		}
