@@ -1,12 +1,12 @@
 public class BirthdaySlotMachine : StandardSlotMachine
 {
-	private static readonly int[] featureSetSpins = { 15, 10, 5 };
+	private static readonly int[] featureSetSpins = { 10, 7, 5 };
 
 	public int[][] wildMultipliersValues { get; private set; } = new int[][]
 	{
-		new int[] { 2, 3, 4, 5, 6 },
-		new int[] { 2, 3, 4, 5, 8 },
-		new int[] { 3, 5, 8, 10, 15 },
+		new int[] { 2, 3, 4 },
+		new int[] { 3, 4, 6 },
+		new int[] { 4, 6, 10 },
 	};
 	public int selectedFeatureSet { get; private set; }
 
@@ -36,6 +36,18 @@ public class BirthdaySlotMachine : StandardSlotMachine
 				}
 			}
 		}
+	}
+
+	// The player's pick on the choice screen (past the sets: one at random) replaces the free spins just gained.
+	public void ChooseFeatureSet(int choice)
+	{
+		for (int spins = freespinsGained; spins > 0 && NextToken() == SpinType.FREESPIN; spins--)
+		{
+			tokens.Pop();
+		}
+		selectedFeatureSet = choice < featureSetSpins.Length ? choice : RandomSet.singleInRange(0, featureSetSpins.Length - 1);
+		startingFreespinCount = freespinsGained = featureSetSpins[selectedFeatureSet];
+		InsertToken(SpinType.FREESPIN, spinBetLevel, freespinsGained);
 	}
 
 	// More spins with lower multipliers or fewer spins with higher ones.

@@ -49,6 +49,11 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 				}
 			}
 		}
+		foreach (FreeSpinUIElement group in FindObjectsOfType<FreeSpinUIElement>())
+		{
+			TakeMachineScreens(group);
+		}
+		NotificationCenter.DefaultCenter.AddObserver(this, "OnSpinEnded");
 		UIEventListener.Get(freeSpinWindow).onClick += OnFreeSpinWindow;
 		UIEventListener.Get(resultsWindow).onClick += OnResultsWindow;
 		UIEventListener.Get(birthdayPartyChoice).onClick += OnBirthdayPartyChoice;
@@ -61,7 +66,6 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 			freeSpinsThunderBuffalo = Resources.FindObjectsOfTypeAll<FreeSpinsThunderBuffalo>()[0];
 		}
 		ShowStatusBar(Engine.machine != null && Engine.machine.GetTokenCount(SlotMachine.SpinType.FREESPIN) > 0);
-		NotificationCenter.DefaultCenter.AddObserver(this, "OnSpinEnded");
 		if (!iceDiamondFreeSpinEffect)
 		{
 			iceDiamondFreeSpinEffect = FindObjectOfType<IceDiamondFreeSpinEffect>();
@@ -82,9 +86,16 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		}
 	}
 
-	// The factory's respin screen of its mode: up when a spin earns respins (then their counter), down when they end.
+	// The spin's bonus stars light up in the machine's star bar; the factory's respin screen of its mode: up when a
+	// spin earns respins (then their counter), down when they end.
 	private void OnSpinEnded(Notification n)
 	{
+		ReelsOneSlotMachine reelsOne = Engine.machine as ReelsOneSlotMachine;
+		BonusStarsBar bar = FindObjectOfType<BonusStarsBar>();
+		if (reelsOne != null && bar != null)
+		{
+			bar.SetVisibleStars(reelsOne.accumulatedFreespinSymbols, 0f);
+		}
 		BlazingFactorySlotMachine factory = Engine.machine as BlazingFactorySlotMachine;
 		BlazingFactoryFreeSpinEffect effect = factory == null ? null : System.Array.Find(FindObjectsOfType<BlazingFactoryFreeSpinEffect>(), e => !(e is BenHurFreeSpinEffect));
 		if (effect == null)
@@ -111,6 +122,25 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		}
 	}
 
+	// The playing machine's own screens stand in a group that FreeSpinUIElement keeps active on that machine only.
+	private void TakeMachineScreens(FreeSpinUIElement group)
+	{
+		AtlantisCityStarsBonus starsBonus = group.GetComponentInChildren<AtlantisCityStarsBonus>(true);
+		BPartyBonusScreen choice = group.GetComponentInChildren<BPartyBonusScreen>(true);
+		FreeSpinStatusBar statusBar = group.GetComponentInChildren<FreeSpinStatusBar>(true);
+		if (starsBonus != null)
+		{
+			atlantisCityStarsBonus = starsBonus;
+		}
+		if (choice != null)
+		{
+			birthdayPartyChoice = choice.gameObject;
+		}
+		if (statusBar != null)
+		{
+			freeSpinStatusBar = statusBar;
+		}
+	}
 	public void ShowFreeSpinWindow()
 	{
 		SlotMachine machine = Engine.machine;
@@ -178,9 +208,14 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 
 	public void UpdateFreeSpinsRemaining()
 	{
+		int spinsLeft = Engine.machine.GetTokenCount(SlotMachine.SpinType.FREESPIN);
 		if (freeSpinStatusBar)
 		{
-			freeSpinStatusBar.spinsRemainingLabel.text = Engine.machine.GetTokenCount(SlotMachine.SpinType.FREESPIN).ToString();
+			freeSpinStatusBar.spinsRemainingLabel.text = spinsLeft.ToString();
+		}
+		if (atlantisCityStarsBonus)
+		{
+			atlantisCityStarsBonus.SetSpinsRemainingLabel(spinsLeft);
 		}
 	}
 
@@ -232,6 +267,12 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 	private void HideBirthdayPartyChoice()
 	{
 		CancelInvoke("HideBirthdayPartyChoice");
+		BPartyBonusScreen choice = birthdayPartyChoice.GetComponent<BPartyBonusScreen>();
+		BirthdaySlotMachine birthday = Engine.machine as BirthdaySlotMachine;
+		if (choice != null && birthday != null && birthdayPartyChoice.activeSelf)
+		{
+			birthday.ChooseFeatureSet(choice.currentSelection - 1);
+		}
 		NGUITools.SetActive(birthdayPartyChoice, false);
 	}
 

@@ -40,6 +40,6 @@ public class ReelsOneSlotMachine : StandardSlotMachine
 	protected override void ActuateResults()
 	{
 		base.ActuateResults();
-		collectedStars = freespinFeatureTriggered ? 0 : accumulatedFreespinSymbols;
+		collectedStars = accumulatedFreespinSymbols = freespinFeatureTriggered ? 0 : accumulatedFreespinSymbols;
 	}
 }
