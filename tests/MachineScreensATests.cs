@@ -49,6 +49,8 @@ public class MachineScreensATests
 		AtlantisSlotMachine machine = Open<AtlantisSlotMachine>("AtlantisCity", "bo", "bo", "bo", "02", "03");
 		Play.Tap("SpinButton");
 		Force("mg", "mg", "02", "03", "04");
+		Until(s => s.Contains("PICK YOUR BONUS PRIZE"));
+		Play.Tap("chest(Clone)");
 		string counting = Until(s => machine.totalFreespinBonusSymbols >= 4 && s.Contains("freeSpinBonusLabel: " + machine.totalFreespinBonusSymbols));
 		int stars = machine.totalFreespinBonusSymbols, spinsLeft = machine.GetTokenCount(SlotMachine.SpinType.FREESPIN);
 		string results = Until(s => s.Contains("resultsTotalLabel"));
