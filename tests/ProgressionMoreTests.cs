@@ -81,12 +81,16 @@ public class ProgressionMoreTests
 		string twoDone = GameHost.Screen();
 		ChallengeTracker.Instance.debugMakeComplete(goals.getCurrentGoalInfo(2).challengeId);
 		World.RunFor(5f);
+		Play.Tap("DailyGoalsButton", 1f);
+		string popup = GameHost.Screen();
 
 		Assert.Equal(500m, DailyGoalTierManager.GetReward(DailyGoalTierManager.DailyGoalTier.Bronze));
 		Assert.Contains("CreditsLabel: 10,000\n", twoDone);
 		Assert.Contains("CreditsLabel: 10,500\n", GameHost.Screen());
 		Assert.True(goals.getCurrentGoalInfo(2).completed);
 		Assert.False(goals.getCurrentGoalInfo(3).completed);
+		Assert.Single(Regex.Matches(popup, "completedTick"));
+		Assert.Contains("rewardLabel: 1,000", popup);
 		Assert.Empty(World.Errors);
 	}
 

@@ -38,6 +38,7 @@ public class ProgressionTests
 		Assert.True(DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive((SaleType)Enum.Parse(typeof(SaleType), perks[1])));
 		Assert.DoesNotContain("PICK A FREE PERK!", GameHost.Screen());
 		Assert.Equal(25, BonusPerk.GetNextBonusPerkLevel());
+		Assert.Contains("nextPerkLevelLabel: 25", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 
