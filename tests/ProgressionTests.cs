@@ -98,8 +98,8 @@ public class ProgressionTests
 	[InlineData("FAST FORTUNE CHALLENGE", 6, 0, true)]
 	[InlineData("DOUBLE_UP", 1, 0, true)]
 	[InlineData("HIGH_ROLLER_BUTTON", 50, 0, false)]
-	[InlineData("HOUSE_PRIZE", 4, 5, false)]
-	[InlineData("HOUSE_PRIZE", 5, 5, true)]
+	[InlineData("BONUS_BONUS", 4, 5, false)]
+	[InlineData("BONUS_BONUS", 5, 5, true)]
 	public void FeaturesUnlockAtTheirLevel(string feature, int level, int callersLevel, bool unlocked)
 	{
 		Play.Start();

@@ -312,7 +312,7 @@ public class FastFortuneChallenge : MonoSingleton<FastFortuneChallenge>
 	{
 		if(!ranOnce && 
 		   MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.spinType == SlotMachine.SpinType.NORMAL && 
-		   MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() == SlotMachine.SpinType.NORMAL && 
+		   MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() <= SlotMachine.SpinType.NORMAL && 
 		   !isRunning &&
 		   accumulatedTrigger >= triggerAmount)
 		{

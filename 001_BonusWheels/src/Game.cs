@@ -78,9 +78,14 @@ public static class Game
 		}
 	}
 
+	// An open machine chooser shows the spins just given.
 	public static void InitBonusSpins()
 	{
 		MonoSingletonSelfGenerating<SlotsEngine>.Instance.ActivateBonusSpins(BONUS_SPINS, SlotsEngine.betLevelSelection);
+		if (BonusSpinsChooseMachine.Exists)
+		{
+			BonusSpinsChooseMachine.Instance.SendMessage("OnLocalize");
+		}
 	}
 
 	// The player's average bet level: credits spent per paid spin over the machine's bet multiplier.
