@@ -59,11 +59,13 @@ public class ServicesTests
 		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
 		World.RunFor(1f);
 		GameHost.Execute("click SettingsButton");
+		bool openSound = Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.clip.name == "popupOpen");
 		GameHost.Execute("click soundButton");
 		string off = GameHost.Screen();
 		float offVolume = AudioListener.volume;
 		GameHost.Execute("click soundButton");
 
+		Assert.True(openSound);
 		Assert.Contains("soundLabel: SOUND: OFF", off);
 		Assert.Equal(0f, offVolume);
 		Assert.Contains("soundLabel: SOUND: ON", GameHost.Screen());

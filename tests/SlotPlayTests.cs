@@ -94,15 +94,24 @@ public class SlotPlayTests
 		SpinTwoLineWin();
 		World.RunFor(10f);
 
+		AudioClip machineMusic = SoundManager.GetCurrentSong();
 		GameHost.Execute("click BackButton");
 		World.RunFor(3f);
 		string lobby = GameHost.Screen();
+		AudioClip lobbyMusic = SoundManager.GetCurrentSong();
 		GameHost.Execute("click CasinoDeluxe");
-		World.RunFor(5f);
+		World.RunFor(0.5f);
+		bool loading = TransitionUI.Instance.IsActivated;
+		World.RunFor(4.5f);
 
 		Assert.Contains("nameLabel: Casino Deluxe", lobby);
 		Assert.Contains("CreditsLabel: 9,976", lobby);
+		Assert.Contains("CurrencySprite: sprite sprite_store_credits_1", lobby);
 		Assert.DoesNotContain("SpinButton", lobby);
+		Assert.Equal("machineMusic", machineMusic.name);
+		Assert.Null(lobbyMusic);
+		Assert.True(loading);
+		Assert.False(TransitionUI.Instance.IsActivated);
 		Assert.Equal(Scenes.Game, Application.loadedLevelName);
 		Assert.Equal(20, Symbols(GameHost.Screen()).Length);
 		Assert.Empty(World.Errors);
