@@ -71,6 +71,7 @@ public class StoreTests
 		Assert.Contains("receiptLabel: +24,000 CREDITS (VIP +4,000)", bought);
 		Assert.Equal(34000m, App.Player.credits);
 		Assert.Equal("slots_credits1", App.Player.LastItemPurchased);
+		Assert.Contains("RebuyButton: sprite button_rebuy", bought);
 		Assert.Empty(World.Errors);
 	}
 
