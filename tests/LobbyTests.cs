@@ -116,15 +116,18 @@ public class LobbyTests
 		string first = GameHost.Screen();
 		Play.Tap("arrowRight", 0.5f);
 		Play.Tap("arrowRight", 0.5f);
+		string third = GameHost.Screen();
+		Play.Tap("arrowRight", 0.5f);
 		string last = GameHost.Screen();
 		Play.Tap("arrowLeft", 0.5f);
 
 		Assert.Contains("page_0: PAYS FOR 3, 4, 5 IN A LINE", first);
 		Assert.DoesNotContain("page_1", first);
 		Assert.DoesNotContain("arrowLeft", first);
-		Assert.Contains("page_2: WINNING STREAK", last);
+		Assert.Contains("page_2: WINNING STREAK", third);
+		Assert.Contains("headerLabel: 20 LINES", last);
 		Assert.DoesNotContain("arrowRight", last);
-		Assert.Contains("page_1: FREE SPINS", GameHost.Screen());
+		Assert.Contains("page_2: WINNING STREAK", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 

@@ -47,10 +47,12 @@ public class MachineScreensDTests
 		Assert.DoesNotContain("HOT STREAK", warming);
 		Assert.DoesNotContain("HEATING UP", hot);
 		Assert.Contains("hotStreakRoot: HOT STREAK", streak);
+		Assert.Contains("FlamingReelBorder: sprite flaming_reel_border", streak);
 		Assert.Contains("winnings: " + streakTotal.ToString("n0"), streak);
 		Assert.True(streakTotal > 0);
 		Assert.Contains("resultsTotalLabel: " + machine.totalFreespinPayout.ToString("n0"), results);
 		Assert.DoesNotContain("HOT STREAK", results);
+		Assert.DoesNotContain("flaming_reel_border", results);
 		Assert.False(machine.hotStreak);
 		Assert.False(engine.betSelectionLocked);
 		Assert.False(MonoSingleton<ReelsManager>.Instance.GetSymbolObject(0, 0).GetComponentInChildren<SpecialSymbolAnimation>(true).gameObject.activeSelf);

@@ -66,6 +66,7 @@ public class LinesButton : MonoSingleton<LinesButton>
 					heldLines = true;
 					MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.IncrementLines();
 					MonoSingleton<LinesManager>.Instance.ShowLinesPreview(MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.lineLevelSelection);
+					UpdateLinesLabel();
 					holdingLinesTimeStart = Time.time;
 				}
 				yield return null;
@@ -84,6 +85,7 @@ public class LinesButton : MonoSingleton<LinesButton>
 		{
 			MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.IncrementLines();
 			MonoSingleton<LinesManager>.Instance.ShowLinesPreview(MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.lineLevelSelection);
+			UpdateLinesLabel();
 		}
 
 		heldLines = false;
