@@ -15,14 +15,16 @@ public class ProgressionMoreTests
 		Play.Tap("CasinoDeluxe", 5f);
 	}
 
-	// Three tens on the top row at the top bet: a win of 390.
+	// Three tens on the top row at the top bet, no other line winning: a win of 390.
 	static void WinAtTheTopBet()
 	{
 		Play.Tap("maxBetButton", 1f);
 		GameHost.Execute("click SpinButton");
 		SlotMachine machine = SlotsEngine.Instance.machine;
-		for (int reel = 0; reel < 3; reel++)
-			machine.SetSymbol(reel, 0, "10");
+		string[] reels = { "10 02 03", "10 04 05", "10 06 07", "08 09 02", "03 04 05" };
+		for (int reel = 0; reel < 5; reel++)
+			for (int row = 0; row < 3; row++)
+				machine.SetSymbol(reel, row, reels[reel].Split(' ')[row]);
 		machine.Tally();
 		World.RunFor(10f);
 	}
