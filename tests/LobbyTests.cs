@@ -42,8 +42,11 @@ public class LobbyTests
 
 		Play.Tap("SettingsButton", 0.5f);
 		string open = GameHost.Screen();
+		float darkened = GameObject.Find("backgroundFull").GetComponent<UIPanel>().alpha;
 		Play.Tap("closeButton", 0.5f);
 
+		Assert.Equal(0.75f, darkened);
+		Assert.Null(GameObject.Find("backgroundFull"));
 		Assert.Contains("titleLabel: SETTINGS", open);
 		Assert.Contains("soundLabel: SOUND: ON", open);
 		Assert.DoesNotContain("SETTINGS", GameHost.Screen());
