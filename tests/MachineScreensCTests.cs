@@ -103,8 +103,13 @@ public class MachineScreensCTests
 	{
 		SlotMachine machine = SpinAndLand("ThunderBuffalo", (0, 0, "bo"), (2, 1, "bo"), (4, 2, "bo"));
 		string window = ScreenWhen(s => s.Contains("freeSpinCountLabel"));
-		string lastSpin = ScreenWhen(s => machine.NextToken() != SlotMachine.SpinType.FREESPIN && Label(s, "totalWonLabel") == machine.totalFreespinPayout.ToString("n0"));
-		string results = ScreenWhen(s => s.Contains("resultsTotalLabel"));
+		string lastSpin = "";
+		string results = ScreenWhen(s =>
+		{
+			if (s.Contains("totalWonLabel"))
+				lastSpin = s;
+			return s.Contains("resultsTotalLabel");
+		});
 
 		Assert.Equal("10", Label(window, "spinsRemainingLabel"));
 		Assert.Equal("0", Label(lastSpin, "spinsRemainingLabel"));
