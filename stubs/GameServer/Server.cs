@@ -11,8 +11,9 @@ namespace GameServer
 {
 	// A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
 	// at its path (a new document gets an "id"), a GET answers that document, a DELETE drops it; every answer also
-	// holds "success": true. Social profiles (/api/social/profile) are kept per member and answered as "membership",
-	// /api/social/online answers the other members' profiles, and the other social requests are only acknowledged.
+	// holds "success": true. Social profiles (/api/social/profile) are kept per member and answered as "membership"
+	// with the member's wall posts, follows, blocks and donations, which the other social requests add or remove;
+	// /api/social/online answers the other members' profiles.
 	public static class Server
 	{
 		const string SocialPath = "/api/social/";
