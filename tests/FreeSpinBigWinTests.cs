@@ -23,22 +23,14 @@ public class FreeSpinBigWinTests
 		return machine;
 	}
 
-	// Runs frames until the screen shows the text (at most four minutes).
-	static string ScreenWhen(string text)
-	{
-		for (int step = 0; step < 960 && !GameHost.Screen().Contains(text); step++)
-			World.RunFor(0.25f);
-		return GameHost.Screen();
-	}
-
 	[Fact]
 	public void TwoBonusSymbolsPlayEightFreeSpinsAndTheResultsWindowPaysTheirTotal()
 	{
 		string[] filler = { "02", "03", "04", "05", "06", "07", "08", "09" };
 		SlotMachine machine = SpinAndLand((reel, row) => (reel, row) == (0, 1) || (reel, row) == (4, 2) ? "bo" : filler[(reel * 3 + row) % filler.Length]);
-		string window = ScreenWhen("freeSpinCountLabel");
+		string window = Play.ScreenWhen("freeSpinCountLabel");
 		decimal before = App.Player.credits;
-		string results = ScreenWhen("resultsTotalLabel");
+		string results = Play.ScreenWhen("resultsTotalLabel");
 		World.RunFor(15f);
 
 		Assert.Contains("freeSpinCountLabel: 8", window);
@@ -56,8 +48,8 @@ public class FreeSpinBigWinTests
 	public void ABigWinCountsUpInItsWindowToTheWinAndPaysItIntoTheCredits()
 	{
 		SlotMachine machine = SpinAndLand((reel, row) => "10");
-		string counting = ScreenWhen("coinLabel");
-		string counted = ScreenWhen("coinLabel: " + machine.finalCreditPayout.ToString("n0"));
+		string counting = Play.ScreenWhen("coinLabel");
+		string counted = Play.ScreenWhen("coinLabel: " + machine.finalCreditPayout.ToString("n0"));
 		World.RunFor(20f);
 
 		Assert.True(machine.bigWin);

@@ -22,18 +22,10 @@ public class MachineScreensATests
 		SlotsEngine.Instance.debugFixedResults = symbols;
 	}
 
-	// Runs frames until the condition holds (at most four minutes), then reads the screen.
-	static string Until(Func<string, bool> done)
-	{
-		for (int step = 0; step < 960 && !done(GameHost.Screen()); step++)
-			World.RunFor(0.25f);
-		return GameHost.Screen();
-	}
-
 	static string SpinToIdle()
 	{
 		Play.Tap("SpinButton", 0.5f);
-		Until(s => SlotsEngine.Instance.IsIdle());
+		Play.ScreenWhen(s => SlotsEngine.Instance.IsIdle());
 		World.RunFor(0.5f);
 		return GameHost.Screen();
 	}
@@ -49,11 +41,11 @@ public class MachineScreensATests
 		AtlantisSlotMachine machine = Open<AtlantisSlotMachine>("AtlantisCity", "bo", "bo", "bo", "02", "03");
 		Play.Tap("SpinButton");
 		Force("mg", "mg", "02", "03", "04");
-		Until(s => s.Contains("PICK YOUR BONUS PRIZE"));
+		Play.ScreenWhen(s => s.Contains("PICK YOUR BONUS PRIZE"));
 		Play.Tap("chest(Clone)");
-		string counting = Until(s => machine.totalFreespinBonusSymbols >= 4 && s.Contains("freeSpinBonusLabel: " + machine.totalFreespinBonusSymbols));
+		string counting = Play.ScreenWhen(s => machine.totalFreespinBonusSymbols >= 4 && s.Contains("freeSpinBonusLabel: " + machine.totalFreespinBonusSymbols));
 		int stars = machine.totalFreespinBonusSymbols, spinsLeft = machine.GetTokenCount(SlotMachine.SpinType.FREESPIN);
-		string results = Until(s => s.Contains("resultsTotalLabel"));
+		string results = Play.ScreenWhen(s => s.Contains("resultsTotalLabel"));
 
 		Assert.Contains("staticStarCountUI: " + stars, counting);
 		Assert.Contains("spinsRemainingLabel: " + spinsLeft, counting);
@@ -69,12 +61,12 @@ public class MachineScreensATests
 		BirthdaySlotMachine machine = Open<BirthdaySlotMachine>("BirthdayParty", "bo", "bo", "bo", "02", "03");
 		Play.Tap("SpinButton");
 		Force();
-		Until(s => s.Contains("infoLabel"));
+		Play.ScreenWhen(s => s.Contains("infoLabel"));
 		Play.Tap("choice5", 0.2f);
 		Assert.Contains("infoLabel: 5 free games", GameHost.Screen());
 		Play.Tap("PartyChoice", 0.2f);
-		string window = Until(s => s.Contains("freeSpinCountLabel"));
-		string freeSpin = Until(s => machine.spinType == SlotMachine.SpinType.FREESPIN && SlotsEngine.Instance.IsIdle());
+		string window = Play.ScreenWhen(s => s.Contains("freeSpinCountLabel"));
+		string freeSpin = Play.ScreenWhen(s => machine.spinType == SlotMachine.SpinType.FREESPIN && SlotsEngine.Instance.IsIdle());
 
 		Assert.Contains("freeSpinCountLabel: 5", window);
 		Assert.Equal(new[] { 4, 6, 10 }, machine.wildMultipliersValues[machine.selectedFeatureSet]);

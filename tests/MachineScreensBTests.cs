@@ -27,13 +27,6 @@ public class MachineScreensBTests
 		return Regex.Matches(screen, Regex.Escape(text) + "\\b").Count;
 	}
 
-	// Runs frames until the condition holds (at most four minutes).
-	static void RunUntil(Func<bool> done)
-	{
-		for (int step = 0; step < 960 && !done(); step++)
-			World.RunFor(0.25f);
-	}
-
 	[Fact]
 	public void CatapultLocksItsLastReelsAndEachFreeSpinWithABonusFiresACannonSet()
 	{
@@ -42,11 +35,11 @@ public class MachineScreensBTests
 		int lines = machine.numberOfLines;
 		Play.Tap("SpinButton", 1f);
 		Engine.debugFixedResults = new[] { "bo" };
-		RunUntil(() => machine.cannonSets == 3);
+		Play.ScreenWhen(s => machine.cannonSets == 3);
 		Engine.debugFixedResults = new[] { "02", "03", "04", "05", "06" };
 		World.RunFor(4f);
 		string open = GameHost.Screen();
-		RunUntil(() => machine.cannonSets == 0 && Engine.IsIdle());
+		Play.ScreenWhen(s => machine.cannonSets == 0 && Engine.IsIdle());
 		World.RunFor(8f);
 		string end = GameHost.Screen();
 		Play.Tap("HelpButton");
@@ -68,12 +61,12 @@ public class MachineScreensBTests
 	{
 		BlazingFactorySlotMachine machine = (BlazingFactorySlotMachine)Open(level, null, "sp");
 		Play.Tap("SpinButton", 1f);
-		RunUntil(() => machine.NextToken() == SlotMachine.SpinType.RESPIN && GameHost.Screen().Contains(frame));
+		Play.ScreenWhen(s => machine.NextToken() == SlotMachine.SpinType.RESPIN && s.Contains(frame));
 		Engine.debugForceFixed = false;
 		World.RunFor(1f);
 		string respins = GameHost.Screen();
 		int left = machine.GetTokenCount(SlotMachine.SpinType.RESPIN);
-		RunUntil(() => machine.spinType == SlotMachine.SpinType.RESPIN && Engine.IsIdle() && machine.NextToken() != SlotMachine.SpinType.RESPIN);
+		Play.ScreenWhen(s => machine.spinType == SlotMachine.SpinType.RESPIN && Engine.IsIdle() && machine.NextToken() != SlotMachine.SpinType.RESPIN);
 		World.RunFor(3f);
 
 		Assert.Equal(1, Count(respins, "sprite " + frame));
@@ -93,21 +86,21 @@ public class MachineScreensBTests
 		for (int spin = 0; spin < 40 && machine.NextToken() != SlotMachine.SpinType.RESPIN; spin++)
 		{
 			Play.Tap("SpinButton", 0.25f);
-			RunUntil(() => Engine.IsIdle() || GameHost.Screen().Contains("lightning_frame"));
+			Play.ScreenWhen(s => Engine.IsIdle() || s.Contains("lightning_frame"));
 		}
 		string rewind = GameHost.Screen();
-		RunUntil(() => Engine.IsIdle());
+		Play.ScreenWhen(s => Engine.IsIdle());
 		string after = GameHost.Screen();
 		Engine.debugForceFixed = true;
 		Engine.debugFixedResults = new[] { "bo", "bo", "bo" };
 		Play.Tap("SpinButton", 1f);
 		Engine.debugForceFixed = false;
-		RunUntil(() => GameHost.Screen().Contains("freeSpinCountLabel"));
+		Play.ScreenWhen(s => s.Contains("freeSpinCountLabel"));
 		string window = GameHost.Screen();
 		World.RunFor(6f);
 		string playing = GameHost.Screen();
-		RunUntil(() => machine.NextToken() != SlotMachine.SpinType.FREESPIN && GameHost.Screen().Contains("resultsTotalLabel"));
-		RunUntil(() => !GameHost.Screen().Contains("resultsTotalLabel"));
+		Play.ScreenWhen(s => machine.NextToken() != SlotMachine.SpinType.FREESPIN && s.Contains("resultsTotalLabel"));
+		Play.ScreenWhen(s => !s.Contains("resultsTotalLabel"));
 
 		Assert.Contains("sprite lightning_frame", rewind);
 		Assert.Contains("multiplierLabel: 1X", rewind);
@@ -130,7 +123,7 @@ public class MachineScreensBTests
 		for (int reel = 0; reel < 9; reel++)
 			machine.SetSymbol(reel, 0, "05");
 		machine.Tally();
-		RunUntil(() => GameHost.Screen().Contains("ALL FRUITS PAY!"));
+		Play.ScreenWhen(s => s.Contains("ALL FRUITS PAY!"));
 		string all = GameHost.Screen();
 		World.RunFor(5f);
 

@@ -31,20 +31,13 @@ public class MachineScreensCTests
 		return Regex.Match(screen, name + @": (.*)").Groups[1].Value;
 	}
 
-	static string ScreenWhen(Func<string, bool> shown)
-	{
-		for (int step = 0; step < 600 && !shown(GameHost.Screen()); step++)
-			World.RunFor(0.25f);
-		return GameHost.Screen();
-	}
-
 	[Fact]
 	public void GoldenDragonShowsTheDragonsPrizeMultiplierAndEachFreeSpinsLineMultiplierOrb()
 	{
 		var machine = (GoldenDragonSlotMachine)SpinAndLand("GoldenDragon", (0, 1, "mg"), (4, 0, "mg"), (1, 0, "bo"), (2, 1, "bo"), (3, 2, "bo"));
 		decimal times = machine.minigameCreditValue / (machine.spinBetLevel * machine.betBaseMult);
-		string prize = ScreenWhen(s => Label(s, "multiplierText") == times.ToString("#") + "X");
-		string focused = ScreenWhen(s => machine.spinType == SlotMachine.SpinType.FREESPIN && Label(s, "multiplierLabel") == "x" + machine.freegameLineMult);
+		string prize = Play.ScreenWhen(s => Label(s, "multiplierText") == times.ToString("#") + "X", 150f);
+		string focused = Play.ScreenWhen(s => machine.spinType == SlotMachine.SpinType.FREESPIN && Label(s, "multiplierLabel") == "x" + machine.freegameLineMult, 150f);
 
 		Assert.Equal(times.ToString("#") + "X", Label(prize, "multiplierText"));
 		Assert.Contains(times, new decimal[] { 2, 3, 5, 8, 10, 15, 20, 25, 50, 88 });
@@ -59,7 +52,7 @@ public class MachineScreensCTests
 	public void FlamingPhoenixCountsItsRespinsAndShowsEachRespinsMultiplier()
 	{
 		SlotMachine machine = SpinAndLand("FlamingPhoenix", (0, 0, "mg"), (2, 1, "mg"), (4, 2, "mg"));
-		string triggered = ScreenWhen(s => s.Contains("phoenixRespinsLeft"));
+		string triggered = Play.ScreenWhen(s => s.Contains("phoenixRespinsLeft"), 150f);
 		List<string> seen = new List<string>();
 		for (string screen = triggered; screen.Contains("phoenixRespinsLeft") && seen.Count < 9; screen = GameHost.Screen())
 		{
@@ -79,11 +72,11 @@ public class MachineScreensCTests
 	public void FortunateWheelSpinsUntilItsStopIsTappedThenPaysItsPrize()
 	{
 		var machine = (FortunateWheelSlotMachine)SpinAndLand("FortunateWheel", (4, 1, "mg"));
-		string spinning = ScreenWhen(s => s.Contains("STOP"));
+		string spinning = Play.ScreenWhen(s => s.Contains("STOP"), 150f);
 		World.RunFor(3f);
 		string stillSpinning = GameHost.Screen();
 		Play.Tap("stopButton");
-		string won = ScreenWhen(s => Label(s, "winAmountLabel") == machine.minigameHitCreditValue.ToString("n0"));
+		string won = Play.ScreenWhen(s => Label(s, "winAmountLabel") == machine.minigameHitCreditValue.ToString("n0"), 150f);
 		World.RunFor(20f);
 
 		Assert.Contains(machine.minigameHitCreditValue / machine.wheelValueMult, machine.wheelValues.Select(v => (decimal)v));
@@ -102,14 +95,14 @@ public class MachineScreensCTests
 	public void ThunderBuffaloFreeSpinsShowTheirOwnCountAndTotal()
 	{
 		SlotMachine machine = SpinAndLand("ThunderBuffalo", (0, 0, "bo"), (2, 1, "bo"), (4, 2, "bo"));
-		string window = ScreenWhen(s => s.Contains("freeSpinCountLabel"));
+		string window = Play.ScreenWhen(s => s.Contains("freeSpinCountLabel"), 150f);
 		string lastSpin = "";
-		string results = ScreenWhen(s =>
+		string results = Play.ScreenWhen(s =>
 		{
 			if (s.Contains("totalWonLabel"))
 				lastSpin = s;
 			return s.Contains("resultsTotalLabel");
-		});
+		}, 150f);
 
 		Assert.Equal("10", Label(window, "spinsRemainingLabel"));
 		Assert.Equal("0", Label(lastSpin, "spinsRemainingLabel"));

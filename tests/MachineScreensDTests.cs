@@ -16,32 +16,24 @@ public class MachineScreensDTests
 		return SlotsEngine.Instance;
 	}
 
-	// Runs frames until the screen shows the text (at most two minutes).
-	static string ScreenWhen(string text)
-	{
-		for (int step = 0; step < 480 && !GameHost.Screen().Contains(text); step++)
-			World.RunFor(0.25f);
-		return GameHost.Screen();
-	}
-
 	[Fact]
 	public void ThreeWerewolfBonusSymbolsLockTheBetToWarmUpAndWinningRespinsKeepTheHotStreakAndItsWinningsUntilOneLoses()
 	{
 		SlotsEngine engine = Enter("Werewolf");
 		engine.debugForceMinigame = true;
 		Play.Tap("SpinButton", 0f);
-		string warming = ScreenWhen("HEATING UP");
+		string warming = Play.ScreenWhen("HEATING UP", 120f);
 		engine.debugForceMinigame = false;
 		engine.debugForceFixed = true;
 		engine.debugFixedResults = new[] { "10", "10", "10", "10", "10" };
-		string hot = ScreenWhen("HOT STREAK");
-		ScreenWhen("winnings: ");
+		string hot = Play.ScreenWhen("HOT STREAK", 120f);
+		Play.ScreenWhen("winnings: ", 120f);
 		World.RunFor(1.5f);
 		string streak = GameHost.Screen();
 		WerewolfSlotMachine machine = (WerewolfSlotMachine)engine.machine;
 		decimal streakTotal = machine.totalFreespinPayout;
 		engine.debugForceFixed = false;
-		string results = ScreenWhen("resultsTotalLabel");
+		string results = Play.ScreenWhen("resultsTotalLabel", 120f);
 
 		Assert.Contains("warmingRoot: HEATING UP", warming);
 		Assert.DoesNotContain("HOT STREAK", warming);
@@ -65,14 +57,13 @@ public class MachineScreensDTests
 		SlotsEngine engine = Enter("Plato");
 		engine.debugForceWildCount = 8;
 		Play.Tap("SpinButton", 0f);
-		string locked = ScreenWhen("LOCKED IN");
+		string locked = Play.ScreenWhen("LOCKED IN", 120f);
 		engine.debugForceWildCount = 0;
 		PlatoSlotMachine machine = (PlatoSlotMachine)engine.machine;
 		int respins = machine.respinFeatureSpins;
-		string respin = ScreenWhen("respins: 2");
-		ScreenWhen("respins: 0");
-		for (int step = 0; step < 480 && !engine.IsIdle(); step++)
-			World.RunFor(0.25f);
+		string respin = Play.ScreenWhen("respins: 2", 120f);
+		Play.ScreenWhen("respins: 0", 120f);
+		Play.ScreenWhen(s => engine.IsIdle(), 120f);
 
 		Assert.Equal(3, respins);
 		Assert.Contains("unlockedWild: sprite new_wild", locked);

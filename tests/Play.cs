@@ -32,6 +32,19 @@ static class Play
 		UnityEngine.StandIn.World.RunFor(seconds);
 	}
 
+	// Runs frames, a quarter second at a time, until the screen shows what is asked or the time is up; then reads it.
+	public static string ScreenWhen(Func<string, bool> shown, float seconds = 240f)
+	{
+		for (float waited = 0f; waited < seconds && !shown(Host.GameHost.Screen()); waited += 0.25f)
+			UnityEngine.StandIn.World.RunFor(0.25f);
+		return Host.GameHost.Screen();
+	}
+
+	public static string ScreenWhen(string text, float seconds = 240f)
+	{
+		return ScreenWhen(s => s.Contains(text), seconds);
+	}
+
 	[ModuleInitializer]
 	internal static void RecordStatics()
 	{

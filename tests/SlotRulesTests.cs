@@ -37,14 +37,6 @@ public class SlotRulesTests
 		return Land(symbols);
 	}
 
-	// Runs frames until the screen shows the text (at most twenty seconds).
-	static string ScreenWhen(string text)
-	{
-		for (int step = 0; step < 80 && !GameHost.Screen().Contains(text); step++)
-			World.RunFor(0.25f);
-		return GameHost.Screen();
-	}
-
 	// Waits for the machine to start a spin by itself; false if it does not within ten seconds.
 	static bool SpinStarts()
 	{
@@ -62,7 +54,7 @@ public class SlotRulesTests
 
 		GameHost.Execute("click SpinButton");
 		SlotMachine machine = SlotsEngine.Instance.machine;
-		string shown = ScreenWhen("coinLabel: " + jackpot.ToString("n0"));
+		string shown = Play.ScreenWhen("coinLabel: " + jackpot.ToString("n0"), 20f);
 		World.RunFor(10f);
 
 		Assert.True(machine.jackpotHit);
@@ -84,7 +76,7 @@ public class SlotRulesTests
 
 		GameHost.Execute("click SpinButton");
 		Land();
-		string levelledUp = ScreenWhen("Level 2!");
+		string levelledUp = Play.ScreenWhen("Level 2!", 20f);
 		World.RunFor(5f);
 
 		Assert.Equal(2, App.Player.level);
