@@ -1,4 +1,3 @@
-using Billing;
 using Host;
 using UnityEngine.StandIn;
 using Xunit;
@@ -13,15 +12,7 @@ public class ConsolationTests
 		Play.Tap("CasinoDeluxe");
 		World.RunFor(4f);
 		Play.Tap("Credits/MoreButton");
-		AppStore.paid = true;
-		try
-		{
-			Play.Tap("store_item_credits_6");
-		}
-		finally
-		{
-			AppStore.paid = false;
-		}
+		Play.PaidTap("store_item_credits_6");
 		Play.Tap("receiptButton");
 		Play.Tap("storeFront/closeButton");
 		PlayerScore.Instance.SetCredits(100m);

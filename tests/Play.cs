@@ -32,6 +32,20 @@ static class Play
 		UnityEngine.StandIn.World.RunFor(seconds);
 	}
 
+	// A tap that buys: the store stand-in answers this one purchase as paid, as only tests may have it do.
+	public static void PaidTap(string name, float seconds = 1f)
+	{
+		Billing.AppStore.paid = true;
+		try
+		{
+			Tap(name, seconds);
+		}
+		finally
+		{
+			Billing.AppStore.paid = false;
+		}
+	}
+
 	// Runs frames, a quarter second at a time, until the screen shows what is asked or the time is up; then reads it.
 	public static string ScreenWhen(Func<string, bool> shown, float seconds = 240f)
 	{

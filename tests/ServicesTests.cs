@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Billing;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -106,15 +105,7 @@ public class ServicesTests
 		Play.Start();
 		World.RunFor(3f);
 		GameHost.Execute("click Credits/MoreButton");
-		AppStore.paid = true;
-		try
-		{
-			GameHost.Execute("click store_item_credits_1");
-		}
-		finally
-		{
-			AppStore.paid = false;
-		}
+		Play.PaidTap("store_item_credits_1", 0f);
 		GameHost.Execute("click CasinoDeluxe");
 		World.RunFor(5f);
 		SlotsRNGGod.maxFTUXLevel = 0;

@@ -57,15 +57,7 @@ public class StoreTests
 		Play.Start();
 		World.RunFor(3f);
 		Play.Tap("Credits/MoreButton");
-		AppStore.paid = true;
-		try
-		{
-			Play.Tap("store_item_credits_1");
-		}
-		finally
-		{
-			AppStore.paid = false;
-		}
+		Play.PaidTap("store_item_credits_1");
 		string bought = GameHost.Screen();
 
 		Assert.Contains("receiptLabel: +24,000 CREDITS (VIP +4,000)", bought);
