@@ -33,13 +33,7 @@ public class EventTests
 		Play.Tap("ExchangeButton");
 		decimal credits = App.Player.credits;
 
-		Play.Tap("SpinButton", 0f);
-		SlotMachine machine = SlotsEngine.Instance.machine;
-		for (int reel = 0; reel < 5; reel++)
-			for (int row = 0; row < 4; row++)
-				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
-		machine.Tally();
-		World.RunFor(10f);
+		SlotMachine machine = Play.WinningSpin();
 		Play.Tap("PrizesButton");
 		string hud = GameHost.Screen();
 

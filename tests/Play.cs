@@ -32,6 +32,19 @@ static class Play
 		UnityEngine.StandIn.World.RunFor(seconds);
 	}
 
+	// A spin whose reels show three "10" on the top line, then its win counted.
+	public static SlotMachine WinningSpin()
+	{
+		Tap("SpinButton", 0f);
+		SlotMachine machine = SlotsEngine.Instance.machine;
+		for (int reel = 0; reel < 5; reel++)
+			for (int row = 0; row < 4; row++)
+				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
+		machine.Tally();
+		UnityEngine.StandIn.World.RunFor(10f);
+		return machine;
+	}
+
 	// A tap that buys: the store stand-in answers this one purchase as paid, as only tests may have it do.
 	public static void PaidTap(string name, float seconds = 1f)
 	{

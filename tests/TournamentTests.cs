@@ -25,19 +25,6 @@ public class TournamentTests
 		return BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
 	}
 
-	// A spin whose reels show three "10" on the top line.
-	static SlotMachine WinningSpin()
-	{
-		GameHost.Execute("click SpinButton");
-		SlotMachine machine = SlotsEngine.Instance.machine;
-		for (int reel = 0; reel < 5; reel++)
-			for (int row = 0; row < 4; row++)
-				machine.SetSymbol(reel, row, reel < 3 && row == 0 ? "10" : "0" + (2 + (reel * 4 + row) % 8));
-		machine.Tally();
-		World.RunFor(10f);
-		return machine;
-	}
-
 	[Fact]
 	public void TheServersTournamentRunsOnItsMachineASpinsWinMovesThePlayerPastABotAndTheEndPaysByPlace()
 	{
@@ -50,7 +37,7 @@ public class TournamentTests
 		World.RunFor(1f);
 		string before = Label("nameLabel") + " " + Label("placeLabel");
 
-		SlotMachine machine = WinningSpin();
+		SlotMachine machine = Play.WinningSpin();
 		string after = Label("placeLabel") + " " + Label("prizeLabel");
 		decimal credits = App.Player.credits;
 		tournament.timeEnd = DateTime.Now.AddSeconds(-1);
@@ -74,7 +61,7 @@ public class TournamentTests
 		string prefs = Environment.GetEnvironmentVariable("BONUSWHEELS_PREFS");
 		GameHost.Execute("click CasinoDeluxe");
 		World.RunFor(5f);
-		decimal score = WinningSpin().finalCreditPayout;
+		decimal score = Play.WinningSpin().finalCreditPayout;
 		BYOCTournamentManager.Instance.lastSaved = DateTime.MinValue;
 		GameHost.Execute("quit");
 
