@@ -39,16 +39,6 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 
 	private void Start()
 	{
-		if (battleArena == null)
-		{
-			foreach (UIBattleArena arena in Resources.FindObjectsOfTypeAll<UIBattleArena>())
-			{
-				if (arena.transform.parent.gameObject.activeInHierarchy)
-				{
-					battleArena = arena;
-				}
-			}
-		}
 		foreach (FreeSpinUIElement group in FindObjectsOfType<FreeSpinUIElement>())
 		{
 			TakeMachineScreens(group);
@@ -128,6 +118,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		AtlantisCityStarsBonus starsBonus = group.GetComponentInChildren<AtlantisCityStarsBonus>(true);
 		BPartyBonusScreen choice = group.GetComponentInChildren<BPartyBonusScreen>(true);
 		FreeSpinStatusBar statusBar = group.GetComponentInChildren<FreeSpinStatusBar>(true);
+		UIBattleArena arena = group.GetComponentInChildren<UIBattleArena>(true);
 		if (starsBonus != null)
 		{
 			atlantisCityStarsBonus = starsBonus;
@@ -140,7 +131,12 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		{
 			freeSpinStatusBar = statusBar;
 		}
+		if (arena != null)
+		{
+			battleArena = arena;
+		}
 	}
+
 	public void ShowFreeSpinWindow()
 	{
 		SlotMachine machine = Engine.machine;
