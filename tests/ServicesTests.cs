@@ -84,9 +84,7 @@ public class ServicesTests
 		string afterTen = GameHost.Screen();
 		Spin(losing);
 		string offered = GameHost.Screen();
-		// The ad network reports the video watched to the end.
-		AdsWrapper.RewardedVideosCallback();
-		GameHost.Execute("click closeButton");
+		GameHost.Execute("click watchButton");
 		decimal doubled = Spin(twoLineWin);
 		decimal next = Spin(twoLineWin);
 
@@ -96,6 +94,7 @@ public class ServicesTests
 		Assert.Equal(52m, doubled);
 		Assert.Equal(26m, next);
 		Assert.Equal(1, ChartboostPlugin.requests.Count(r => r == "showInterstitial Ingame"));
+		Assert.Contains("showRewardedVideo", AppLovinWrapper.requests);
 		Assert.Empty(World.Errors);
 	}
 

@@ -37,6 +37,17 @@ public class AppLovinWrapper : Tracker
 		requests.Add("showInterstitial " + placement);
 	}
 
+	// The loaded video plays to the end, and the network reports it watched through AdsWrapper's callback.
+	public static void ShowRewardedVideo()
+	{
+		requests.Add("showRewardedVideo");
+		VideoReady = false;
+		if (AdsWrapper.RewardedVideosCallback != null)
+		{
+			AdsWrapper.RewardedVideosCallback();
+		}
+	}
+
 	public void AddEvent(string eventName)
 	{
 		events.Add(eventName);

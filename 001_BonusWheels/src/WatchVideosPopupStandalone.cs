@@ -9,4 +9,10 @@ public class WatchVideosPopupStandalone : MonoSingleton<WatchVideosPopupStandalo
 		NGUITools.SetActive(gameObject, false);
 #endif
 	}
+
+	private void Watch()
+	{
+		AppLovinWrapper.ShowRewardedVideo();
+		NGUITools.SetActive(gameObject, false);
+	}
 }
