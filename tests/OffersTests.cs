@@ -6,6 +6,31 @@ using Xunit;
 public class OffersTests
 {
 	[Fact]
+	public void AfterConnectingToFacebookTheButtonInvitesTheFriendsAndTheSentInviteCounts()
+	{
+		Facebook.Unity.AccessToken.CurrentAccessToken = null;
+		Facebook.Unity.FB.testFriendIds.AddRange(new[] { "2001", "2002" });
+		try
+		{
+			Play.Start();
+			World.RunFor(3f);
+			Play.Tap("ConnectButton");
+			string connected = GameHost.Screen();
+			Play.Tap("ConnectButton");
+
+			Assert.Contains("ConnectButton: sprite button_facebook_connect", connected);
+			Assert.Contains(Facebook.Unity.FB.Calls, c => c.StartsWith("AppRequest ") && c.EndsWith(" to=2001,2002"));
+			Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.LastCompletedTask);
+			Assert.Empty(World.Errors);
+		}
+		finally
+		{
+			Facebook.Unity.AccessToken.CurrentAccessToken = null;
+			Facebook.Unity.FB.testFriendIds.Clear();
+		}
+	}
+
+	[Fact]
 	public void LeavingAMachineAfterLossesInTheRecoupRangeOffersThemBackAndItsCloseCompletesTheLeave()
 	{
 		Play.Start();

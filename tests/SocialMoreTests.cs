@@ -106,12 +106,10 @@ public class SocialMoreTests
 			StartInTheLobby();
 
 			Play.Tap("ConnectButton");
-			string lobby = GameHost.Screen();
 			Play.Tap("ProfileButton", 2f);
 			Play.Tap("ProfileHeader/avatarSlot");
 
 			Assert.Contains("LogInWithReadPermissions email,user_friends", Facebook.Unity.FB.Calls);
-			Assert.DoesNotContain("ConnectButton", lobby);
 			Assert.Contains("nameLabel: Test P.", GameHost.Screen());
 			Assert.Empty(World.Errors);
 		}

@@ -51,6 +51,7 @@ public class ConnectToFacebook : MonoBehaviour
 		else if( FacebookPlugin.AvailableTask == "task_invite" && checkFacebookPic && !hasFBProfilePic)
 		{
 			FacebookPlugin.GetBasicInfo(); // this is same as login basically
+			FacebookPlugin.PerformTask();
 		}
 	}
 
