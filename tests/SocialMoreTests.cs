@@ -94,7 +94,7 @@ public class SocialMoreTests
 		Assert.Equal(26m, machine.finalCreditPayout);
 		Assert.Equal(10000m - 50m + 26m - 2m, App.Player.credits);
 		Assert.Contains(Server.Requests(), r => r.StartsWith("POST /api/social/donations {") && r.Contains("\"membership_id\":\"7\"") && r.Contains("\"amount\":\"2\""));
-		Assert.Empty(World.Errors.Where(e => !e.Message.Contains("FiveOfAKind")));
+		Assert.Empty(World.Errors);
 	}
 
 	[Fact]
