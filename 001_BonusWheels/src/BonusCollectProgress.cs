@@ -17,7 +17,7 @@ public class BonusCollectProgress : MonoSingleton<BonusCollectProgress>
 
     void Awake()
     {
-		CurrentBonusLevel = PlayerPrefs.GetInt("BonusCollect_CurrentBonusLevel");
+		CurrentBonusLevel = PlayerPrefs.GetInt("BonusCollect_CurrentBonusLevel") % (checkItems.Length + 1);
     }
 
     void OnEnable()

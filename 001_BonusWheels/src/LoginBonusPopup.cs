@@ -47,6 +47,14 @@ public class LoginBonusPopup : MonoBehaviour
 			BonusCollect.SchedulePushNotifications();
 		}
 		BonusWheelWindow.HandleBonusCollected();
+		if (BonusCollectProgress.Exists)
+		{
+			BonusCollectProgress.Instance.CollectAndCheckOff();
+		}
+		else
+		{
+			PlayerPrefs.SetInt("BonusCollect_CurrentBonusLevel", PlayerPrefs.GetInt("BonusCollect_CurrentBonusLevel") + 1);
+		}
 		App.Player.SaveState();
 		amount = 0;
 		NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");

@@ -1,0 +1,58 @@
+using System;
+using System.Text.RegularExpressions;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class BonusRowTests
+{
+	// Each day's wheel bonus collected in the lobby checks off one more item of the game HUD's row; the fourth is the
+	// Mega-Bonus, which starts the row anew.
+	[Fact]
+	public void EachBonusCollectedChecksOffTheMegaBonusRow()
+	{
+		Play.Start();
+		World.RunFor(3f);
+		string[] rows = new string[5];
+		for (int day = 1; day <= 4; day++)
+		{
+			if (day > 1)
+			{
+				DateTimeCheat.offset = TimeSpan.FromSeconds((24 * 3600 + 30) * (day - 1));
+				Play.Tap("BackButton", 5f);
+			}
+			Play.Tap("spinButton", 17f);
+			Play.Tap("continueButton", 1f);
+			Play.Tap("collectButton", 3f);
+			Play.Tap("CasinoDeluxe", 5f);
+			rows[day] = GameHost.Screen();
+		}
+
+		Assert.Contains("bonusCreditsLabel: 2 more until Mega-Bonus!", rows[1]);
+		Assert.Contains("bonusCreditsLabel: 1 more until Mega-Bonus!", rows[2]);
+		Assert.Contains("bonusCreditsLabel: Mega Bonus Ready!", rows[3]);
+		Assert.Contains("bonusCreditsLabel: 3 more until Mega-Bonus!", rows[4]);
+		Assert.Equal(0, PlayerPrefs.GetInt("BonusCollect_CurrentBonusLevel") % 4);
+		Assert.Empty(World.Errors);
+	}
+
+	// A day whose first tier asks for spins on any machine and a total bet: three spins at 50 count before the popup
+	// is first opened.
+	[Fact]
+	public void DailyGoalsCountThePlayBeforeThePopupIsFirstOpened()
+	{
+		Play.Start();
+		DateTimeCheat.offset = new DateTime(2030, 1, 2, 12, 0, 0) - DateTime.UtcNow;
+		World.RunFor(3f);
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("helpCloseButton", 1f);
+		for (int i = 0; i < 3; i++)
+			Play.Tap("SpinButton", 8f);
+		Play.Tap("DailyGoalsButton", 1f);
+
+		Assert.Contains("label: Spin 25 Times (3/25)", GameHost.Screen());
+		Assert.Contains("label: Bet 2,500 Credits (150/2,500)", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+}
