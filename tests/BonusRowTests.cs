@@ -55,4 +55,31 @@ public class BonusRowTests
 		Assert.Contains("label: Bet 2,500 Credits (150/2,500)", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
+
+	// Autospin's first spin lands two bonus symbols: after the eight free spins the results window shows their total
+	// before autospin's next paid spin.
+	[Fact]
+	public void UnderAutospinTheFreeSpinsResultsShowTheirTotal()
+	{
+		Play.Start();
+		World.RunFor(3f);
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("helpCloseButton", 1f);
+		GameHost.Execute("click autoSpinButton");
+		SlotMachine machine = SlotsEngine.Instance.machine;
+		string[] filler = { "02", "03", "04", "05", "06", "07", "08", "09" };
+		for (int reel = 0; reel < 5; reel++)
+			for (int row = 0; row < 4; row++)
+				machine.SetSymbol(reel, row, (reel, row) == (0, 1) || (reel, row) == (4, 2) ? "bo" : filler[(reel * 3 + row) % filler.Length]);
+		machine.Tally();
+		string results = Play.ScreenWhen("resultsTotalLabel");
+		string total = Regex.Match(results, @"totalWonLabel: ([\d,]+)").Groups[1].Value;
+		string resumed = Play.ScreenWhen("autoSpinsLeftLabel: 23");
+
+		Assert.NotEqual("0", total);
+		Assert.Contains("resultsTotalLabel: " + total + "\n", results);
+		Assert.Contains("autoSpinsLeftLabel: 24\n", results);
+		Assert.DoesNotContain("resultsTotalLabel", resumed);
+		Assert.Empty(World.Errors);
+	}
 }

@@ -66,7 +66,7 @@ public class MachineScreensATests
 		Assert.Contains("infoLabel: 5 free games", GameHost.Screen());
 		Play.Tap("PartyChoice", 0.2f);
 		string window = Play.ScreenWhen(s => s.Contains("freeSpinCountLabel"));
-		string freeSpin = Play.ScreenWhen(s => machine.spinType == SlotMachine.SpinType.FREESPIN && SlotsEngine.Instance.IsIdle());
+		string freeSpin = Play.ScreenWhen("resultsTotalLabel");
 
 		Assert.Contains("freeSpinCountLabel: 5", window);
 		Assert.Equal(new[] { 4, 6, 10 }, machine.wildMultipliersValues[machine.selectedFeatureSet]);

@@ -10,6 +10,8 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 	public float spinsGainedShowTime = 2f;
 	public float starsResetDelay = 1f;
 
+	const string RESULTS_OVERLAY = "FreeSpinUI.results";
+
 	public GameObject freeSpinWindow;
 	public UILabel freeSpinCountLabel;
 	public GameObject resultsWindow;
@@ -298,9 +300,11 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		NGUITools.SetActive(spin3xLabel, active);
 	}
 
-	// Atlantis and Thunder Buffalo count their bonus in first and ask for the results themselves.
+	// The results come before the next paid spin: the engine waits for this overlay as for the reels' own. Atlantis and
+	// Thunder Buffalo count their bonus in first and ask for the results themselves.
 	public void EndFreeSpin()
 	{
+		Engine.AddOverlay(RESULTS_OVERLAY);
 		if ((atlantisCityStarsBonus && atlantisCityStarsBonus.gameObject.activeInHierarchy)
 			|| (freeSpinsThunderBuffalo && freeSpinsThunderBuffalo.gameObject.activeInHierarchy))
 		{
@@ -332,6 +336,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 	{
 		CancelInvoke("CloseResults");
 		NGUITools.SetActive(resultsWindow, false);
+		Engine.RemoveOverlay(RESULTS_OVERLAY);
 		ShowStatusBar(false);
 		ShowFactoryFreeSpins(false);
 		if (GameControlUI.Instance != null)
