@@ -7,6 +7,15 @@ using Xunit;
 
 public class BonusRowTests
 {
+	static void EnterCasinoDeluxe(TimeSpan clock = default(TimeSpan))
+	{
+		Play.Start();
+		DateTimeCheat.offset = clock;
+		World.RunFor(3f);
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("helpCloseButton", 1f);
+	}
+
 	// Each day's wheel bonus collected in the lobby checks off one more item of the game HUD's row; the fourth is the
 	// Mega-Bonus, which starts the row anew.
 	[Fact]
@@ -42,11 +51,7 @@ public class BonusRowTests
 	[Fact]
 	public void DailyGoalsCountThePlayBeforeThePopupIsFirstOpened()
 	{
-		Play.Start();
-		DateTimeCheat.offset = new DateTime(2030, 1, 2, 12, 0, 0) - DateTime.UtcNow;
-		World.RunFor(3f);
-		Play.Tap("CasinoDeluxe", 5f);
-		Play.Tap("helpCloseButton", 1f);
+		EnterCasinoDeluxe(new DateTime(2030, 1, 2, 12, 0, 0) - DateTime.UtcNow);
 		for (int i = 0; i < 3; i++)
 			Play.Tap("SpinButton", 8f);
 		Play.Tap("DailyGoalsButton", 1f);
@@ -61,10 +66,7 @@ public class BonusRowTests
 	[Fact]
 	public void UnderAutospinTheFreeSpinsResultsShowTheirTotal()
 	{
-		Play.Start();
-		World.RunFor(3f);
-		Play.Tap("CasinoDeluxe", 5f);
-		Play.Tap("helpCloseButton", 1f);
+		EnterCasinoDeluxe();
 		GameHost.Execute("click autoSpinButton");
 		SlotMachine machine = SlotsEngine.Instance.machine;
 		string[] filler = { "02", "03", "04", "05", "06", "07", "08", "09" };
