@@ -8,9 +8,10 @@ using Xunit;
 
 public class SocialMoreTests
 {
-	static string StartInTheLobby(string prefs = null)
+	static string StartInTheLobby(string prefs = null, System.Action before = null)
 	{
 		prefs = Play.Start(prefs);
+		before?.Invoke();
 		World.RunFor(3f);
 		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
 		World.RunFor(1f);
@@ -31,7 +32,7 @@ public class SocialMoreTests
 	}
 
 	[Fact]
-	public void ThePlayerChangesTheAvatarAndKeepsItAfterARestart()
+	public void ThePlayerChangesTheAvatarWhichReachesTheHeaderAndTheServerAndStaysAfterARestart()
 	{
 		string prefs = StartInTheLobby();
 
@@ -42,11 +43,18 @@ public class SocialMoreTests
 		Play.Tap("RightArrow");
 		Play.Tap("selectButton");
 		string edited = GameHost.Screen();
-		StartInTheLobby(prefs);
+		Dictionary<string, object> kept = Server.Get("/api/social/profile/1");
+		StartInTheLobby(prefs, () => Server.Put("/api/social/profile/1", kept));
+		Play.Tap("ProfileButton", 2f);
 
 		Assert.Contains("Avatar0: sprite avatar_0\n              Avatar1: sprite avatar_1", picker);
 		Assert.Contains("avatarSprite: sprite avatar_1\n          changeAvatarButton", edited);
+		Assert.Contains("PlayerNameLabel: Player\n", edited);
+		Assert.Contains("editButton: sprite button_edit\n            avatarSprite: sprite avatar_1", edited);
+		Assert.Equal("Player", kept["name"]);
+		Assert.Equal(1L, kept["avatar"]);
 		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_1", GameHost.Screen());
+		Assert.Contains("editButton: sprite button_edit\n            avatarSprite: sprite avatar_1", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 
@@ -72,10 +80,7 @@ public class SocialMoreTests
 	[Fact]
 	public void ThePlayerDonatesAShareOfAWinToAFriendChosenInTheGame()
 	{
-		StartInTheLobby();
-		AnnIsAFriend();
-		Play.Tap("ProfileButton");
-		Play.Tap("backButton");
+		StartInTheLobby(null, AnnIsAFriend);
 		Play.Tap("CasinoDeluxe", 5f);
 
 		Play.Tap("DonateButton");
@@ -108,11 +113,14 @@ public class SocialMoreTests
 			Play.Tap("ConnectButton");
 			string lobby = GameHost.Screen();
 			Play.Tap("ProfileButton", 2f);
+			string header = GameHost.Screen();
 			Play.Tap("ProfileHeader/avatarSlot");
 
 			Assert.Contains("LogInWithReadPermissions email,user_friends", Facebook.Unity.FB.Calls);
 			Assert.DoesNotContain("ConnectButton", lobby);
 			Assert.Contains("nameLabel: Test P.", GameHost.Screen());
+			Assert.Contains("PlayerNameLabel: Test P.", header);
+			Assert.Equal("Test P.", Server.Get("/api/social/profile/1")["name"]);
 			Assert.Empty(World.Errors);
 		}
 		finally
@@ -124,16 +132,102 @@ public class SocialMoreTests
 	[Fact]
 	public void TheProfileButtonsBadgeCountsNewWallPostsFollowersAndDonations()
 	{
-		StartInTheLobby();
-		AnnIsAFriend();
-		Server.Put("/api/social/wall_posts/1", Listed(new Dictionary<string, object> { { "poster", "7" }, { "message", "Hi" }, { "timestamp", 100 } }));
-		Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } }));
-
-		Play.Tap("ProfileButton", 2f);
-		Play.Tap("backButton");
+		StartInTheLobby(null, () =>
+		{
+			AnnIsAFriend();
+			Server.Put("/api/social/wall_posts/1", Listed(new Dictionary<string, object> { { "poster", "7" }, { "message", "Hi" }, { "timestamp", 100 } }));
+			Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } }));
+		});
 
 		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_0\n      notificationLabel: 3", GameHost.Screen());
 		Assert.Empty(World.Errors);
+	}
+
+	// Ann (member 7) and Bob (member 8) are online.
+	static void AnnAndBobAreOnline()
+	{
+		Server.Put("/api/social/profile/7", new Dictionary<string, object> { { "name", "Ann" }, { "level", 12 } });
+		Server.Put("/api/social/profile/8", new Dictionary<string, object> { { "name", "Bob" } });
+	}
+
+	[Fact]
+	public void TheOwnProfileLoadsAtTheStartSoFollowsAndWallPostsWorkFromTheLobby()
+	{
+		StartInTheLobby(null, AnnAndBobAreOnline);
+
+		Play.Tap("OnlinePlayersButton", 2f);
+		Play.Tap("Plate1", 2f);
+		Play.Tap("FollowButton");
+		Play.Tap("WriteButton");
+		Play.Tap("postButton", 2f);
+
+		Assert.Contains(Server.Requests(), r => r.StartsWith("POST /api/social/follows {") && r.Contains("\"membership_id\":\"7\""));
+		Assert.Contains("PlayerNameLabel: Ann", GameHost.Screen());
+		Assert.Contains("label: WALL\n              detailLabel: 1", GameHost.Screen());
+		Assert.DoesNotContain("LOADING", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void BlockingOneOfTwoOnlineMembersKeepsTheNameAndCountsTheOtherOnly()
+	{
+		StartInTheLobby(null, AnnAndBobAreOnline);
+
+		Play.Tap("OnlinePlayersButton", 2f);
+		Play.Tap("Plate1", 2f);
+		Play.Tap("ProfileHeader/settingsButton");
+		Play.Tap("Switch");
+		Play.Tap("CloseButton", 2f);
+		Play.Tap("OnlinePlayersButton", 2f);
+
+		Assert.Contains("countLabel: 1\n          indexLabel: 1.\n          playerNameLabel: Bob", GameHost.Screen());
+		Assert.Contains("PlayerNameLabel: Player\n", GameHost.Screen());
+		Assert.Equal("Player", Server.Get("/api/social/profile/1")["name"]);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheEditButtonOpensTheEditCardAndItsCloseButtonClosesIt()
+	{
+		StartInTheLobby();
+
+		Play.Tap("ProfileButton", 2f);
+		Play.Tap("ProfileHeader/editButton");
+		string card = GameHost.Screen();
+		Play.Tap("EditPlayerProfile(Clone)/closeButton");
+
+		Assert.Contains("nameLabel: Player\n            avatarSprite: sprite avatar_0\n          changeAvatarButton", card);
+		Assert.DoesNotContain("changeAvatarButton", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheCollectButtonPaysTheReceivedDonationsAndClearsTheBadge()
+	{
+		StartInTheLobby(null, () => Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } })));
+		string lobby = GameHost.Screen();
+		decimal credits = App.Player.credits;
+
+		Play.Tap("ProfileButton", 2f);
+		Play.Tap("CollectButton", 2f);
+		Play.Tap("backButton");
+
+		Assert.Contains("avatarSprite: sprite avatar_0\n      notificationLabel: 1", lobby);
+		Assert.Contains("CreditsLabel: " + (credits + 500m).ToString("#,##0"), GameHost.Screen());
+		Assert.Contains(Server.Requests(), r => r.StartsWith("DELETE /api/social/donations"));
+		Assert.DoesNotContain("notificationLabel", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheLobbysProfileButtonShowsTheAvatarAgainAfterAMachine()
+	{
+		StartInTheLobby();
+
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("BackButton", 5f);
+
+		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_0", GameHost.Screen());
 	}
 
 	// New activity: wall posts newer than the newest seen at the last fetch, and followers beyond the count seen then.

@@ -8,9 +8,10 @@ using Xunit;
 
 public class SocialTests
 {
-	static void StartInTheLobby()
+	static void StartInTheLobby(System.Action before = null)
 	{
 		Play.Start();
+		before?.Invoke();
 		World.RunFor(3f);
 		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
 		World.RunFor(1f);
@@ -38,8 +39,7 @@ public class SocialTests
 	[Fact]
 	public void WithTheServerDownTheProfileButtonShowsTheNoConnectionPopup()
 	{
-		StartInTheLobby();
-		Server.Stop();
+		StartInTheLobby(Server.Stop);
 
 		Play.Tap("ProfileButton");
 		World.RunFor(2f);

@@ -15,6 +15,7 @@ public class PlayerProfileButton : MonoBehaviour
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnClubSyncResponse");
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnClosePlayerProfile");
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnDataReady");
+		NotificationCenter.DefaultCenter.AddObserver(this, FacebookPlugin.OnFacebookPluginUpdate);
 		UIEventListener.Get(gameObject).onClick += ShowPlayerProfile;
 
 		NGUITools.SetActive(notificationObject, false);
@@ -41,6 +42,7 @@ public class PlayerProfileButton : MonoBehaviour
 
 	private void OnEnable ()
 	{
+		profileAvatar.SetPlayerAvatarSprite();
 		UpdateActivityCounter();		
 	}
 
@@ -57,6 +59,16 @@ public class PlayerProfileButton : MonoBehaviour
 	private void OnDataReady(Notification n)
 	{
 		profileAvatar.SetPlayerAvatarSprite();
+		SocialDelegator.Get(this).GetProfile();
+	}
+
+	private void OnFacebookPluginUpdate(Notification n)
+	{
+		profileAvatar.SetPlayerAvatarSprite();
+		if (SocialManager.Instance.GetCachedProfile("me") != null)
+		{
+			SocialManager.Instance.UpdatePlayerProfile();
+		}
 	}
 	
 	public void ShowPlayerProfile(GameObject sender = null)

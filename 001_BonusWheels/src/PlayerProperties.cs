@@ -36,7 +36,7 @@ public class PlayerProperties
 	public Dictionary<string, int> powerups = new Dictionary<string, int>();
 
 	// Profile
-	public string profile_name = string.Empty;
+	public string profile_name = "Player";
 	public string profile_location = string.Empty;
 	public int profile_avatar_id;
 	public string offline_fb_id = string.Empty;

@@ -141,9 +141,6 @@ public class SetProfileImage : MonoBehaviour
         if (tweening) return;
         else
         {
-            // save avatar to current profile
-            MonoSingleton<UIPlayerProfileHandler>.Instance.currentProfile.Avatar = AvatarIndex;
-
             // if in clubs save avatar
             if ( ClubManager.Instance != null && ClubManager.userClubInfo != null )
             {
@@ -160,6 +157,9 @@ public class SetProfileImage : MonoBehaviour
 
             // update
             MonoSingleton<UIPlayerProfileHandler>.Instance.UpdatePlayerProperties();
+
+            // save avatar to current profile
+            MonoSingleton<UIPlayerProfileHandler>.Instance.currentProfile.Avatar = AvatarIndex;
 
             NGUITools.SetActive(this.gameObject, false);
         }

@@ -396,7 +396,9 @@ public class SocialManager : MonoSingletonSelfGenerating<SocialManager>, IFeatur
 			return;
 		}
 
+		int listed = onlinePlayers.Count;
 		onlinePlayers = onlinePlayers.Where(onlinePlayer => profile.IsVisible(onlinePlayer.MemberId)).ToList();
+		OnlineMembersCount -= listed - onlinePlayers.Count;
 	}
 	
 	void AppendBlockers (Dictionary<string,object> data) {

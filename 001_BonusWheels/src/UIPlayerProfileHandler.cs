@@ -252,6 +252,7 @@ public class UIPlayerProfileHandler : MonoSingleton<UIPlayerProfileHandler>
 	public void CollectDonations()
 	{
 		SocialManager.Donations.collectDonations();
+		UpdatePlayerStats();
 		StartCoroutine(UpdateCurrentPlayerProfile());	
 	}
 
