@@ -12,7 +12,7 @@ public class MachineScreensBTests
 	}
 
 	// Opens the machine from the lobby with the engine's fixed results (reel by reel, null for a free stop).
-	static SlotMachine Open(string level, params string[] fixedResults)
+	internal static SlotMachine Open(string level, params string[] fixedResults)
 	{
 		Play.Start();
 		World.RunFor(3f);

@@ -48,10 +48,12 @@ public class MachineScreensCTests
 		Assert.Empty(World.Errors);
 	}
 
-	[Fact]
-	public void FlamingPhoenixCountsItsRespinsAndShowsEachRespinsMultiplier()
+	[Theory]
+	[InlineData("FlamingPhoenix")]
+	[InlineData("PhoenixDeluxe")]
+	public void FlamingPhoenixCountsItsRespinsAndShowsEachRespinsMultiplier(string level)
 	{
-		SlotMachine machine = SpinAndLand("FlamingPhoenix", (0, 0, "mg"), (2, 1, "mg"), (4, 2, "mg"));
+		SlotMachine machine = SpinAndLand(level, (0, 0, "mg"), (2, 1, "mg"), (4, 2, "mg"));
 		string triggered = Play.ScreenWhen(s => s.Contains("phoenixRespinsLeft"), 150f);
 		List<string> seen = new List<string>();
 		for (string screen = triggered; screen.Contains("phoenixRespinsLeft") && seen.Count < 9; screen = GameHost.Screen())

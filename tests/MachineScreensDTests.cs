@@ -16,10 +16,12 @@ public class MachineScreensDTests
 		return SlotsEngine.Instance;
 	}
 
-	[Fact]
-	public void ThreeWerewolfBonusSymbolsLockTheBetToWarmUpAndWinningRespinsKeepTheHotStreakAndItsWinningsUntilOneLoses()
+	[Theory]
+	[InlineData("Werewolf")]
+	[InlineData("WildWest")]
+	public void ThreeWerewolfBonusSymbolsLockTheBetToWarmUpAndWinningRespinsKeepTheHotStreakAndItsWinningsUntilOneLoses(string level)
 	{
-		SlotsEngine engine = Enter("Werewolf");
+		SlotsEngine engine = Enter(level);
 		engine.debugForceMinigame = true;
 		Play.Tap("SpinButton", 0f);
 		string warming = Play.ScreenWhen("HEATING UP", 120f);

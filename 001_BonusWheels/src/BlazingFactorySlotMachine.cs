@@ -119,19 +119,7 @@ public class BlazingFactorySlotMachine : StandardSlotMachine
 			machine.isAnyReelExpanding = false;
 			for (int r = 0; r < machine.numberOfReels; r++)
 			{
-				machine.reelsExpanding[r] = false;
-				int row = machine.RowOf(r, SYMBOL_WILD);
-				if (machine.spinType != SpinType.FREESPIN || machine.reelsLocked[r] || row < 0)
-				{
-					continue;
-				}
-
-				machine.reelsExpanding[r] = machine.isAnyReelExpanding = true;
-				machine.rowToExpandFrom[r] = row;
-				for (int s = 0; s < machine.numberOfRows; s++)
-				{
-					machine.SetSymbol(r, s, SYMBOL_WILD);
-				}
+				machine.reelsExpanding[r] = machine.spinType == SpinType.FREESPIN && !machine.reelsLocked[r] && machine.ExpandWild(r);
 			}
 		}
 

@@ -1,6 +1,7 @@
 public class MysteryStacks2SlotMachine : StandardSlotMachine
 {
 	public bool[,] flippingSymbols { get; private set; }
+	private bool flipped;
 
 	protected override void InitMachineData()
 	{
@@ -12,6 +13,7 @@ public class MysteryStacks2SlotMachine : StandardSlotMachine
 	protected override void SetSlotResults(string[] debugResults = null)
 	{
 		base.SetSlotResults(debugResults);
+		flipped = false;
 		string mystery = RandomLineSymbol();
 		for (int r = 0; r < numberOfReels; r++)
 		{
@@ -24,5 +26,21 @@ public class MysteryStacks2SlotMachine : StandardSlotMachine
 				}
 			}
 		}
+	}
+
+	// The reels land on the mystery symbols; they flip once the reels have stopped.
+	protected override void ActuateResults()
+	{
+		base.ActuateResults();
+		flipped = true;
+	}
+
+	public override string GetSymbol(int reel, int row)
+	{
+		if (!flipped && row >= 0 && row < numberOfRows && flippingSymbols[reel, row])
+		{
+			return SYMBOL_SPECIAL;
+		}
+		return base.GetSymbol(reel, row);
 	}
 }

@@ -1,7 +1,7 @@
-public class PhoenixDeluxeSlotMachine : StandardSlotMachine
+public class PhoenixDeluxeSlotMachine : FlamingPhoenixSlotMachine
 {
 	protected override void InitMachineData()
 	{
-		InitStandard(MachineType.PhoenixDeluxe);
+		InitStandard(MachineType.PhoenixDeluxe, 5, SYMBOL_MINIGAME);
 	}
 }

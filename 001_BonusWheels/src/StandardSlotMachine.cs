@@ -123,6 +123,23 @@ public abstract class StandardSlotMachine : SlotMachine
 		return -1;
 	}
 
+	// A wild on the reel grows over the whole reel, from the wild's row.
+	protected bool ExpandWild(int reel)
+	{
+		int row = RowOf(reel, SYMBOL_WILD);
+		if (row < 0)
+		{
+			return false;
+		}
+		isAnyReelExpanding = true;
+		rowToExpandFrom[reel] = row;
+		for (int s = 0; s < numberOfRows; s++)
+		{
+			SetSymbol(reel, s, SYMBOL_WILD);
+		}
+		return true;
+	}
+
 	protected static T Pick<T>(T[] values, out T[] others)
 	{
 		int pick = RandomSet.singleInRange(0, values.Length - 1);
