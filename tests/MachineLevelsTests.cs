@@ -62,7 +62,7 @@ public class MachineLevelsTests
 	}
 
 	[Fact]
-	public void AWildOnWomanDeluxesSecondReelInFreeSpinsShowsTheWholeReelWildAsItSpins()
+	public void AWildOnWomanDeluxesSecondReelInFreeSpinsTurnsTheReelWildUntilTheFreeSpinsEnd()
 	{
 		SlotMachine machine = MachineScreensBTests.Open("WomanDeluxe");
 		Engine.debugForceFreespin = true;
@@ -73,12 +73,21 @@ public class MachineLevelsTests
 		Engine.debugFixedResults = new[] { null, "wi" };
 		string spinning = Play.ScreenWhen(s => machine.spinType == SlotMachine.SpinType.FREESPIN && !Engine.IsIdle() && s.Contains("wiEx"), 120f);
 		bool[] expanding = (bool[])machine.reelsExpanding.Clone();
-		Play.ScreenWhen(s => Engine.IsIdle(), 60f);
+		int left = machine.GetTokenCount(SlotMachine.SpinType.FREESPIN);
+		Engine.debugForceFixed = false;
+		string held = Play.ScreenWhen(s => machine.GetTokenCount(SlotMachine.SpinType.FREESPIN) < left && !Engine.IsIdle(), 60f);
+		bool heldLocked = machine.reelsLocked[1];
+		Play.ScreenWhen(s => machine.NextToken() != SlotMachine.SpinType.FREESPIN && s.Contains("resultsTotalLabel"), 240f);
+		Play.ScreenWhen(s => !s.Contains("resultsTotalLabel") && Engine.IsIdle(), 60f);
+		Play.Tap("SpinButton", 0.5f);
 
 		Assert.Contains("symbol: sprite wiEx", spinning);
-		Assert.True(expanding[1]);
-		Assert.False(expanding[0] || expanding[2] || expanding[4]);
-		Assert.Equal(new[] { "wi", "wi", "wi" }, Shown(1));
+		Assert.Equal(new[] { false, true, false, false, false }, expanding);
+		Assert.Contains("symbol: sprite wiEx", held);
+		Assert.True(heldLocked);
+		Assert.DoesNotContain(true, machine.reelsLocked);
+		Assert.DoesNotContain("wiEx", GameHost.Screen());
+		Assert.DoesNotContain("expanding_energy", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 

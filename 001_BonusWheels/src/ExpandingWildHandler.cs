@@ -38,6 +38,7 @@ public class ExpandingWildHandler : MonoBehaviour
 		for (int reel = 0; reel < Reels; reel++)
 		{
 			Hide(reel);
+			HideEnergyBG(reel);
 		}
 	}
 
