@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -16,17 +17,20 @@ public class DebugToolsTests
 		World.RunFor(3f);
 	}
 
-	[Fact]
-	public void TheLevelSelectOpensAMachineThatIsStillLocked()
+	// Knight is locked until level 5; Atlantis is not released yet and has its own level name and symbols atlas.
+	[Theory]
+	[InlineData("001", "Knight", typeof(KnightSlotMachine))]
+	[InlineData("002", "Atlantis", typeof(AtlantisSlotMachine))]
+	public void TheLevelSelectOpensAMachineThatIsStillLocked(string button, string level, Type machine)
 	{
 		StartOnATestDevice();
 		Play.Tap("DebugButton");
-		Assert.Contains("levelNameLabel: Knight", GameHost.Screen());
+		Assert.Contains("levelNameLabel: " + level, GameHost.Screen());
 
-		Play.Tap("DebugLevelSelectButton(Clone)001", 6f);
+		Play.Tap("DebugLevelSelectButton(Clone)" + button, 6f);
 
 		Assert.Equal("BonusWheels_Game", Application.loadedLevelName);
-		Assert.IsType<KnightSlotMachine>(SlotsEngine.Instance.machine);
+		Assert.IsType(machine, SlotsEngine.Instance.machine);
 		Assert.Contains("SpinButton: sprite button_spin", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
