@@ -97,6 +97,7 @@ public class BonusWheelManager : MonoBehaviour
 	void OnLevelWasLoaded ()
 	{
 		if (GameLevelLoadLogic.GetCurrentLoadedScene () == eAvailableSceneIDs.LOBBY) {
+			InitializeWheelGrades ();
 			if(BonusAvailable())
 				Reset ();
 
