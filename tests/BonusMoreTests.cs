@@ -38,7 +38,7 @@ public class BonusMoreTests
 		string knight = GameHost.Screen();
 		Play.Tap("SpinButton", 8f);
 
-		Assert.Contains("chooseAMachine: [ffffff]CHOOSE A MACHINE FOR 5 BONUS SPINS[-]", chooser);
+		Assert.Contains("chooseAMachine: CHOOSE A MACHINE FOR 5 BONUS SPINS\n", chooser);
 		Assert.Equal(SlotMachine.MachineType.Knight, SlotsEngine.Instance.machine.type);
 		Assert.Contains("Label_BonusSpinsLeft: 5\n", knight);
 		Assert.DoesNotContain("Button5BonusSpins", knight);

@@ -65,6 +65,7 @@ public class SalesTests
 		World.RunFor(1f);
 
 		Assert.Contains("salePriceLabel: $99.99", offered);
+		Assert.Contains("saleTitleLabel: PERK BOOSTER SALE", offered);
 		Assert.Contains("saleTimerLabel: 00:14:59", offered);
 		Assert.Contains("saleTimerLabel: 00:13:59", later);
 		Assert.DoesNotContain("salePriceLabel", GameHost.Screen());

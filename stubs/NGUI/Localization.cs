@@ -1,4 +1,5 @@
-// Stand-in for the NGUI widget plugin: Localization (strings by key from Resources/Localization/<language>.txt) and UILocalize.
+// Stand-in for the NGUI widget plugin: Localization (strings by key from Resources/Localization/<language>.txt, the
+// currency token replaced) and UILocalize.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +9,9 @@ public class Localization
 
 	Dictionary<string, string> strings;
 	string language = "en";
+
+	// The game's texts name its currency by this token; the file's "currency" key gives the word shown.
+	const string CurrencyToken = "#currency";
 
 	public static Localization instance
 	{
@@ -44,9 +48,9 @@ public class Localization
 				}
 		}
 		string value;
-		if (key != null && strings.TryGetValue(key, out value))
-			return value;
-		return string.IsNullOrEmpty(fallback) ? key : fallback;
+		if (key == null || !strings.TryGetValue(key, out value))
+			value = string.IsNullOrEmpty(fallback) ? key : fallback;
+		return value != null && value.Contains(CurrencyToken) ? value.Replace(CurrencyToken, Get("currency")) : value;
 	}
 
 	public static string Localize(string key, string fallback = null, bool warnIfMissing = true)

@@ -1,6 +1,7 @@
 // Stand-in for the NGUI widget plugin: widgets (labels, sprites, textures), panels, the root, viewports and atlases.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -73,7 +74,8 @@ public class UILabel : UIWidget, IScreenText
 		}
 	}
 
-	public string ScreenText { get { return string.IsNullOrEmpty(text) || !Visible ? null : text; } }
+	// The renderer shows the text without NGUI's encoding symbols: colours ([rrggbb], [rrggbbaa], [-]) and styles ([b], [/url]...).
+	public string ScreenText { get { return string.IsNullOrEmpty(text) || !Visible ? null : Regex.Replace(text, @"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[bisuc]|/?su[bp]|/?url(?:=[^\]]*)?)\]", ""); } }
 }
 
 public class UISprite : UIWidget, IScreenText
