@@ -237,5 +237,6 @@ public class FortunateWheelPopup : MonoBehaviour
 		winCycler.AddWinProperty(coordinates, Color.red, false, string.Empty, winValue, true);
 		MonoSingleton<WinValueDisplay>.Instance.UpdateWinLabel(WinValueDisplay.E_LABEL_TYPE.PRIMARY, fortunateWheelSlotMachine.finalCreditPayout, string.Empty, string.Empty);
 		NGUITools.SetActive(gameObject, false);
+		MonoSingletonSelfGenerating<SlotsEngine>.Instance.RemoveOverlay("FortunateWheelPopup");
 	}
 }

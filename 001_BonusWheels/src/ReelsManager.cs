@@ -879,6 +879,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			List<SymbolCoordinates> wheelCoords = new List<SymbolCoordinates>();
 			wheelCoords.Add(new SymbolCoordinates(slotsEngine.machine.numberOfReels - 1, fortunateWheelmachine.wheelRow));
 			MonoSingleton<ReelWinCycler>.Instance.AddWinProperty(wheelCoords, Color.red);
+			slotsEngine.AddOverlay("FortunateWheelPopup");
 			OtherWindowsManager.Instance.ShowWindow(fortunateWheelPopup.gameObject, 0);
 			
 		}
