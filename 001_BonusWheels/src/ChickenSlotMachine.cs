@@ -15,7 +15,7 @@ public class ChickenSlotMachine : StandardSlotMachine
 	{
 		base.ActuateResults();
 		bonusPrizeTriggered = minigameFeatureTriggered;
-		if (!bonusPrizeTriggered)
+		if (!bonusPrizeTriggered && !freespinFeatureTriggered)
 		{
 			return;
 		}
