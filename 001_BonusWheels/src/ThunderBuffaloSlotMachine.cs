@@ -42,25 +42,10 @@ public class ThunderBuffaloSlotMachine : StandardSlotMachine
 		}
 	}
 
-	// Buffalos that stopped just above or below the reels in freespins.
-	protected override void SetNearHit()
+	// Losing spins in a row; a winning spin cashes out its coins.
+	protected override void SetFinalPayout()
 	{
-		numMisses = 0;
-		if (spinType != SpinType.FREESPIN)
-		{
-			return;
-		}
-
-		for (int r = 0; r < numberOfReels; r++)
-		{
-			if (GetSymbol(r, -1) == SYMBOL_FREESPIN)
-			{
-				numMisses++;
-			}
-			if (GetSymbol(r, numberOfRows) == SYMBOL_FREESPIN)
-			{
-				numMisses++;
-			}
-		}
+		base.SetFinalPayout();
+		numMisses = finalCreditPayout > 0 ? 0 : numMisses + 1;
 	}
 }
