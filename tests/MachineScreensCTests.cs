@@ -10,7 +10,7 @@ public class MachineScreensCTests
 {
 	// Opens the machine from the lobby, spins and sets the spinning reels' result before they stop, as the engine's
 	// debug overrides do: the given symbols, else no two neighbouring reels share a symbol.
-	static SlotMachine SpinAndLand(string level, params (int reel, int row, string symbol)[] placed)
+	internal static SlotMachine SpinAndLand(string level, params (int reel, int row, string symbol)[] placed)
 	{
 		Play.Start();
 		World.RunFor(3f);

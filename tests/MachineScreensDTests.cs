@@ -6,7 +6,7 @@ using Xunit;
 
 public class MachineScreensDTests
 {
-	static SlotsEngine Enter(string machine)
+	internal static SlotsEngine Enter(string machine)
 	{
 		Play.Start();
 		World.RunFor(3f);
