@@ -50,7 +50,62 @@ public class TournamentTests
 		Assert.Equal("2nd / 3 1,000", after);
 		Assert.Equal(credits + 1000, App.Player.credits);
 		Assert.Equal("You finished 2nd and won 1,000!", Label("resultLabel"));
+		Assert.Contains("CreditsLabel: " + (credits + 1000).ToString(Game.numberFormatInt), Play.ScreenWhen("CreditsLabel: " + (credits + 1000).ToString(Game.numberFormatInt), 5f));
 		Assert.NotSame(tournament, BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe"));
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void FromTheStartTheServersDataFileRunsTheGamesTournamentsOnTheirMachines()
+	{
+		Play.Start();
+		World.RunFor(5f);
+		GameHost.Execute("click GoldenDragon");
+		World.RunFor(5f);
+
+		Assert.Equal(new[] { "Bronze Tournament", "Silver Tournament", "Gold Tournament" }, BYOCTournamentManager.Instance.getTournamentList().Select(t => t.name));
+		Assert.Equal("Bronze Tournament", Label("nameLabel"));
+		Assert.Matches(@"^\d+(st|nd|rd|th) / \d+$", Label("placeLabel"));
+		Assert.Empty(World.Errors);
+	}
+
+	// Away from its machine the end pays in the lobby with a toast, once; one that ended while the game was closed is
+	// paid at the next start.
+	[Fact]
+	public void ATournamentThatEndsAwayFromItsMachineIsPaidOnceInTheLobbyAndAfterARestart()
+	{
+		BYOCTournament tournament = StartWithServerTournament();
+		string prefs = Environment.GetEnvironmentVariable("BONUSWHEELS_PREFS");
+		GameHost.Execute("click CasinoDeluxe");
+		World.RunFor(5f);
+		Play.WinningSpin();
+		Play.Tap("BackButton", 5f);
+		decimal credits = App.Player.credits;
+		decimal prize = tournament.getPlayerPayout();
+		tournament.timeEnd = DateTime.Now.AddSeconds(-1);
+		string lobby = Play.ScreenWhen("messageLabel", 5f);
+		BYOCTournament next = BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
+		decimal paid = App.Player.credits - credits;
+		GameHost.Execute("click CasinoDeluxe");
+		World.RunFor(5f);
+		BYOCTournamentManager.Instance.lastSaved = DateTime.MinValue;
+		Play.WinningSpin();
+		credits = App.Player.credits;
+		GameHost.Execute("quit");
+
+		Play.Start(prefs);
+		World.RunFor(0.5f);
+		BYOCTournament restored = BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
+		restored.timeEnd = DateTime.Now.AddSeconds(-1);
+		string restarted = Play.ScreenWhen("messageLabel", 10f);
+
+		Assert.True(prize > 0);
+		Assert.Equal(prize, paid);
+		Assert.Contains("messageLabel: You finished 1st and won " + prize.ToString(Game.numberFormatInt) + "!", lobby);
+		Assert.Contains("messageLabel: You finished 1st and won", restarted);
+		Assert.Equal(next.playerScore, restored.playerScore);
+		Assert.Equal(credits + restored.getPlayerPayout(), App.Player.credits);
+		Assert.Empty(BYOCTournamentManager.Instance.getFinishedTourneys());
 		Assert.Empty(World.Errors);
 	}
 
@@ -79,6 +134,7 @@ public class TournamentTests
 	public void WithoutTheServersAnswerTheGamesOwnTournamentsRun()
 	{
 		Play.Start();
+		GameServer.Server.Put("/api/byoc_tournaments", new Dictionary<string, object>());
 		SlotsApp.game = GlobalGameNames.GameNames.ByocWill;
 		World.RunFor(5f);
 

@@ -183,6 +183,12 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
             }
             defsToCheck--;
         }
+
+        foreach (BYOCTournament t in getFinishedTourneys().ToArray())
+        {
+            Hashtable toast = new Hashtable { { ToastNotificationManager.SIMPLE_MESSAGE, payFinishedTourney(t) } };
+            MonoSingleton<ToastNotificationManager>.Instance.AddNotificationToQueue(new Notification(null, ToastNotificationManager.SIMPLE_MESSAGE, toast), QueueOrdering.Ordered);
+        }
         
         timeToUpdate = 1.0f;
         TimesUpdated ++;
@@ -740,6 +746,24 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
     public List<BYOCTournament> getFinishedTourneys()
     {
         return finishedTourneys;
+    }
+
+    // Pays a finished tournament's prize once, and answers the result shown to the player.
+    public string payFinishedTourney(BYOCTournament t)
+    {
+        decimal prize = t.getPlayerPayout() * (t.prizeDoubledFromPerk ? 2 : 1);
+        if (finishedTourneys.Contains(t))
+        {
+            App.Player.AddCredits(prize, Events.TOURNAMENT_REWARD);
+            App.Tracker.track(Events.TOURNAMENT_WIN, "Amount", prize);
+            NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");
+            clearFinishedTourney(t);
+            lastSaved = DateTime.MinValue;
+            storeData();
+        }
+        return prize > 0
+            ? string.Format(Localization.Localize("tournament_won", "You finished {0} and won {1}!"), Ordinal.GetOrdinalFormat(t.getPlayerPlace()), prize.ToString(Game.numberFormatInt))
+            : Localization.Localize("tournament_over", "The tournament is over.");
     }
 
     public void clearFinishedTourney(BYOCTournament t)

@@ -43,9 +43,9 @@ public class EventsController : MonoBehaviour
 
 	private void StartShowingEvents()
 	{
-		eventCounter = 0;
-
 		if (shownThisSession || !machinesReady) return;
+
+		eventCounter = 0;
 
 		ShowNextEvent();
 	}

@@ -48,17 +48,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		{
 			return;
 		}
-		BYOCTournamentManager manager = MonoSingleton<BYOCTournamentManager>.Instance;
-		decimal prize = ended.getPlayerPayout() * (ended.prizeDoubledFromPerk ? 2 : 1);
-		if (manager != null && manager.getFinishedTourneys().Contains(ended))
-		{
-			App.Player.AddCredits(prize, Events.TOURNAMENT_REWARD);
-			App.Tracker.track(Events.TOURNAMENT_WIN, "Amount", prize);
-			manager.clearFinishedTourney(ended);
-		}
-		resultLabel.text = prize > 0
-			? string.Format(Localization.Localize("tournament_won", "You finished {0} and won {1}!"), Ordinal.GetOrdinalFormat(ended.getPlayerPlace()), prize.ToString(Game.numberFormatInt))
-			: Localization.Localize("tournament_over", "The tournament is over.");
+		resultLabel.text = MonoSingleton<BYOCTournamentManager>.Instance.payFinishedTourney(ended);
 		Refresh();
 	}
 

@@ -9,31 +9,49 @@ using MiniJSON;
 
 namespace GameServer
 {
-	// A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
+	// It starts holding the documents of documents.json beside this file, by path (an event's "start" and "end" there
+	// count seconds from the server's start). A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
 	// at its path (a new document gets an "id"), a GET answers that document, a DELETE drops it; every answer also
 	// holds "success": true. Social profiles (/api/social/profile) are kept per member and answered as "membership"
 	// with the member's wall posts, follows, blocks and donations, which the other social requests add or remove;
-	// /api/social/online answers the other members' profiles.
+	// /api/social/online answers the other members' profiles. A club sync (/api/clubs/sync) that joins places a member
+	// without a club in the last club that has room, else in a new one; each sync keeps the member's name, avatar and
+	// contribution there and answers their club.
 	public static class Server
 	{
 		const string SocialPath = "/api/social/";
+		const string ClubsPath = "/api/clubs/";
+		const int ClubSize = 30;
 		static readonly string[] socialRequestKeys = { "user_id", "membership_id", "ser", "hsh", "fields" };
 		static readonly Dictionary<string, Dictionary<string, object>> documents = new Dictionary<string, Dictionary<string, object>>();
 		static readonly List<string> requests = new List<string>();
 		static HttpListener listener;
 		static int lastId;
 
+		// A running server keeps listening (a new listener would miss a request that arrives as it starts); its documents
+		// start over.
 		public static void Start(int port)
 		{
-			Stop();
 			lock (documents)
 			{
 				documents.Clear();
 				requests.Clear();
 				lastId = 0;
+				long start = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				foreach (KeyValuePair<string, object> d in (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "GameServer", "documents.json"))))
+				{
+					documents[d.Key] = (Dictionary<string, object>)d.Value;
+					foreach (Dictionary<string, object> e in documents[d.Key].TryGetValue("events", out object events) ? (List<object>)events : new List<object>())
+						foreach (string key in new[] { "start", "end" }.Where(e.ContainsKey))
+							e[key] = start + (long)e[key];
+				}
 			}
+			string prefix = "http://127.0.0.1:" + port + "/";
+			if (listener != null && listener.Prefixes.Contains(prefix))
+				return;
+			Stop();
 			listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Prefixes.Add(prefix);
 			listener.Start();
 			HttpListener serving = listener;
 			new Thread(() => Serve(serving)) { IsBackground = true }.Start();
@@ -78,16 +96,18 @@ namespace GameServer
 
 		static void Serve(HttpListener serving)
 		{
-			try
+			while (serving.IsListening)
 			{
-				while (true)
+				try
+				{
 					Answer(serving.GetContext());
-			}
-			catch (HttpListenerException)
-			{
-			}
-			catch (System.ObjectDisposedException)
-			{
+				}
+				catch (HttpListenerException)
+				{
+				}
+				catch (System.ObjectDisposedException)
+				{
+				}
 			}
 		}
 
@@ -104,7 +124,8 @@ namespace GameServer
 			lock (documents)
 			{
 				requests.Add(method + " " + path + " " + Json.Serialize(parameters));
-				answer = path.StartsWith(SocialPath) ? Social(method, path.Substring(SocialPath.Length), parameters) : Document(method, path, parameters);
+				answer = path.StartsWith(SocialPath) ? Social(method, path.Substring(SocialPath.Length), parameters)
+					: path == ClubsPath + "sync" ? Club(parameters) : Document(method, path, parameters);
 			}
 			byte[] body = Encoding.UTF8.GetBytes(Json.Serialize(answer));
 			context.Response.ContentType = "application/json";
@@ -130,6 +151,33 @@ namespace GameServer
 			}
 			var answer = document == null ? new Dictionary<string, object>() : new Dictionary<string, object>(document);
 			answer["success"] = true;
+			return answer;
+		}
+
+		static Dictionary<string, object> Club(Dictionary<string, object> parameters)
+		{
+			string user = parameters["user_id"].ToString();
+			var answer = new Dictionary<string, object> { { "success", true } };
+			List<Dictionary<string, object>> clubs = documents.Where(d => d.Key.StartsWith(ClubsPath + "club/")).Select(d => d.Value).ToList();
+			Dictionary<string, object> club = clubs.FirstOrDefault(c => ((Dictionary<string, object>)c["members"]).ContainsKey(user));
+			if (club == null && parameters.ContainsKey("join"))
+			{
+				club = clubs.LastOrDefault(c => ((Dictionary<string, object>)c["members"]).Count < ClubSize);
+				if (club == null)
+					documents[ClubsPath + "club/" + (clubs.Count + 1)] = club = new Dictionary<string, object>
+						{ { "public_id", (clubs.Count + 1).ToString() }, { "name", "Club " + (clubs.Count + 1) }, { "members", new Dictionary<string, object>() } };
+			}
+			if (club == null)
+				return answer;
+			var members = (Dictionary<string, object>)club["members"];
+			members[user] = new Dictionary<string, object> { { "m_id", user }, { "name", parameters["name"] }, { "avatar", parameters["avatar"] }, { "contribution", parameters["contribution"] } };
+			System.Func<Dictionary<string, object>, decimal> points = c => ((Dictionary<string, object>)c["members"]).Values
+				.Sum(m => decimal.Parse(((Dictionary<string, object>)m)["contribution"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
+			answer["club"] = new Dictionary<string, object>
+			{
+				{ "public_id", club["public_id"] }, { "name", club["name"] }, { "points", points(club) }, { "rank", 1 + clubs.Count(c => points(c) > points(club)) },
+				{ "members", members.Select(m => (object)new Dictionary<string, object>((Dictionary<string, object>)m.Value) { ["me"] = m.Key == user }).ToList() },
+			};
 			return answer;
 		}
 
