@@ -12,6 +12,26 @@ public class EventTests
 	}
 
 	[Fact]
+	public void FromTheStartTheServersDataFileOffersARunningEventWhosePromoShowsOnceAndOpensItsMachine()
+	{
+		Play.Start(serverData: true);
+		World.RunFor(3f);
+		Play.Tap("spinButton", 17f);
+		Play.Tap("continueButton", 1f);
+		Play.Tap("collectButton", 3f);
+		string lobby = GameHost.Screen();
+		Play.Tap("CloseEventButton");
+		string closed = GameHost.Screen();
+		Play.Tap("CasinoRoyale", 8f);
+
+		Assert.Contains("nameLabel: Casino Royale\n      stateLabel: LIMITED TIME", lobby);
+		Assert.Contains("timerLabel: 06:23:5", lobby);
+		Assert.DoesNotContain("CloseEventButton", closed);
+		Assert.Equal(GameEventsManager.Instance.getEvent(GameEvent.Type.WinningsTarget), SlotsEngine.Instance.currentGameEvent);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
 	public void TheServersEventIsOfferedInTheLobbyItsModeButtonOpensItsMachineATicketBuysSpinsAndAWinReachesItsReward()
 	{
 		Play.Start();

@@ -15,13 +15,18 @@ static class Play
 {
 	static List<KeyValuePair<FieldInfo, object>> firstValues;
 
-	public static string Start(string prefsFolder = null)
+	// The server's data file holds running tournaments, which end at times of the clock, and an event, whose promo window
+	// stands before the lobby's other windows: a test gets them only when it asks.
+	public static string Start(string prefsFolder = null, bool serverData = false)
 	{
 		prefsFolder = prefsFolder ?? Path.Combine(Path.GetTempPath(), "bonuswheels-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("BONUSWHEELS_PREFS", prefsFolder);
 		UnityEngine.StandIn.World.Reset(1);
 		RestoreStatics();
 		Host.GameHost.Start();
+		if (!serverData)
+			foreach (string path in new[] { GameEventsManager.EventsUrl, "/api/byoc_tournaments" })
+				GameServer.Server.Put(path, new Dictionary<string, object>());
 		return prefsFolder;
 	}
 

@@ -58,7 +58,7 @@ public class TournamentTests
 	[Fact]
 	public void FromTheStartTheServersDataFileRunsTheGamesTournamentsOnTheirMachines()
 	{
-		Play.Start();
+		Play.Start(serverData: true);
 		World.RunFor(5f);
 		GameHost.Execute("click GoldenDragon");
 		World.RunFor(5f);
@@ -134,7 +134,6 @@ public class TournamentTests
 	public void WithoutTheServersAnswerTheGamesOwnTournamentsRun()
 	{
 		Play.Start();
-		GameServer.Server.Put("/api/byoc_tournaments", new Dictionary<string, object>());
 		SlotsApp.game = GlobalGameNames.GameNames.ByocWill;
 		World.RunFor(5f);
 

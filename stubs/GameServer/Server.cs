@@ -156,8 +156,10 @@ namespace GameServer
 
 		static Dictionary<string, object> Club(Dictionary<string, object> parameters)
 		{
-			string user = parameters["user_id"].ToString();
 			var answer = new Dictionary<string, object> { { "success", true } };
+			if (!parameters.TryGetValue("user_id", out object u))
+				return answer;
+			string user = u.ToString();
 			List<Dictionary<string, object>> clubs = documents.Where(d => d.Key.StartsWith(ClubsPath + "club/")).Select(d => d.Value).ToList();
 			Dictionary<string, object> club = clubs.FirstOrDefault(c => ((Dictionary<string, object>)c["members"]).ContainsKey(user));
 			if (club == null && parameters.ContainsKey("join"))
