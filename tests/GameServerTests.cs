@@ -1,24 +1,15 @@
 using System.Net.Sockets;
 using System.Text;
 using Host;
-using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
 public class GameServerTests
 {
-	static void StartInTheLobby()
-	{
-		Play.Start();
-		World.RunFor(3f);
-		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
-		World.RunFor(1f);
-	}
-
 	[Fact]
 	public void AJoinedClubIsKeptAndShownInTheClubReport()
 	{
-		StartInTheLobby();
+		SocialTests.StartInTheLobby();
 		Play.Tap("ClubReportButton", 2f);
 		string before = GameHost.Screen();
 		Play.Tap("closeButton");
@@ -36,7 +27,7 @@ public class GameServerTests
 	[Fact]
 	public void AfterAPostWithNoBodyTheServerStillAnswers()
 	{
-		StartInTheLobby();
+		SocialTests.StartInTheLobby();
 		int port = new System.Uri(App.Configuration.appConfig.GetServerURL()).Port;
 		string refused;
 		using (TcpClient client = new TcpClient("127.0.0.1", port))

@@ -8,7 +8,7 @@ using Xunit;
 
 public class SocialTests
 {
-	static void StartInTheLobby()
+	internal static void StartInTheLobby()
 	{
 		Play.Start();
 		World.RunFor(3f);
