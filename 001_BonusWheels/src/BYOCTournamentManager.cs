@@ -186,6 +186,11 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
 
         foreach (BYOCTournament t in getFinishedTourneys().ToArray())
         {
+            if (UIBYOCTournamentHandler.Exists)
+            {
+                MonoSingleton<UIBYOCTournamentHandler>.Instance.showResult(payFinishedTourney(t));
+                continue;
+            }
             Hashtable toast = new Hashtable { { ToastNotificationManager.SIMPLE_MESSAGE, payFinishedTourney(t) } };
             MonoSingleton<ToastNotificationManager>.Instance.AddNotificationToQueue(new Notification(null, ToastNotificationManager.SIMPLE_MESSAGE, toast), QueueOrdering.Ordered);
         }

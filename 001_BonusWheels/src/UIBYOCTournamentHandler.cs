@@ -48,7 +48,12 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		{
 			return;
 		}
-		resultLabel.text = MonoSingleton<BYOCTournamentManager>.Instance.payFinishedTourney(ended);
+		showResult(MonoSingleton<BYOCTournamentManager>.Instance.payFinishedTourney(ended));
+	}
+
+	public void showResult(string result)
+	{
+		resultLabel.text = result;
 		Refresh();
 	}
 

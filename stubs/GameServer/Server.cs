@@ -10,13 +10,14 @@ using MiniJSON;
 namespace GameServer
 {
 	// It starts holding the documents of documents.json beside this file, by path (an event's "start" and "end" there
-	// count seconds from the server's start). A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
+	// count seconds from the server's start). A club sync (/api/clubs/sync) that joins places a member without a club
+	// in the last club that has room, else in a new one; each sync keeps the member's name, avatar and contribution
+	// there and answers their club.
+	// A POST or PUT (also sent as a POST with X-HTTP-Method-Override) merges its JSON object into the document kept
 	// at its path (a new document gets an "id"), a GET answers that document, a DELETE drops it; every answer also
 	// holds "success": true. Social profiles (/api/social/profile) are kept per member and answered as "membership"
 	// with the member's wall posts, follows, blocks and donations, which the other social requests add or remove;
-	// /api/social/online answers the other members' profiles. A club sync (/api/clubs/sync) that joins places a member
-	// without a club in the last club that has room, else in a new one; each sync keeps the member's name, avatar and
-	// contribution there and answers their club.
+	// /api/social/online answers the other members' profiles.
 	public static class Server
 	{
 		const string SocialPath = "/api/social/";
