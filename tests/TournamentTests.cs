@@ -88,7 +88,6 @@ public class TournamentTests
 		decimal paid = App.Player.credits - credits;
 		GameHost.Execute("click CasinoDeluxe");
 		World.RunFor(5f);
-		BYOCTournamentManager.Instance.lastSaved = DateTime.MinValue;
 		Play.WinningSpin();
 		credits = App.Player.credits;
 		GameHost.Execute("quit");

@@ -809,6 +809,8 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
     public void OnApplicationQuit()
     {
         ScheduleReminderNotification();
+        lastSaved = DateTime.MinValue;
+        storeData();
     }
 
     private void ScheduleReminderNotification()
