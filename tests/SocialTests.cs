@@ -8,7 +8,7 @@ using Xunit;
 
 public class SocialTests
 {
-	static void StartInTheLobby(System.Action before = null)
+	internal static void StartInTheLobby(System.Action before = null)
 	{
 		Play.Start();
 		before?.Invoke();
