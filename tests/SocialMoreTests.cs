@@ -8,16 +8,6 @@ using Xunit;
 
 public class SocialMoreTests
 {
-	static string StartInTheLobby(string prefs = null, System.Action before = null)
-	{
-		prefs = Play.Start(prefs);
-		before?.Invoke();
-		World.RunFor(3f);
-		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
-		World.RunFor(1f);
-		return prefs;
-	}
-
 	static Dictionary<string, object> Listed(params object[] items)
 	{
 		return new Dictionary<string, object> { { "list", items.ToList() } };
@@ -34,7 +24,7 @@ public class SocialMoreTests
 	[Fact]
 	public void ThePlayerChangesTheAvatarWhichReachesTheHeaderAndTheServerAndStaysAfterARestart()
 	{
-		string prefs = StartInTheLobby();
+		string prefs = SocialTests.StartInTheLobby();
 
 		Play.Tap("ProfileButton", 2f);
 		Play.Tap("ProfileHeader/avatarSlot");
@@ -44,7 +34,7 @@ public class SocialMoreTests
 		Play.Tap("selectButton");
 		string edited = GameHost.Screen();
 		Dictionary<string, object> kept = Server.Get("/api/social/profile/1");
-		StartInTheLobby(prefs, () => Server.Put("/api/social/profile/1", kept));
+		SocialTests.StartInTheLobby(prefs, () => Server.Put("/api/social/profile/1", kept));
 		Play.Tap("ProfileButton", 2f);
 
 		Assert.Contains("Avatar0: sprite avatar_0\n              Avatar1: sprite avatar_1", picker);
@@ -61,7 +51,7 @@ public class SocialMoreTests
 	[Fact]
 	public void APostOnAnotherPlayersWallIsReadBackWithTheirProfile()
 	{
-		StartInTheLobby();
+		SocialTests.StartInTheLobby();
 		AnnIsAFriend();
 		Play.Tap("ProfileButton");
 		UIPlayerProfileHandler.ShowPlayerProfile("7");
@@ -80,7 +70,7 @@ public class SocialMoreTests
 	[Fact]
 	public void ThePlayerDonatesAShareOfAWinToAFriendChosenInTheGame()
 	{
-		StartInTheLobby(null, AnnIsAFriend);
+		SocialTests.StartInTheLobby(null, AnnIsAFriend);
 		Play.Tap("CasinoDeluxe", 5f);
 
 		Play.Tap("DonateButton");
@@ -108,7 +98,7 @@ public class SocialMoreTests
 		Facebook.Unity.AccessToken.CurrentAccessToken = null;
 		try
 		{
-			StartInTheLobby();
+			SocialTests.StartInTheLobby();
 
 			Play.Tap("ConnectButton");
 			Play.Tap("ProfileButton", 2f);
@@ -130,7 +120,7 @@ public class SocialMoreTests
 	[Fact]
 	public void TheProfileButtonsBadgeCountsNewWallPostsFollowersAndDonations()
 	{
-		StartInTheLobby(null, () =>
+		SocialTests.StartInTheLobby(null, () =>
 		{
 			AnnIsAFriend();
 			Server.Put("/api/social/wall_posts/1", Listed(new Dictionary<string, object> { { "poster", "7" }, { "message", "Hi" }, { "timestamp", 100 } }));
@@ -151,7 +141,7 @@ public class SocialMoreTests
 	[Fact]
 	public void TheOwnProfileLoadsAtTheStartSoFollowsAndWallPostsWorkFromTheLobby()
 	{
-		StartInTheLobby(null, AnnAndBobAreOnline);
+		SocialTests.StartInTheLobby(null, AnnAndBobAreOnline);
 
 		Play.Tap("OnlinePlayersButton", 2f);
 		Play.Tap("Plate1", 2f);
@@ -169,7 +159,7 @@ public class SocialMoreTests
 	[Fact]
 	public void BlockingOneOfTwoOnlineMembersKeepsTheNameAndCountsTheOtherOnly()
 	{
-		StartInTheLobby(null, AnnAndBobAreOnline);
+		SocialTests.StartInTheLobby(null, AnnAndBobAreOnline);
 
 		Play.Tap("OnlinePlayersButton", 2f);
 		Play.Tap("Plate1", 2f);
@@ -187,7 +177,7 @@ public class SocialMoreTests
 	[Fact]
 	public void TheEditButtonOpensTheEditCardAndItsCloseButtonClosesIt()
 	{
-		StartInTheLobby();
+		SocialTests.StartInTheLobby();
 
 		Play.Tap("ProfileButton", 2f);
 		Play.Tap("ProfileHeader/editButton");
@@ -202,7 +192,7 @@ public class SocialMoreTests
 	[Fact]
 	public void TheCollectButtonPaysTheReceivedDonationsAndClearsTheBadge()
 	{
-		StartInTheLobby(null, () => Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } })));
+		SocialTests.StartInTheLobby(null, () => Server.Put("/api/social/donations/1", Listed(new Dictionary<string, object> { { "donor", "7" }, { "uncollected", "500" } })));
 		string lobby = GameHost.Screen();
 		decimal credits = App.Player.credits;
 
@@ -220,7 +210,7 @@ public class SocialMoreTests
 	[Fact]
 	public void TheLobbysProfileButtonShowsTheAvatarAgainAfterAMachine()
 	{
-		StartInTheLobby();
+		SocialTests.StartInTheLobby();
 
 		Play.Tap("CasinoDeluxe", 5f);
 		Play.Tap("BackButton", 5f);

@@ -8,13 +8,14 @@ using Xunit;
 
 public class SocialTests
 {
-	internal static void StartInTheLobby(System.Action before = null)
+	internal static string StartInTheLobby(string prefs = null, System.Action before = null)
 	{
-		Play.Start();
+		prefs = Play.Start(prefs);
 		before?.Invoke();
 		World.RunFor(3f);
 		NGUITools.SetActive(Object.FindObjectOfType<BonusWheelWindow>().gameObject, false);
 		World.RunFor(1f);
+		return prefs;
 	}
 
 	[Fact]
@@ -39,7 +40,7 @@ public class SocialTests
 	[Fact]
 	public void WithTheServerDownTheProfileButtonShowsTheNoConnectionPopup()
 	{
-		StartInTheLobby(Server.Stop);
+		StartInTheLobby(null, Server.Stop);
 
 		Play.Tap("ProfileButton");
 		World.RunFor(2f);
