@@ -13,19 +13,7 @@ public class PitsSlotMachine : StandardSlotMachine
 		isAnyReelExpanding = false;
 		for (int r = 0; r < numberOfReels; r++)
 		{
-			int row = RowOf(r, SYMBOL_SPECIAL);
-			reelsExpanding[r] = row >= 0 && (spinType == SpinType.NORMAL || spinType == SpinType.BONUS);
-			if (!reelsExpanding[r])
-			{
-				continue;
-			}
-
-			isAnyReelExpanding = true;
-			rowToExpandFrom[r] = row;
-			for (int s = 0; s < numberOfRows; s++)
-			{
-				SetSymbol(r, s, SYMBOL_WILD);
-			}
+			reelsExpanding[r] = (spinType == SpinType.NORMAL || spinType == SpinType.BONUS) && ExpandWild(r, SYMBOL_SPECIAL);
 		}
 		base.Tally();
 	}

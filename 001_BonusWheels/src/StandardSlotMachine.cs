@@ -123,10 +123,10 @@ public abstract class StandardSlotMachine : SlotMachine
 		return -1;
 	}
 
-	// A wild on the reel grows over the whole reel, from the wild's row.
-	protected bool ExpandWild(int reel)
+	// A wild (or the symbol named) on the reel grows into wilds over the whole reel, from its row.
+	protected bool ExpandWild(int reel, string from = null)
 	{
-		int row = RowOf(reel, SYMBOL_WILD);
+		int row = RowOf(reel, from ?? SYMBOL_WILD);
 		if (row < 0)
 		{
 			return false;
