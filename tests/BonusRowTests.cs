@@ -31,9 +31,7 @@ public class BonusRowTests
 				DateTimeCheat.offset = TimeSpan.FromSeconds((24 * 3600 + 30) * (day - 1));
 				Play.Tap("BackButton", 5f);
 			}
-			Play.Tap("spinButton", 17f);
-			Play.Tap("continueButton", 1f);
-			Play.Tap("collectButton", 3f);
+			Play.CollectTheLoginWheel();
 			Play.Tap("CasinoDeluxe", 5f);
 			rows[day] = GameHost.Screen();
 		}

@@ -16,9 +16,7 @@ public class EventTests
 	{
 		Play.Start(serverData: true);
 		World.RunFor(3f);
-		Play.Tap("spinButton", 17f);
-		Play.Tap("continueButton", 1f);
-		Play.Tap("collectButton", 3f);
+		Play.CollectTheLoginWheel();
 		string lobby = GameHost.Screen();
 		Play.Tap("CloseEventButton");
 		string closed = GameHost.Screen();
@@ -42,9 +40,7 @@ public class EventTests
 			{ "rewards", new List<object> { Reward("Bronze", 1, 500), Reward("Silver", 1000, 5000), Reward("Gold", 10000, 50000) } },
 		} } } });
 		World.RunFor(3f);
-		Play.Tap("spinButton", 17f);
-		Play.Tap("continueButton", 1f);
-		Play.Tap("collectButton", 3f);
+		Play.CollectTheLoginWheel();
 		string lobby = GameHost.Screen();
 		Play.Tap("PlayEventButton", 8f);
 		GameEvent gameEvent = SlotsEngine.Instance.currentGameEvent;

@@ -37,6 +37,14 @@ static class Play
 		UnityEngine.StandIn.World.RunFor(seconds);
 	}
 
+	// The lobby's login bonus wheel spun, its prize shown and collected.
+	public static void CollectTheLoginWheel()
+	{
+		Tap("spinButton", 17f);
+		Tap("continueButton", 1f);
+		Tap("collectButton", 3f);
+	}
+
 	// A spin whose reels show three "10" on the top line, then its win counted.
 	public static SlotMachine WinningSpin()
 	{

@@ -42,9 +42,7 @@ public class WindowsTests
 	{
 		Play.Start();
 		World.RunFor(3f);
-		Play.Tap("spinButton", 17f);
-		Play.Tap("continueButton", 1f);
-		Play.Tap("collectButton", 3f);
+		Play.CollectTheLoginWheel();
 		Play.Tap("WheelButton", 1f);
 		string wheel = GameHost.Screen();
 
