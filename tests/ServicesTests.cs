@@ -119,6 +119,39 @@ public class ServicesTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void TheNoAdsOfferComesInPlaceOfADueInterstitialAndItsBuyButtonBuysTheUpgradeOrSaysItFailed()
+	{
+		EnterCasinoDeluxe();
+		SlotsRNGGod.maxFTUXLevel = 0;
+		SlotsRNGGod.boostedSpins = 0;
+		AdsNonBuyerScore.Instance.HackEnabled = true;
+		AdsNonBuyerScore.Instance.Score = 300;
+		App.Player.LifetimePlays = 60;
+		Spin(losing);
+		string offered = GameHost.Screen();
+		int asked = Billing.AppStore.requests.Count;
+		Play.Tap("NoAdsPopup(Clone)/buyButton");
+		string failed = GameHost.Screen();
+		Play.Tap("messageButton");
+		Play.PaidTap("NoAdsPopup(Clone)/buyButton");
+		Play.Tap("receiptButton");
+		string thanked = GameHost.Screen();
+		Play.Tap("messageButton");
+		Play.Tap("NoAdsPopup(Clone)/closeButton");
+		Spin(losing);
+
+		Assert.Contains("messageLabel: NO MORE ADS WITH ANY PURCHASE!", offered);
+		Assert.Equal(new[] { "bonuswheels_no_ads", "bonuswheels_no_ads" }, Billing.AppStore.requests.Skip(asked));
+		Assert.Contains("messageLabel: Your purchase was not completed.", failed);
+		Assert.Contains("NO MORE ADS", failed);
+		Assert.Contains("messageLabel: THANK YOU! YOU WILL SEE NO MORE ADS.", thanked);
+		Assert.Equal(1, App.Player.NumPurchase);
+		Assert.DoesNotContain("NO MORE ADS", GameHost.Screen());
+		Assert.DoesNotContain(ChartboostPlugin.requests, r => r.StartsWith("showInterstitial"));
+		Assert.Empty(World.Errors);
+	}
+
 	[Theory]
 	[InlineData(0, 0f, true)]
 	[InlineData(1, 0f, false)]
