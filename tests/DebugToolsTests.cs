@@ -49,6 +49,50 @@ public class DebugToolsTests
 		Assert.Empty(World.Errors);
 	}
 
+	// The windows that open during play and wait for a tap (here the level-up teaser) are tapped by auto play, which
+	// goes on spinning to the last minute and changes machines.
+	[Fact]
+	public void AutoPlayGoesOnThroughTheWindowsThatOpenDuringPlayAndChangesMachines()
+	{
+		StartOnATestDevice();
+		Play.Tap("CasinoDeluxe", 5f);
+		Play.Tap("betUpButton", 0f);
+		Play.Tap("AutoPlayButton", 0f);
+
+		string teaser = Play.ScreenWhen("A Secret Gift awaits at Level 5!", 420f);
+		World.RunFor(420f - Time.time);
+		int spins = AutoPlaySelf.spinsPlayed;
+		World.RunFor(60f);
+
+		Assert.Contains("levelLabel: A Secret Gift awaits at Level 5!", teaser);
+		Assert.True(AutoPlaySelf.spinsPlayed > spins);
+		Assert.True(AutoPlaySelf.levelsPlayed > 1);
+		Assert.DoesNotContain("A Secret Gift awaits", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	// The free spins arena waits for picks: auto play taps a chest of each row, and the free spins play on.
+	[Fact]
+	public void AutoPlayPicksTheArenasChests()
+	{
+		StartOnATestDevice();
+		App.Player.level = 5;
+		MonoSingleton<MachineStateManager_03>.Instance.OnCheckMachineButtonStates();
+		Play.Tap("Knight", 5f);
+		SlotsEngine.Instance.debugForceFreespin = true;
+		Play.Tap("AutoPlayButton", 0f);
+
+		string arena = Play.ScreenWhen("PICK YOUR BONUS PRIZE", 60f);
+		SlotsEngine.Instance.debugForceFreespin = false;
+		string closed = Play.ScreenWhen(s => !s.Contains("PICK"), 30f);
+		string playing = Play.ScreenWhen("spinsRemainingLabel", 30f);
+
+		Assert.Contains("titleText: PICK YOUR BONUS PRIZE", arena);
+		Assert.DoesNotContain("PICK", closed);
+		Assert.Contains("spinsRemainingLabel", playing);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void TheDebugPanelIsHiddenOnOtherDevices()
 	{
