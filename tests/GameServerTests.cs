@@ -7,15 +7,16 @@ using Xunit;
 public class GameServerTests
 {
 	[Fact]
-	public void AJoinedClubIsKeptAndShownInTheClubReport()
+	public void AJoinedClubIsKeptAndShownInTheClubReportAlsoAfterARestart()
 	{
-		SocialTests.StartInTheLobby();
+		string prefs = SocialTests.StartInTheLobby();
 		Play.Tap("ClubReportButton", 2f);
 		string before = GameHost.Screen();
 		Play.Tap("closeButton");
 		Play.Tap("JoinClubButton");
 		Play.Tap("yesButton", 61f);
-		ClubManager.userClubInfo = null;
+		GameHost.Execute("quit");
+		SocialTests.StartInTheLobby(prefs);
 		Play.Tap("ClubReportButton", 2f);
 
 		Assert.Contains("clubNameLabel: No club yet", before);

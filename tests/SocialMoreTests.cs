@@ -34,7 +34,7 @@ public class SocialMoreTests
 		Play.Tap("selectButton");
 		string edited = GameHost.Screen();
 		Dictionary<string, object> kept = Server.Get("/api/social/profile/1");
-		SocialTests.StartInTheLobby(prefs, () => Server.Put("/api/social/profile/1", kept));
+		SocialTests.StartInTheLobby(prefs);
 		Play.Tap("ProfileButton", 2f);
 
 		Assert.Contains("Avatar0: sprite avatar_0\n              Avatar1: sprite avatar_1", picker);
@@ -128,6 +128,28 @@ public class SocialMoreTests
 		});
 
 		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_0\n      notificationLabel: 3", GameHost.Screen());
+		Assert.Empty(World.Errors);
+	}
+
+	// Ann's app (member 7) sends the server her profile, a follow, a post on the player's wall and a donation; the server
+	// keeps them for the player's next start.
+	[Fact]
+	public void FollowersWallPostsAndDonationsSentToThePlayerAreThereAfterARestart()
+	{
+		string prefs = SocialTests.StartInTheLobby();
+		GameHost.Execute("quit");
+		string[] sent = { "profile {\"name\":\"Ann\"}", "follows {\"membership_id\":\"1\"}", "wall_posts {\"membership_id\":\"1\",\"message\":\"Hi from Ann!\"}", "donations {\"membership_id\":\"1\",\"amount\":\"500\"}" };
+		using (var client = new System.Net.Http.HttpClient())
+			foreach (string request in sent)
+				client.PostAsync(App.Configuration.appConfig.GetServerURL() + "/api/social/" + request.Split(' ')[0],
+					new System.Net.Http.StringContent(request.Split(new[] { ' ' }, 2)[1].Replace("{", "{\"user_id\":\"7\","))).Wait();
+		SocialTests.StartInTheLobby(prefs);
+		string lobby = GameHost.Screen();
+		Play.Tap("ProfileButton", 2f);
+		Play.Tap("WallTab");
+
+		Assert.Contains("ProfileButton: sprite button_profile\n      avatarSprite: sprite avatar_0\n      notificationLabel: 3", lobby);
+		Assert.Contains("messageLabel: Hi from Ann!", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: JSON over HTTP on 127.0.0.1 that keeps what it is sent in memory and answers from it.
+// Stand-in for the game's server: JSON over HTTP on 127.0.0.1 that keeps what it is sent and answers from it.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,8 @@ using MiniJSON;
 
 namespace GameServer
 {
-	// It starts holding the documents of documents.json beside this file, by path (an event's "start" and "end" there
+	// It starts holding what it kept from its last run (GameServer.json, written after each request, beside the
+	// PlayerPrefs) and the documents of documents.json beside this file, by path (an event's "start" and "end" there
 	// count seconds from the server's start). A club sync (/api/clubs/sync) that joins places a member without a club
 	// in the last club that has room, else in a new one; each sync keeps the member's name, avatar and contribution
 	// there and answers their club.
@@ -29,8 +30,13 @@ namespace GameServer
 		static HttpListener listener;
 		static int lastId;
 
+		static string SavedPath
+		{
+			get { return Path.Combine(UnityEngine.PlayerPrefs.Folder, "GameServer.json"); }
+		}
+
 		// A running server keeps listening (a new listener would miss a request that arrives as it starts); its documents
-		// start over.
+		// start over from the saved ones.
 		public static void Start(int port)
 		{
 			lock (documents)
@@ -38,6 +44,13 @@ namespace GameServer
 				documents.Clear();
 				requests.Clear();
 				lastId = 0;
+				if (File.Exists(SavedPath))
+				{
+					var saved = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(SavedPath));
+					lastId = (int)(long)saved["lastId"];
+					foreach (KeyValuePair<string, object> d in (Dictionary<string, object>)saved["documents"])
+						documents[d.Key] = (Dictionary<string, object>)d.Value;
+				}
 				long start = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				foreach (KeyValuePair<string, object> d in (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "GameServer", "documents.json"))))
 				{
@@ -127,6 +140,7 @@ namespace GameServer
 				requests.Add(method + " " + path + " " + Json.Serialize(parameters));
 				answer = path.StartsWith(SocialPath) ? Social(method, path.Substring(SocialPath.Length), parameters)
 					: path == ClubsPath + "sync" ? Club(parameters) : Document(method, path, parameters);
+				File.WriteAllText(SavedPath, Json.Serialize(new Dictionary<string, object> { { "lastId", lastId }, { "documents", documents } }));
 			}
 			byte[] body = Encoding.UTF8.GetBytes(Json.Serialize(answer));
 			context.Response.ContentType = "application/json";
