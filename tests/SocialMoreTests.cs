@@ -138,11 +138,16 @@ public class SocialMoreTests
 	{
 		string prefs = SocialTests.StartInTheLobby();
 		GameHost.Execute("quit");
-		string[] sent = { "profile {\"name\":\"Ann\"}", "follows {\"membership_id\":\"1\"}", "wall_posts {\"membership_id\":\"1\",\"message\":\"Hi from Ann!\"}", "donations {\"membership_id\":\"1\",\"amount\":\"500\"}" };
+		var sent = new Dictionary<string, string>
+		{
+			{ "profile", "{\"user_id\":\"7\",\"name\":\"Ann\"}" },
+			{ "follows", "{\"user_id\":\"7\",\"membership_id\":\"1\"}" },
+			{ "wall_posts", "{\"user_id\":\"7\",\"membership_id\":\"1\",\"message\":\"Hi from Ann!\"}" },
+			{ "donations", "{\"user_id\":\"7\",\"membership_id\":\"1\",\"amount\":\"500\"}" },
+		};
 		using (var client = new System.Net.Http.HttpClient())
-			foreach (string request in sent)
-				client.PostAsync(App.Configuration.appConfig.GetServerURL() + "/api/social/" + request.Split(' ')[0],
-					new System.Net.Http.StringContent(request.Split(new[] { ' ' }, 2)[1].Replace("{", "{\"user_id\":\"7\","))).Wait();
+			foreach (KeyValuePair<string, string> request in sent)
+				client.PostAsync(App.Configuration.appConfig.GetServerURL() + "/api/social/" + request.Key, new System.Net.Http.StringContent(request.Value)).Wait();
 		SocialTests.StartInTheLobby(prefs);
 		string lobby = GameHost.Screen();
 		Play.Tap("ProfileButton", 2f);
