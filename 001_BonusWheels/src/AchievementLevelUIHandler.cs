@@ -53,8 +53,7 @@ public class AchievementLevelUIHandler : MonoSingletonSelfGenerating<Achievement
 	}
 	private void OnTaskCompleted(Notification notif)
 	{
-		notif.name = OnUpdate;
-		StartCoroutine(SilentUpdate());
+		StartCoroutine(SilentUpdate(new Notification(notif.sender, OnUpdate, notif.data)));
 	}
 
 	private IEnumerator SilentUpdate(Notification notif = null)
