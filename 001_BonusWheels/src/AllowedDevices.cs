@@ -48,8 +48,8 @@ public class AllowedDevices
         "5C:0A:5B:67:C2:F1",
         "6C:F3:73:13:C2:A5",
         "88:32:9B:E3:34:63",
-        "98:d6:f7:62:b4:0c",
-        "f0:a2:25:e2:26:88",
+        "98:D6:F7:62:B4:0C",
+        "F0:A2:25:E2:26:88",
         "98:4B:4A:1C:8E:B2",
 
         "F0:6B:CA:B5:A9:81",
@@ -116,7 +116,7 @@ public class AllowedDevices
         "78:4B:87:D4:37:3C",
 
         "3C:A1:0D:8E:B5:02",
-        "a0:91:69:d1:10:e6",
+        "A0:91:69:D1:10:E6",
         #endregion
 
         #region Mac lista 3
