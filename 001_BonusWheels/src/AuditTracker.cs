@@ -18,6 +18,7 @@ public class AuditTracker : MonoBehaviour
 	public GUISkin guiskin;
 	
 	Rect areaRect; //Rectangle to fit out GUI window
+	System.Collections.Generic.Dictionary<int, Vector2> scrollPositions = new System.Collections.Generic.Dictionary<int, Vector2>(); //Scroll position of each tracker's list
 	
 	GUIStyle labelStyle = new GUIStyle(); //The style of the unchanging label
 	GUIStyle listStyle = new GUIStyle(); //The style of the List
@@ -102,7 +103,9 @@ public class AuditTracker : MonoBehaviour
 					}
 				GUILayout.EndHorizontal();
 				GUI.color = Color.white;
-				GUILayout.BeginScrollView(Vector2.zero);
+				Vector2 scroll;
+				scrollPositions.TryGetValue(i, out scroll);
+				scrollPositions[i] = GUILayout.BeginScrollView(scroll);
 				System.Collections.Generic.Dictionary<string, int> dict = trackers[i].EventCounter;
 				foreach(System.Collections.Generic.KeyValuePair<string, int> pair in dict)
 				{
