@@ -109,9 +109,9 @@ public static bool		playing = false;
 	public void updateInfoLabel()
 	{
 		TimeSpan timespan = TimeSpan.FromSeconds( Time.realtimeSinceStartup );
-		// Hours wrap at 24 because TimeSpan.Hours excludes whole days; for example, 90000 seconds
-		// shows 01:00:00.
-		string upTime = string.Format("{0:D2}:{1:D2}:{2:D2}", timespan.Hours, timespan.Minutes, timespan.Seconds);
+		// Hours include whole days because TotalHours counts them; for example, 90000 seconds
+		// shows 25:00:00.
+		string upTime = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)timespan.TotalHours, timespan.Minutes, timespan.Seconds);
 		string buildingString = "";
 		
 		if ( infoLabel )
