@@ -145,14 +145,16 @@ public class TournamentTests
 	}
 
 	[Fact]
-	public void TheClockGoingBackWipesTheActiveTournaments()
+	public void TheClockGoingBackWipesTheActiveTournamentsAndFreshOnesStart()
 	{
 		BYOCTournament tournament = StartWithServerTournament();
 		tournament.lastTimestamp = DateTime.Now.AddMinutes(1);
 		World.RunFor(1f);
+		BYOCTournament fresh = BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe");
 
-		Assert.Empty(BYOCTournamentManager.Instance.getTournamentList());
-		Assert.Null(BYOCTournamentManager.Instance.getTournamentForMachine("CasinoDeluxe"));
+		Assert.DoesNotContain(tournament, BYOCTournamentManager.Instance.getTournamentList());
+		Assert.NotNull(fresh);
+		Assert.Equal(tournament.name, fresh.name);
 	}
 
 	// A baseline bot's plays at a bet of 1 on its 30 lines: ten or more waiting plays go as one play and a batch of

@@ -73,6 +73,7 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
         {
             activeTourneys.Clear();
             activeTourneysList.Clear();
+            defsToCheck = tourneyDefs.Count;
         }
 
         PerformTournamentCalculationsRapid();
