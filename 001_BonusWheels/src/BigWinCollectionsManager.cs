@@ -163,6 +163,7 @@ public class BigWinCollectionsManager : MonoBehaviour
 		machineNameToCollectedNumber = new Dictionary<string, decimal>();
 
 		bool converted = PlayerPrefs.HasKey(BWC_CONVERTED);
+		loaded = true;
 
 		// a: never converted or foreach value = do a fresh pass
 		if (!PlayerPrefs.HasKey(BWC_Thresholds_KEY))
