@@ -87,7 +87,7 @@ public class BonusCollectCountdown : MonoBehaviour
 		}
 		else
 		{
-			return false;
+			return GetTimeUntilNextBonus().TotalSeconds < 0;
 		}
 	}
 
