@@ -57,7 +57,7 @@ public class BonusWheelManager : MonoBehaviour
 
 	public string TimerMessage {
 		get { 
-			if (remaining.Seconds < 0) {
+			if (remaining.TotalSeconds < 0) {
 				return "0:00:00"; //instead of returning negative numbers
 			}
 
@@ -146,7 +146,7 @@ public class BonusWheelManager : MonoBehaviour
 	{
 		remaining = lastResetTime.AddSeconds (Economy.getPeriodicIntervalSeconds ()) - DateTimeCheat.UtcNow;
 
-		if (remaining.Seconds < 0) {
+		if (remaining.TotalSeconds < 0) {
 			Reset ();
 		}
 
