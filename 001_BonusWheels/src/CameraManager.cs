@@ -151,7 +151,7 @@ public class CameraManager : MonoBehaviour
 			
 			GetAllActiveCameras();
 			isRunning = false;
-			yield return 0;
+			yield break;
 		}
 
 		for (int i = 0; i < activeCameras.Length; i++)
