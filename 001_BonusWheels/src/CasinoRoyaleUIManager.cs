@@ -57,7 +57,7 @@ public class CasinoRoyaleUIManager : MonoBehaviour
 
 		spinExchangeRatesCostLabel.text = Localization.Localize("cost", "COST") + ":  " + currRateCost.ToString();
 
-		scoreLabel.text = Localization.Localize("score", "SCORE") + ": " + SlotsEngine.Instance.GetGameEventScore(string.Empty).ToString("##,###");
+		scoreLabel.text = Localization.Localize("score", "SCORE") + ": " + SlotsEngine.Instance.GetGameEventScore(string.Empty).ToString("#,##0");
 
 		targetLabel.text = Localization.Localize("target_upper", "TARGET") + ": " + SlotsEngine.Instance.currentGameEvent.getCurrentReward().softCurrencyTarget.ToString("##,###");
 
