@@ -121,7 +121,7 @@ public class CatapultReelEffect : MonoBehaviour
 	// Animates the clip panel scale
 	private void DoRevealAnimation()
 	{
-		startClipRange.z = LevelManager.CurrentLevel.symbolHeight * LevelManager.CurrentLevel.symbolScale * 6;
+		startClipRange.z = LevelManager.CurrentLevel.symbolWidth * LevelManager.CurrentLevel.symbolScale;
 		targetPanel.clipRange = startClipRange;
 		animDelta = 0;		
 
