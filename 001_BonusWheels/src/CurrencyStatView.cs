@@ -87,7 +87,7 @@ public class CurrencyStatView : MonoBehaviour
     {
         if (UI.tickLabel != null)
         {
-            UI.tickLabel.onTickTo -= PlayAllLigts;
+            UI.tickLabel.onTickUp -= PlayAllLigts;
         }
     }
 
