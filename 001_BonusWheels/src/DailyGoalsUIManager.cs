@@ -107,6 +107,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 			if(completedGoalsInGroup == DailyGoalsManager.GOALS_IN_GROUP)
 			{
 				MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.collectReward((int)tier,0);
+				AddCompleteGroup(tier);
 				
 				Hashtable messageData = new Hashtable();
 				messageData.Add("tier", tier);
@@ -244,7 +245,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 				break;
 		}
 		
-		button.label.text = info.buttonDescription;
+		if(info.uiType != GoalUIType.StoreButton) button.label.text = info.buttonDescription;
 		button.UpdateColorTheme();
 		button.gameObject.SetActive(showButton);
 	}
