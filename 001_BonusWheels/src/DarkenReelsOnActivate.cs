@@ -11,6 +11,7 @@ public class DarkenReelsOnActivate : MonoBehaviour
 
     void OnDisable()
     {
-        WinBoxes.Instance.Undarken();
+        if (unDarkenOnDeactivate)
+            WinBoxes.Instance.Undarken();
     }
 }
