@@ -24,10 +24,9 @@ public class DebugBackend : MonoBehaviour {
 	public GUISkin guiSkin;
 	
 	/// <summary>
-	/// Read once when the component is created, while the window's position uses Screen fresh on
-	/// every pass.
+	/// Read from Screen on every drawing pass, like the window's position.
 	/// </summary>
-	private Vector2 windowSize = new Vector2(Screen.width, Screen.height);
+	private Vector2 windowSize;
 	
 	void Awake() {
 		labelStyle.normal.textColor = Color.green;
@@ -45,6 +44,7 @@ public class DebugBackend : MonoBehaviour {
 		if(!activate)
 			return;
 		
+		windowSize = new Vector2(Screen.width, Screen.height);
 		GUI.color = Color.black;
 		// The window covers the middle 60% horizontally and 80% vertically; for example, on a
 		// 1000x800 screen it starts at (200, 80) and measures 600x640.
