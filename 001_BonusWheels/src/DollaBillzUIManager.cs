@@ -98,6 +98,8 @@ public class DollaBillzUIManager : MonoBehaviour
 
 	private void UpdateScore()
 	{
+		if(SlotsEngine.Instance.currentGameEvent == null) return;
+
 		bronzeObjectiveLabel.text = SlotsEngine.Instance.GetGameEventScore("Bronze").ToString() + "/" + SlotsEngine.Instance.currentGameEvent.GetRewardTarget("Bronze").ToString();
 		silverObjectiveLabel.text = SlotsEngine.Instance.GetGameEventScore("Silver").ToString() + "/" + SlotsEngine.Instance.currentGameEvent.GetRewardTarget("Silver").ToString();
 		goldObjectiveLabel.text = SlotsEngine.Instance.GetGameEventScore("Gold").ToString() + "/" + SlotsEngine.Instance.currentGameEvent.GetRewardTarget("Gold").ToString();
