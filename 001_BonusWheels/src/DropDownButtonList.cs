@@ -76,11 +76,12 @@ public class DropDownButtonList : MonoBehaviour
 		InitializedList();
 		table.Reposition();
 		yield return new WaitForSeconds(.1f);
-		if (background != null && scaleNode != null)
+		if (background != null && scaleNode != null && activeButtons.Count > 0)
 		{
 			Debug.LogWarning(activeButtons[activeButtons.Count - 1].name);
 			scaleNode.transform.position = activeButtons[activeButtons.Count - 1].transform.position;
-			float trueOffset = yOffset + (GetColliderInButton(activeButtons[activeButtons.Count-1].transform).bounds.size.y) / transform.root.localScale.y;
+			Collider lastCollider = GetColliderInButton(activeButtons[activeButtons.Count-1].transform);
+			float trueOffset = yOffset + (lastCollider != null ? lastCollider.bounds.size.y : 0f) / transform.root.localScale.y;
 			background.transform.localScale = new Vector3(background.transform.localScale.x, Mathf.Abs(scaleNode.transform.localPosition.y) + trueOffset, background.transform.localScale.z);
 		}
 
