@@ -326,7 +326,7 @@ public class Events
 	public static string SCRAPBOOKS_MORE_CREDITS = "Scrapbooks More Credits";
 	public static string SCRAPBOOKS_MORE_CHESTS = "Scrapbooks More Chests";
 	public static string SCRAPBOOKS_PIECE_WON = "Scrapbooks Piece Won";
-	public static string SCRAPBOOKS_COMPLETED = "Scrapbooks More Chests";
+	public static string SCRAPBOOKS_COMPLETED = "Scrapbooks Completed";
 	public static string SCRAPBOOKS_OUT_OF_KEYS = "Scrapbooks Out of Keys";
 	public static string SCRAPBOOKS_OPEN_CHESTS = "Scrapbooks Open Chests";
 
