@@ -113,7 +113,11 @@ public class EventsController : MonoBehaviour
 
 	private void ShowPopup(GameEvent currEvent)
 	{
-		if (currEvent.timeEnd.Subtract(DateTime.Now).TotalSeconds < 0) return;
+		if (currEvent.timeEnd.Subtract(DateTime.Now).TotalSeconds < 0)
+		{
+			ShowNextEvent();
+			return;
+		}
 
 		EventsAtlasLoader.Instance.ChangeAtlas(currEvent.type);
 
