@@ -478,7 +478,8 @@ public class FacebookPlugin {
 		// Strips the prefix added in ReplaceAvatarWithProfilePic, so "fbavatar_123" becomes the
 		// key "123".
 		string fbid = filename.Replace("fbavatar_", string.Empty);
-		List<UITexture> avatarRefs = avatarTexturesByFbid[fbid];
+		List<UITexture> avatarRefs;
+		if(!avatarTexturesByFbid.TryGetValue(fbid, out avatarRefs)) { return; }
 		// goes in reverse order to avoid trouble in removing objects in collection we are iterating
 		int size = avatarRefs.Count;
 		for(int c=size-1; c>=0 ;c--)
