@@ -13,6 +13,7 @@ public class FiveOfAKind : MonoBehaviour
 
 	private void OnDisable()
 	{
+		CancelInvoke("Blast");
 		blast.Clear();
 	}
 
