@@ -60,7 +60,7 @@ public class FreeSpinLockedSymbolsIndicator : MonoBehaviour
 
         RefreshLocked();
 
-        if(respinsRemainingLabels.Length > 0)
+        if(respinsRemainingLabels.Length > 0 && MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine is PlatoSlotMachine)
         {
             int displayValue = ((PlatoSlotMachine)MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine).respinFeatureSpins;
 
@@ -82,7 +82,7 @@ public class FreeSpinLockedSymbolsIndicator : MonoBehaviour
     public void OnSpinStarted(Notification n)
     {
         UpdateRemainingRespins();
-        if (respinsRemainingLabels.Length > 0)
+        if (respinsRemainingLabels.Length > 0 && MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine is PlatoSlotMachine)
         {
             int displayValue = ((PlatoSlotMachine)MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine).respinFeatureSpins - 1;
 
