@@ -144,7 +144,7 @@ public class FreeSpinsThunderBuffalo : MonoBehaviour
 
 	private void ShowThunderBuffaloMultiplier(Notification notif)
 	{
-		int iReelLength = thunderBuffaloMachine.numberOfReels;
+		int iReelLength = thunderBuffaloMachine.numberOfReels - 1;
 
 		if (notif != null && notif.data.Contains("reelNumber"))
 		{
