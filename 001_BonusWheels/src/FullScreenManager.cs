@@ -327,7 +327,7 @@ public class FullScreenManager : MonoBehaviour
 			Debug.LogException(e);
 		}
 
-		StopCoroutine(TransitionState());
+		StopCoroutine("TransitionState");
 
 		// Passes the updated flag, duration and easing so saved layouts tween in step with the
 		// panels.
@@ -336,7 +336,7 @@ public class FullScreenManager : MonoBehaviour
 		// Posted immediately, with isFullScreen in the hashtable.
 		PostOnFullScreenToggle();
 
-		StartCoroutine(TransitionState());
+		StartCoroutine("TransitionState");
 	}
 
 	IEnumerator TransitionState()
