@@ -206,6 +206,9 @@ public class GameControlUI : MonoSingleton<GameControlUI>
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnPlayerCreditsCountingUp");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnServerSync");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "ShowOutOfCredits");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "CancelAutoSpinButton");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMachinesCreated");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnFreeSpinUI");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnStoreClose");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnBetSelectionChange");
 	}
@@ -506,7 +509,8 @@ public class GameControlUI : MonoSingleton<GameControlUI>
 				if (lockBottomStatusBar)
 					break;				
 				NotificationCenter.DefaultCenter.PostNotification(this, "OnShowBottomStatusBar");				
-				NotificationCenter.DefaultCenter.PostNotification(this, "OnShowBetControls");						
+				if (!lockBetControlsBar)
+					NotificationCenter.DefaultCenter.PostNotification(this, "OnShowBetControls");
 				break;
 			case ToggleStatusBarBase.ControlsType.TopStatusBar:
 				if (lockTopStatusBar)
