@@ -14,6 +14,7 @@ public class GoldenDragonMultiplierMessage : MonoBehaviour
     private GoldenDragonSlotMachine goldenDragonSlotMachine;
     private decimal finalMultiplier;
     private float timerCycling;
+    private Coroutine cyclingCoroutine;
 
     private static float TIME_CYCLING_MAX = 0.7f;
     private static float TIME_CYCLING_EACH = 0.1f;
@@ -48,7 +49,11 @@ public class GoldenDragonMultiplierMessage : MonoBehaviour
 
     private void OnFullScreenToggle(Notification n)
     {
-        StopCoroutine(RandomMultiplierCycling());
+        if (cyclingCoroutine != null)
+        {
+            StopCoroutine(cyclingCoroutine);
+            cyclingCoroutine = null;
+        }
 
         bool isFullScreen = false;
 
@@ -63,7 +68,7 @@ public class GoldenDragonMultiplierMessage : MonoBehaviour
     private void TweenPosEnd()
     {
         timerCycling = TIME_CYCLING_MAX;
-        StartCoroutine(RandomMultiplierCycling());
+        cyclingCoroutine = StartCoroutine(RandomMultiplierCycling());
 
         NGUITools.SetActive(multiplierGroup, true);
     }
