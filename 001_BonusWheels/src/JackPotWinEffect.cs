@@ -30,6 +30,11 @@ public class JackPotWinEffect : MonoBehaviour
 	void OnDisable()
 	{
 		lightEffects.ForceStopAllAnimations();
+		if (countUpSound != null)
+		{
+			SoundManager.StopSFXObject(countUpSound);
+			countUpSound = null;
+		}
 	}
 
 	public void Play(decimal targetValue)
@@ -79,6 +84,7 @@ public class JackPotWinEffect : MonoBehaviour
 		if (MonoSingleton<SlotsSounds>.Instance.wins.bigWinCountUp)
 		{
 			SoundManager.StopSFXObject(countUpSound);
+			countUpSound = null;
 			MonoSingleton<SlotsSounds>.Instance.PlaySound(MonoSingleton<SlotsSounds>.Instance.wins.bigWinSound, "UI");
 		}
 
