@@ -13,6 +13,7 @@ public class LastWinLabel : MonoBehaviour
 	private bool fadeAfterDuration = false;
 
 	private TweenColor tweenColor;
+	private Coroutine updateLastWinRoutine;
 
 	private bool isFading = false;
 	public Color winFontHighlightColor = new Color(1f, 0.8f, 0.3f);
@@ -52,11 +53,13 @@ public class LastWinLabel : MonoBehaviour
 		if (val > 0)
 		{
 			if (gameObject.activeInHierarchy)
-				StartCoroutine(UpdateLastWinDelayed(val, prefix, suffix));
+				updateLastWinRoutine = StartCoroutine(UpdateLastWinDelayed(val, prefix, suffix));
 		}
 		else
 		{
-			StopCoroutine(UpdateLastWinDelayed(val, prefix, suffix));
+			if (updateLastWinRoutine != null)
+				StopCoroutine(updateLastWinRoutine);
+			updateLastWinRoutine = null;
 			if (tweenColor)
 			{
 				tweenColor.Reset();
