@@ -71,7 +71,8 @@ public class LevelAtlasLoader : MonoBehaviour
 		}
 
 		atlasContainerObject = LoadAsset(levelName, levelName + symbolsAtlasSuffix, downloadOnly);
-		DontDestroyOnLoad(atlasContainerObject);
+		if(atlasContainerObject)
+			DontDestroyOnLoad(atlasContainerObject);
 
 		if(!atlasContainerObject)
 		{		
@@ -83,7 +84,7 @@ public class LevelAtlasLoader : MonoBehaviour
 
 			if(null == levelReferenceAtlas.replacement || null == levelReferenceAtlas.texture)
 			{
-				Debug.LogError("'" + LevelManager.CurrentLevel.levelName + "' atlas or texture is null!");
+				Debug.LogError("'" + levelName + "' atlas or texture is null!");
 				return false;
 			}
 		}
