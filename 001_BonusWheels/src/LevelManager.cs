@@ -239,10 +239,13 @@ public class LevelManager : PersistentGameObject // of note, inherits from MonoB
 		}
 
 		List<LevelDefinition> lockedLists = new List<LevelDefinition>();
+		Instance.allMachines.Clear();
 		Instance.levels = new LevelDefinition[cachedLevels.Length];
 		cachedLevels.CopyTo(Instance.levels, 0);
 		for (int idx = 0; idx < Instance.levels.Length; idx++)
 		{
+			if (Instance.levels[idx] == null)
+				continue;
 			Instance.levels[idx].SetupTimeDate();
 			Instance.allMachines.Add(Instance.levels[idx]);
 			string LDname = Instance.levels[idx].levelName;
@@ -597,7 +600,8 @@ public class LevelManager : PersistentGameObject // of note, inherits from MonoB
 
 	public static bool isMachineComingsoon(string levelName)
 	{
-		return isMachineComingsoon(getLevelDefinition(levelName));
+		LevelDefinition level = getLevelDefinition(levelName);
+		return level != null && isMachineComingsoon(level);
 	}
 	
 	public static bool isMachineComingsoon(LevelDefinition level)
@@ -635,7 +639,8 @@ public class LevelManager : PersistentGameObject // of note, inherits from MonoB
 	
 	public static bool isMachineNew(string levelName)
 	{
-		return isMachineNew(getLevelDefinition(levelName));
+		LevelDefinition level = getLevelDefinition(levelName);
+		return level != null && isMachineNew(level);
 	}	
 
 	public static bool isMachineNew(LevelDefinition level)
@@ -736,7 +741,8 @@ public class LevelManager : PersistentGameObject // of note, inherits from MonoB
 		if (levelDefinition != null)
 		{
 			int index = GetLevelIndex(levelDefinition.levelName);
-			levels[index] = levelDefinition;
+			if (levels[index].levelName == levelDefinition.levelName)
+				levels[index] = levelDefinition;
 		}
 		else
 		{
