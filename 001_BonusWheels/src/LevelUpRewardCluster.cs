@@ -81,7 +81,7 @@ public class LevelUpRewardCluster : MonoBehaviour
 		//Run a coinstack payoff when the levelup window opens
 		Invoke("PlayCoinStack", coinstackDelay);
 
-		currentReward = Economy.doubleCredits ? (int)App.Player.credits : Economy.levelCreditBonus;
+		currentReward = Economy.doubleCredits ? App.Player.credits : Economy.levelCreditBonus;
 		rewardCountUpLabel.SetText(currentReward, 0);
 	}
 
