@@ -16,7 +16,8 @@ public class LimitIntLabelTextSize : MonoBehaviour {
 
 	public void checkLabelDigits()
 	{
-		decimal labelInt = Convert.ToDecimal(intString(label.text));
+		string digits = intString(label.text);
+		decimal labelInt = digits.Length == 0 ? 0 : Convert.ToDecimal(digits);
 		decimal value = labelInt;
 		int numberOfDigits = 0;
 
