@@ -37,7 +37,8 @@ public class LimitWidgetSize : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		LimitWidget();
+		if (limitOnStart)
+			LimitWidget();
 	}
 	void LimitWidget ()
 	{
