@@ -35,8 +35,10 @@ public class LineHelpFactory : MonoBehaviour
         }
 
         if (hasInitalized && grid.transform.childCount > 0) {
-            for (int i = 0; i < grid.transform.childCount; i++) {
-                Destroy(grid.transform.GetChild(i).gameObject);
+            for (int i = grid.transform.childCount - 1; i >= 0; i--) {
+                Transform child = grid.transform.GetChild(i);
+                child.parent = null;
+                Destroy(child.gameObject);
             }
 
         }
