@@ -133,15 +133,25 @@ public class LoadRemoteAsset : MonoBehaviour
             {
                 if (loadingClass.error != null)
                 {
+                    loadingClass.Dispose();
                     return false;
                 }
 
                 //Add the machine to the list of machine loaded
                 if (!loadedMachines.ContainsKey(bundleName))
                 {
-                    loadedMachines.Add(bundleName, loadingClass.assetBundle);
+                    if (loadingClass.isDone)
+                    {
+                        loadedMachines.Add(bundleName, loadingClass.assetBundle);
+                    }
+                    else
+                    {
+                        StartCoroutine(LoadFromCache(urlToLoad + bundleName.ToLower() + fileExtension, bundleName, version));
+                    }
+                    loadingClass.Dispose();
                     return true;
                 }
+                loadingClass.Dispose();
             }
             return true;
         }
