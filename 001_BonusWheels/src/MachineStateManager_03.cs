@@ -270,6 +270,7 @@ public class MachineStateManager_03 : MonoSingleton<MachineStateManager_03>, Sce
 
 	void OnApplicationFocus()
 	{
+		if (sliderController == null) { return; }
 		OnCheckMachineButtonStates();
 	}
 
@@ -608,7 +609,8 @@ public class MachineStateManager_03 : MonoSingleton<MachineStateManager_03>, Sce
 		MachineDisplayRoot_03 machineRoot = MonoSingleton<MachineStateManager_03>.Instance.GetAMachineForLevel(levelName);
 		if(null == machineRoot) { return; }
 
-		MonoSingleton<MachineStateManager_03>.Instance.StartCoroutine(MonoSingleton<MachineStateManager_03>.Instance.HandleUnlockedMachineClicked(levelName));
+		MachineStateManager_03 manager = MonoSingleton<MachineStateManager_03>.Instance;
+		if (manager.levelIsLoading || !manager.allowMachineLaunching) { return; }
 
 		MonoSingleton<PlayerScore>.Instance.RemoveCredits(price);
 		App.Tracker.track(Events.TOURNAMENT_SPEND + " " + Math.Truncate(price).ToString(), "Amount", price);
@@ -626,8 +628,10 @@ public class MachineStateManager_03 : MonoSingleton<MachineStateManager_03>, Sce
 	public static void LaunchBYOCMachine(string levelName)
 	{
 		MachineDisplayRoot_03 machineRoot = MonoSingleton<MachineStateManager_03>.Instance.GetAMachineForLevel(levelName);
+		if(null == machineRoot) { return; }
 
-		MonoSingleton<MachineStateManager_03>.Instance.StartCoroutine(MonoSingleton<MachineStateManager_03>.Instance.HandleUnlockedMachineClicked(levelName));
+		MachineStateManager_03 manager = MonoSingleton<MachineStateManager_03>.Instance;
+		if (manager.levelIsLoading || !manager.allowMachineLaunching) { return; }
 		
 		CameraManager.Instance.EnableCamerasExcept(CameraManager.Instance.CurrentlyActiveCamera, .3f, CameraManager.Instance.CurrentlyActiveGameObject);
 		
