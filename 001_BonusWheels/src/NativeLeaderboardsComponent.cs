@@ -1,6 +1,6 @@
 /*
  * Gates leaderboard start-up on a virtual flag that subclasses may override. The base flag returns
- * true, and onStartApp returns early when the flag is false, never calling the base onStartApp.
+ * true, and onStartApp returns early when the flag is false; otherwise it calls the base onStartApp.
  */
 using UnityEngine;
 
@@ -23,6 +23,7 @@ public class NativeLeaderboardsComponent : AppComponent {
         if (!ShouldInitializeLeaderboards) {
             return;
         }
+        base.onStartApp();
     }
 
 }
