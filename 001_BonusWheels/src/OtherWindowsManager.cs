@@ -40,7 +40,8 @@ public class OtherWindowsManager : AbstractWindowsManager
 	GameObject backgroundClickStop;
 
 	private TweenAlpha backgroundFullAlpha	{ get { return backgroundFull.GetComponent<TweenAlpha>(); } }
-	private TweenAlpha backgroundBannerAlpha	{ get { return backgroundFull.GetComponent<TweenAlpha>(); } }
+	private TweenAlpha backgroundBannerAlpha	{ get { return backgroundBanner.GetComponent<TweenAlpha>(); } }
+	private TweenAlpha backgroundGameAlpha	{ get { return backgroundGame.GetComponent<TweenAlpha>(); } }
 
 	// Private Members
 	private bool showingThisFrame = false;
@@ -245,7 +246,8 @@ public class OtherWindowsManager : AbstractWindowsManager
 	// Prefab Control
 	public override string DebugGetCurrentWindowName()
 	{
-		return this.CurrentActiveWindow.name;
+		GameObject current = this.CurrentActiveWindow;
+		return current != null ? current.name : string.Empty;
 	}
 	
 	// Prefab Control
@@ -528,7 +530,7 @@ public class OtherWindowsManager : AbstractWindowsManager
 			FadeAndDisableActiveBackgrounds();
 			break;
 		case WindowDarkenType.Full :
-			if (!backgroundFull.activeInHierarchy)
+			if (!backgroundFull.activeInHierarchy || (backgroundFullAlpha != null && backgroundFullAlpha.to <= 0f))
 			{
 				FadeAndDisableActiveBackgrounds();
 				NGUITools.SetActive(backgroundFull, true);
@@ -536,7 +538,7 @@ public class OtherWindowsManager : AbstractWindowsManager
 			}
 			break;
 		case WindowDarkenType.Banner :
-			if (!backgroundBanner.activeInHierarchy)
+			if (!backgroundBanner.activeInHierarchy || (backgroundBannerAlpha != null && backgroundBannerAlpha.to <= 0f))
 			{
 				FadeAndDisableActiveBackgrounds();
 				NGUITools.SetActive(backgroundBanner, true);
@@ -544,7 +546,7 @@ public class OtherWindowsManager : AbstractWindowsManager
 			}
 			break;
 		case WindowDarkenType.Game :
-			if (!backgroundGame.activeInHierarchy)
+			if (!backgroundGame.activeInHierarchy || (backgroundGameAlpha != null && backgroundGameAlpha.to <= 0f))
 			{
 				FadeAndDisableActiveBackgrounds();
 				NGUITools.SetActive(backgroundGame, true);
@@ -588,6 +590,9 @@ public class OtherWindowsManager : AbstractWindowsManager
 	  if(!go.activeInHierarchy)
 	    yield break;
 	  yield return new WaitForSeconds(delay);
+	  TweenAlpha tween = go.GetComponent<TweenAlpha>();
+	  if (tween != null && tween.to > 0f)
+	    yield break;
 	  NGUITools.SetActive(go,false);
 	}
 
@@ -605,7 +610,7 @@ public class OtherWindowsManager : AbstractWindowsManager
 	public void SetBackgroundsActive(bool active)
 	{
 		foreach(GameObject bg in backgrounds)
-			NGUITools.SetActive(bg,false);
+			NGUITools.SetActive(bg,active);
 	}
 
 	public void AllowClickThrough(bool allow)
