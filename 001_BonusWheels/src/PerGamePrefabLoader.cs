@@ -67,10 +67,11 @@ public class PerGamePrefabLoader : MonoBehaviour
 				{
 					if (keepTrackOfExisting && existingObjects.ContainsKey(prefabToLoadComp[x].prefabList[i]) && existingObjects[prefabToLoadComp[x].prefabList[i]] != null) 
 					{
-						return;
+						continue;
 					}
 	
 					GameObject gameObject = Instantiate(SlotsResources.Load<GameObject>(prefabToLoadComp[x].subPath + '/' + prefabToLoadComp[x].prefabList[i], ".prefab")) as GameObject;
+					instantiated.Add(gameObject);
 	
 					if (keepTrackOfExisting)
 					{
