@@ -21,7 +21,7 @@ public class PlayTweenOnCountUp : MonoBehaviour
 
 	void OnDisable()
 	{
-		if (countUpLabel.gameObject)
+		if (countUpLabel && countUpLabel.gameObject)
 		{
 			gameObject.RemoveEventListener("OnCountUp", countUpLabel.gameObject, OnCountUp);
 		}
