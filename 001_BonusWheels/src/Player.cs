@@ -650,7 +650,7 @@ public class Player : ScriptableObject
 	private void AddToFreeCredits(decimal amount, string source)
 	{
 		totalFreeCreditsCollected += amount;
-		if ((DateTime.UtcNow - last_free_credits).TotalDays > 0d)
+		if (DateTime.UtcNow.Date != last_free_credits.Date)
 		{
 			last_free_credits = DateTime.UtcNow;
 			previous_average_free_daily_credits = average_free_daily_credits;
@@ -921,7 +921,7 @@ public class Player : ScriptableObject
 		level = diff ["level"] != null ? int.Parse (diff ["level"].ToString ()) : level;
 		Economy.setLevel(level);
 		_credits = diff ["credits"] != null ? Decimal.Parse (diff ["credits"].ToString (), System.Globalization.NumberStyles.Any) : _credits;
-		decimal _experience = 0;
+		decimal _experience = this.experience;
 		if(diff.Contains("experience_bind")) {
 			_experience = Decimal.Parse (diff ["experience_bind"].ToString (), System.Globalization.NumberStyles.Any);
 		} 
