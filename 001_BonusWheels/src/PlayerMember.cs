@@ -51,12 +51,13 @@ public class PlayerMember : IProfileCellData
 	protected void LoadData(PlayerMember otherMember)
 	{
 		Avatar = otherMember.avatar;
-		fbid = string.Copy(otherMember.fbid);
+		fbid = otherMember.fbid;
 		me = otherMember.me;
-		memberId = string.Copy(otherMember.memberId);
-		name = string.Copy(otherMember.name);
+		memberId = otherMember.memberId;
+		name = otherMember.name;
 		vip = otherMember.vip;
 		vipPointsRewarded = otherMember.vipPointsRewarded;
+		AchievementLevel = otherMember.AchievementLevel;
 	}
 	
 	// create an object from raw data
@@ -103,10 +104,10 @@ public class PlayerMember : IProfileCellData
 	{
 		var newMember = new PlayerMember();
 		newMember.Avatar = Avatar;
-		newMember.fbid = string.Copy(fbid);
+		newMember.fbid = fbid;
 		newMember.me = me;
-		newMember.memberId = string.Copy(memberId);
-		newMember.name = string.Copy(name);
+		newMember.memberId = memberId;
+		newMember.name = name;
 		newMember.vip = vip;
 		return newMember;
 	}
@@ -120,19 +121,19 @@ public class PlayerMember : IProfileCellData
             if (member == null)
                 return false;
          
-            return this.MemberId.Equals(member.MemberId);
+            return string.Equals(this.MemberId, member.MemberId);
 	}
 	public bool Equals(PlayerMember member) 
 	{
             if (member == null)
                 return false;
          
-            return this.MemberId.Equals(member.MemberId);
+            return string.Equals(this.MemberId, member.MemberId);
 	}
 	
 	public override int GetHashCode()
 	{
-		return MemberId.GetHashCode();
+		return MemberId == null ? 0 : MemberId.GetHashCode();
 	}
 	
 	// getter / setters ////////////////////////////////
