@@ -290,7 +290,7 @@ public class PlayerProfile : PlayerMember
 		biggestWin = data.getDecimal(BiggestWinKey, 0);
 		
 		// location
-		location = data.getString(locationKey, String.Empty);
+		Location = data.getString(locationKey, String.Empty);
 		vipPoints = data.getInt(vipPointsKey, 0);
 		currentBalance = data.getDecimal(currentBalanceKey, 0);
 		
