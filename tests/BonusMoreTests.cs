@@ -71,7 +71,7 @@ public class BonusMoreTests
 		Assert.Contains("helpLabel: WIN THE TARGET", before);
 		Assert.Contains("winningsLabel: $10K\n", before);
 		Assert.Contains("spinsLeftLabel: 1\n", before);
-		Assert.InRange(prize, 100, 150);
+		Assert.InRange(prize, 50, 100);
 		Assert.Contains("popupInitialLevelLabel: 1\n", reward);
 		Assert.Contains("popupCurrentLevelLabel: 2\n", reward);
 		Assert.Contains("totalRewardsLabel: REWARD: " + prize.ToString("#,##0"), reward);

@@ -486,7 +486,7 @@ public class QueensFavorManager : MonoBehaviour {
 		l_multMax = .01;
 
 		System.Random random = new System.Random ();
-		levelCreditReward = (decimal)(random.NextDouble()* l_multMin + l_multMax) * winningsNeeded;
+		levelCreditReward = (decimal)(random.NextDouble()* (l_multMax - l_multMin) + l_multMin) * winningsNeeded;
 		//round to the nearest thing
 		levelCreditReward = RoundNDigit(levelCreditReward, 4);
 
