@@ -6,6 +6,7 @@ public class QueensFavorPopup : MonoBehaviour
 
 	public void Show()
 	{
+		CancelInvoke ("TurnOff");
 		TurnOn ();
 		if (tween != null)
 		{
