@@ -27,6 +27,7 @@ public class ReelColumnsBG : MonoBehaviour
 	/// stops.
 	/// </summary>
 	List<UIWidget> colorTarget;
+	List<Color> originalColors = new List<Color>();
 	float glowTweenTime = 1f;
 
 	bool hasInitialized = false;
@@ -110,7 +111,7 @@ public class ReelColumnsBG : MonoBehaviour
 		
 		for(int i = 0; i < colorTarget.Count; i++)
 		{
-			colorTarget[i].color = originalColor;
+			colorTarget[i].color = originalColors[i];
 		}
 	}
 	 
@@ -194,11 +195,13 @@ public class ReelColumnsBG : MonoBehaviour
 		grid.Reposition();
 		yield return null;
 		
-		// Each pass overwrites originalColor, so the last widget found decides the single colour
-		// all widgets are restored to.
+		// Each pass overwrites originalColor, so the last widget found decides the colour the
+		// tweens start from; each widget's own colour is kept for restoring it.
+		originalColors = new List<Color>();
 		for(int i = 0; i < colorTarget.Count; i++)
 		{
 			originalColor = colorTarget[i].color;
+			originalColors.Add(originalColor);
 		}
 		
 		hasInitialized = true;
