@@ -938,7 +938,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 					}
 					else if (slotsEngine.machine.GetSymbol(reel, pos) == SlotMachine.SYMBOL_SCATTER)
 					{
-						jpCoords.Add(new SymbolCoordinates(reel, pos));
+						scCoords.Add(new SymbolCoordinates(reel, pos));
 					}
 					else if (slotsEngine.machine.GetSymbol(reel, pos) == SlotMachine.SYMBOL_JACKPOT)
 					{
@@ -1311,13 +1311,13 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 		}
 		if (MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.type != SlotMachine.MachineType.ThunderBuffalo)
 		{
-			MonoSingleton<CoinStackManager>.Instance.CashOutStacks(spawnPositions, MonoSingleton<TransformPositionManager>.Instance.GetPosition("CoinDestination"));
+			MonoSingleton<CoinStackManager>.Instance.CashOutStacks(spawnPositions, fsTarget);
 		}
 		else
 		{
 			if ( thunderBuffaloMachine.numMisses <= 0 ) 
 			{
-				MonoSingleton<CoinStackManager>.Instance.CashOutStacks(spawnPositions, MonoSingleton<TransformPositionManager>.Instance.GetPosition("CoinDestination"));
+				MonoSingleton<CoinStackManager>.Instance.CashOutStacks(spawnPositions, fsTarget);
 			}
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnPlayerWin");
