@@ -45,7 +45,7 @@ public class SetProfileImage : MonoBehaviour
         scrollAmount = Grid.cellWidth;
     }
 
-    void Destroy() 
+    void OnDestroy() 
     {
         UIEventListener.Get(selectButton).onClick -= SendAvatarIndex;
     }
