@@ -15,7 +15,7 @@ using RestKit;
 
 public class SlotsAppRaterComponent : AppRaterComponent {
 	public SlotsAppRaterComponent(string gameName, string gameObjectName) : base(gameName, gameObjectName) {
-		componentName = "BingoAppRaterComponent";
+		componentName = "SlotsAppRaterComponent";
 	}
 
 	public override JsonDictionary UpdatePromptConfig {
