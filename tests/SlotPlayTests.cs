@@ -88,7 +88,7 @@ public class SlotPlayTests
 	}
 
 	[Fact]
-	public void TheBackButtonLeavesTheMachineForTheLobbyAndTheMachineOpensAgain()
+	public void TheBackButtonLeavesTheMachineForTheLobbyAndTheMachineOpensAgainAtTheBetPlayed()
 	{
 		EnterCasinoDeluxe();
 		SpinTwoLineWin();
@@ -114,6 +114,7 @@ public class SlotPlayTests
 		Assert.False(TransitionUI.Instance.IsActivated);
 		Assert.Equal(Scenes.Game, Application.loadedLevelName);
 		Assert.Equal(20, Symbols(GameHost.Screen()).Length);
+		Assert.Contains("betLabel: 50\n", GameHost.Screen());
 		Assert.Empty(World.Errors);
 	}
 

@@ -665,12 +665,15 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
     {
         MachineLeveling machineLeveling = comp as MachineLeveling;
         decimal roundedXPAmount = machine.currentPlayPrice;
+        if (Economy.rubySymbolsPerSpinPercent > 0)
+        {
+            roundedXPAmount = Math.Round(machine.currentPlayPrice * Economy.rubyEarnMult);
+        }
         bool isHighRoller = FD.Execute<HighRollerManager, bool>("isHighRollerEnabled");
         if (isHighRoller)
         {
             roundedXPAmount /= 10;
         }
-        PlayerScore.Instance.AddExp(roundedXPAmount);
         if(machineLeveling)
         {
             machineLeveling.addMachineXP(Game.levelName, (int)Math.Min(roundedXPAmount, int.MaxValue));
@@ -1168,7 +1171,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
             }
 
             ConnectionlessPopupManager.EnableWindow<WatchVideosPopupStandalone>();
-            yield return null;
+            yield break;
         }
 
         showingAd = AdsWrapper.ShowIngameInterstitial();
@@ -1356,6 +1359,10 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
         if(machine.type == SlotMachine.MachineType.TheFruit)
         {
             reels = 9;
+        }
+        if(machine.type == SlotMachine.MachineType.BlazingFactory)
+        {
+            reels = 3;
         }
         if (rollToWin >= 10000000)
         {
@@ -1636,7 +1643,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
         }
         for (int t = Economy.getBetCount() - 1; t >= 0; t--)
         {
-            if (Economy.getBet(t) > saveSelection)
+            if (Economy.getBet(t) >= saveSelection)
             {
                 selectedBet = Economy.getBet(t);
             }
