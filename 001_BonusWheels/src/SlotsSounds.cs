@@ -157,7 +157,7 @@ public class SlotsSounds : MonoSingleton<SlotsSounds>
 		public AudioClip[] sounds;
 		public bool random;
 		
-		private int currentIndex;
+		private int currentIndex = -1;
 		
 		public void PlayNext(string cappedID = "UI", int reelNumber = -1)
 		{
