@@ -84,7 +84,7 @@ public class SmoothUISlider : MonoBehaviour
 	{
 		if ( debug ) Debug.LogError ( "StartTweeningSlider ---------> slider up (toValue: " + toValue + ", maxUpTimes: " + maxUpTimes + ")" );
 
-		float timeToWait = Mathf.Max( Mathf.Abs(1.0f - this.sliderValue) * sliderTime, minimumTime ); // only tweening 3/4 scale takes .75*sliderTime
+		float timeToWait = Mathf.Max( Mathf.Abs(1.0f - previousSliderValue) * sliderTime, minimumTime ); // only tweening 3/4 scale takes .75*sliderTime
 
 
 		if ( null != chain  ) {
