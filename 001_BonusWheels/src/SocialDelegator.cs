@@ -157,6 +157,7 @@ public class SocialDelegator : MonoBehaviour
 				return;
 			}
 		}
+		if (!subscribe) donationsMemberId = null;
 		if (onDonations != null) onDonations(false, null);
 	}
 }
