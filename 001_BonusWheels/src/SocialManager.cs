@@ -907,6 +907,7 @@ public class SocialManager : MonoSingletonSelfGenerating<SocialManager>, IFeatur
 	public static bool created = false;
 	void Awake() {
 		if (!created) {
+			created = true;
 			DontDestroyOnLoad(gameObject);
 			transform.parent = null;
 			FD.RegisterManager(this);
