@@ -23,6 +23,7 @@ public class SpecialValentinesDayManager : MonoBehaviour
 	{
 		if (collectButton != null)
 		{
+			UIEventListener.Get(collectButton.gameObject).onClick -= onCollectClicked;
 			UIEventListener.Get(collectButton.gameObject).onClick += onCollectClicked;
 		}
 		if (valentinesDay.Year == DateTime.Now.Year && valentinesDay.Day == DateTime.Now.Day && valentinesDay.Month == DateTime.Now.Month && App.Player.Properties.SeasonGift <= 1)
