@@ -19,7 +19,7 @@ public class OOCFlow : MonoSingleton<OOCFlow>
 		}
 		Instance.showing = true;
 		PurchaseProxy.CurrentPurchasePoint = TrackerPurchasePoints.Auto_Store_Popup_OOC;
-		StoreController.GetInstance().ShowOutOfCreditsMessage();
+		StoreController.GetInstance().ShowOutOfCreditsMessage(showBuyWindowAfter: true);
 	}
 
 	void Awake()

@@ -68,7 +68,7 @@ public class StoreController : MonoSingleton<StoreController>
 	{
 		StoreViewUI.GetInstance().ShowOutOfCredits();
 
-		ShowBuyWindowAfterOOC = true;
+		ShowBuyWindowAfterOOC = showBuyWindowAfter;
 	}
 
 	public void ResumeAfterOutOfCredits()
