@@ -122,10 +122,10 @@ public class TickUpLabel : MonoBehaviour
     private void UpdateLabel(decimal targetValue, string numberFormat)
     {
         if (!useMetricDisplay) {
-            Label.text = prefix + currentValue.ToString(numberFormat);
+            Label.text = prefix + currentValue.ToString(numberFormat) + suffix;
         } else {
             // abbreviate
-            Label.text = prefix + MetricSystem.Abbreviate(currentValue, 3, true, true, 1000m);
+            Label.text = prefix + MetricSystem.Abbreviate(currentValue, 3, true, true, 1000m) + suffix;
         }
     }
 
@@ -208,6 +208,6 @@ public class TickUpLabel : MonoBehaviour
 
     public float GetCountUpTimeLeft()
     {
-        return CountUpEndTime - CountUpStartTime;
+        return Mathf.Max(0f, CountUpEndTime - Time.time);
     }
 }
