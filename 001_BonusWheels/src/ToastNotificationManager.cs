@@ -74,7 +74,7 @@ public class ToastNotificationManager : MonoSingleton<ToastNotificationManager>
 	public void EmergencyRemoveFromQueue(string name,string key, object data)
 	{
 		List<Notification> list = this.toastsToShow.ToList();
-		list.RemoveAll(x => (x.name==name && x.data.ContainsKey(key) && x.data[key] == data)  );
+		list.RemoveAll(x => (x.name==name && x.data.ContainsKey(key) && object.Equals(x.data[key], data))  );
 		this.toastsToShow = new Queue<Notification>(list);
 	}
 
