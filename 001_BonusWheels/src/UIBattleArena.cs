@@ -180,6 +180,12 @@ public class UIBattleArena : MonoBehaviour
 		{
 			return;
 		}
+		for (int j = 0; j < list.Count; j++)
+		{
+			NGUITools.Destroy(list[j].gameObject);
+		}
+		list.Clear();
+		basePrefab.SetActive(true);
 		for (int i = 0; i < count; i++)
 		{
 			GameObject gameObject = NGUITools.AddChild(group, basePrefab);
