@@ -32,7 +32,7 @@ public class UIRootSelectiveListener : MonoBehaviour
 
 	public UIRootListener[] listeners = new UIRootListener[0];
 
-	private void Awake()
+	private void OnEnable()
 	{
 		this.uiroot.OnScaleChange += this.OnScaleChange;
 	}
