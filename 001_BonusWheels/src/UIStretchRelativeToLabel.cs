@@ -55,8 +55,8 @@ public class UIStretchRelativeToLabel : FrameSkipper
 			Vector2 resultSize = new Vector2(testBounds.size.x,testBounds.size.y) - initialLabelSize;
 			if(usePercents)
 			{	
-				float perx = (testBounds.size.x / initialLabelSize.x);
-				float pery = (testBounds.size.y / initialLabelSize.y);
+				float perx = (testBounds.size.x / initialLabelSize.x) - 1f;
+				float pery = (testBounds.size.y / initialLabelSize.y) - 1f;
 				if(perx*ScalePerPercentX+initialScale.x<initialScale.x && !allowShrinkingFromOriginalSize)
 					perx=0;
 				if(pery*ScalePerPercentY+initialScale.y<initialScale.y && !allowShrinkingFromOriginalSize)
