@@ -10,11 +10,10 @@ public class UnparentChildrenOnAwake : MonoBehaviour
 
 	private void Awake()
 	{
-		do
+		while (base.transform.childCount > 0)
 		{
 			base.transform.GetChild(0).parent = base.transform.parent;
 		}
-		while (base.transform.childCount > 0);
 		if (this.destroySelf)
 		{
 			NGUITools.Destroy(base.gameObject);
