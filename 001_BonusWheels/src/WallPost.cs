@@ -19,7 +19,7 @@ public class WallPost : PlayerMember
 	{		
 		// load in our base class data from the cached poster
 		var otherObj = data.getString(posterKey, string.Empty);
-		if (otherObj != null)
+		if (!string.IsNullOrEmpty(otherObj))
 		{
 			LoadData(MonoSingletonSelfGenerating<SocialManager>.Instance.GetCachedMember(otherObj, true));
 		}
