@@ -55,9 +55,9 @@ public class WinEffectMegaInstantiator : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if ((bool)winEffectInstance && (bool)winEffectInstance.gameObject)
+		if ((bool)_winEffectInstance && (bool)_winEffectInstance.gameObject)
 		{
-			Object.Destroy(winEffectInstance.gameObject);
+			Object.Destroy(_winEffectInstance.gameObject);
 		}
 	}
 
