@@ -374,7 +374,7 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 			
 			// handle next window enable
 			MachineUnlockedShowNextWindow window = ConnectionlessPopupManager.GetWindow<MachineUnlockedShowNextWindow>();
-			if ((bool)window && window.EnabledInThisGame())
+			if (window && window.EnabledInThisGame())
 			{
 				ConnectionlessPopupManager.EnableWindow<MachineUnlockedShowNextWindow>(OtherWindowsManager.WindowAttributes.DefaultPriorityIndex + 10);
 				window.SetGame(isNewlyUnlocked, LevelManager.getNextToBeUnlockedMachine(App.Player.level));
@@ -384,7 +384,7 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 		else
 		{
 			NewMachineUnlockedWindow window = ConnectionlessPopupManager.GetWindow<NewMachineUnlockedWindow>();
-			if ((bool)window && window.EnabledInThisGame())
+			if (window && window.EnabledInThisGame())
 			{
 				ConnectionlessPopupManager.EnableWindow<NewMachineUnlockedWindow>(OtherWindowsManager.WindowAttributes.DefaultPriorityIndex + 10);
 				window.SetGame(isNewlyUnlocked);

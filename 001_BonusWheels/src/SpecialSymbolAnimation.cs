@@ -58,7 +58,7 @@ public class SpecialSymbolAnimation : MonoBehaviour
 			NGUITools.SetActive(base.gameObject, false);
 			return;
 		}
-		if ((bool)reelSymbol)
+		if (reelSymbol)
 		{
 			this.AddEventListener("OnSymbolChanged", reelSymbol, OnSymbolChanged);
 		}
@@ -101,7 +101,7 @@ public class SpecialSymbolAnimation : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if ((bool)reelSymbol && (bool)reelSymbol.gameObject)
+		if (reelSymbol && reelSymbol.gameObject)
 		{
 			this.RemoveEventListener("OnSymbolChanged", reelSymbol, OnSymbolChanged);
 		}

@@ -16,7 +16,7 @@ public class SpecialSymbolParticleColor : MonoBehaviour
 			base.enabled = false;
 			return;
 		}
-		if ((bool)reelSymbol)
+		if (reelSymbol)
 		{
 			this.AddEventListener("OnSymbolChanged", reelSymbol, OnSymbolChanged);
 		}
@@ -33,7 +33,7 @@ public class SpecialSymbolParticleColor : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if ((bool)reelSymbol && (bool)reelSymbol.gameObject)
+		if (reelSymbol && reelSymbol.gameObject)
 		{
 			this.RemoveEventListener("OnSymbolChanged", reelSymbol, OnSymbolChanged);
 		}

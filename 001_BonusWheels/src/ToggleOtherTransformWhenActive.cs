@@ -43,7 +43,7 @@ public class ToggleOtherTransformWhenActive : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)transformToEffect)
+		if (transformToEffect)
 		{
 			transformToEffect.localPosition = disabled.position;
 			// Rotations are stored as Euler angles in degrees and converted to quaternions here.
@@ -54,7 +54,7 @@ public class ToggleOtherTransformWhenActive : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)transformToEffect)
+		if (transformToEffect)
 		{
 			transformToEffect.localPosition = enabled.position;
 			transformToEffect.localRotation = Quaternion.Euler(enabled.rotation);

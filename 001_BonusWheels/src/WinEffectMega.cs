@@ -111,7 +111,7 @@ public class WinEffectMega : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)myInstantiator)
+		if (myInstantiator)
 		{
 			myInstantiator.gameObject.SetActive(false);
 		}
@@ -132,7 +132,7 @@ public class WinEffectMega : MonoBehaviour
 			uITweener.Play(forward: true);
 		}
 		StartCoroutine(PlayingEffect());
-		if ((bool)mBackgroundMat)
+		if (mBackgroundMat)
 		{
 			StartCoroutine(FadingBackground(fadeIn: true));
 		}
@@ -193,7 +193,7 @@ public class WinEffectMega : MonoBehaviour
 		}
 		CashOutSoon();
 		countUpLabel.UiLabel.effectColor = countUpCompleteOutlineColor;
-		if ((bool)countUpPanel)
+		if (countUpPanel)
 		{
 			StartCoroutine(FadeOutCountUpPanel());
 		}

@@ -55,7 +55,7 @@ public class WinEffectMegaInstantiator : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		if ((bool)_winEffectInstance && (bool)_winEffectInstance.gameObject)
+		if (_winEffectInstance && _winEffectInstance.gameObject)
 		{
 			Object.Destroy(_winEffectInstance.gameObject);
 		}
