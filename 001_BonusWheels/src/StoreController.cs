@@ -422,12 +422,10 @@ public class StoreController : MonoSingleton<StoreController>
 		}
 		NotificationCenter.DefaultCenter.PostNotification( this, "OnStoreClose" );
 
-		// issue 1009
 		if ( null == SaleWindowManager.Instance ) {
 			return;
 		}
 
-		// issue 1009
 		if ( null == lastPurchase ) {
 			return;
 		}
