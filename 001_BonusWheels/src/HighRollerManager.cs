@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GlobalEvent;
-using GlobalEventDefinition;
 using FeatureDeclarations;
 
 /*

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FeatureDeclarations;
-using I2.Loc;
 
 [RequireComponent(typeof(UIPopupList))]
 public class HighRollerPopupScale : MonoBehaviour

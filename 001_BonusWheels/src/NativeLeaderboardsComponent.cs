@@ -6,7 +6,6 @@ using UnityEngine;
 
 using pririto.storage;
 using pririto.data;
-using pririto.enums;
 
 public class NativeLeaderboardsComponent : AppComponent {
     public NativeLeaderboardsComponent(string gameName, string gameObjectName) : base(gameName, gameObjectName) {

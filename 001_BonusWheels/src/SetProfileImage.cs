@@ -1,4 +1,3 @@
-using pririto.utils;
 using UnityEngine;
 using System;
 

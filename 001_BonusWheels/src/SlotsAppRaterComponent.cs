@@ -5,13 +5,8 @@
 using UnityEngine;
 
 using pririto.plugins;
-using pririto.enums;
-using pririto.common;
 using pririto.data;
 using pririto.storage;
-using pririto.views;
-using pririto.monobehaviours;
-using RestKit;
 
 public class SlotsAppRaterComponent : AppRaterComponent {
 	public SlotsAppRaterComponent(string gameName, string gameObjectName) : base(gameName, gameObjectName) {

@@ -4,7 +4,6 @@
  * ad threshold apply. It also adds currency patterns for spin, bonus-spin, free-spin and minigame
  * events, and gates ads on the ADS feature being unlocked.
  */
-using pririto.enums;
 using pririto.plugins;
 
 public class SlotsTrackingComponent : TrackingComponent

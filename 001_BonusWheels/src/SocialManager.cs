@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using pririto.storage;
-using pririto.unityclient;
-using com.pririto.client;
 using System;
 using System.Linq;
 using System.Security.Cryptography;

@@ -12,8 +12,6 @@ using pririto.data;
 using pririto.plugins;
 using pririto.storage;
 using System;
-using pririto.enums;
-using pririto.common;
 using System.Collections.Generic;
 
 public class TrackingComponent : AppComponent

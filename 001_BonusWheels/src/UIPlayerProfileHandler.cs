@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using I2.Loc;
 
 /// <summary>
 /// Class that comunicates with UIPlayerProfileHeader and PlayerProfile objects and handles changes of Ui menu

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using I2.Loc;
 
 public class UIPlayerProfileHeader : MonoBehaviour
 {

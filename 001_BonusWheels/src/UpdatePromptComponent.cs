@@ -7,7 +7,6 @@ using UnityEngine;
 
 using pririto.storage;
 using pririto.data;
-using pririto.enums;
 
 public class UpdatePromptComponent : AppComponent {
     public UpdatePromptComponent(string gameName, string gameObjectName) : base(gameName, gameObjectName) {

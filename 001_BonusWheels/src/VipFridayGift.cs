@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using pririto.plugins;
-using CustomLog;
 
 public class VipFridayGift : MonoSingleton<VipFridayGift>
 {

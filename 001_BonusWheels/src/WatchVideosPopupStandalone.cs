@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.HitItRich.Feature.OfferWall;
 
 public class WatchVideosPopupStandalone : MonoSingleton<WatchVideosPopupStandalone>
 {

@@ -1,7 +1,0 @@
-namespace GlobalEvent
-{
-	// HighRollerManager imports this namespace and uses nothing from it.
-	internal static class GlobalEventNamespace
-	{
-	}
-}

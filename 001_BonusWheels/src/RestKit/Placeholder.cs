@@ -1,7 +1,0 @@
-// Imported by SlotsAppRaterComponent, which uses nothing from it.
-namespace RestKit
-{
-	internal class Placeholder
-	{
-	}
-}

@@ -1,7 +1,0 @@
-namespace pririto.unityclient
-{
-	// SocialManager imports this namespace and uses nothing from it.
-	internal static class UnityClientNamespace
-	{
-	}
-}

@@ -1,7 +1,0 @@
-// Imported by SetProfileImage, which uses nothing from it.
-namespace pririto.utils
-{
-	internal class Placeholder
-	{
-	}
-}
