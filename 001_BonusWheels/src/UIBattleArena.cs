@@ -155,10 +155,9 @@ public class UIBattleArena : MonoBehaviour
 		NGUITools.SetActive(prizeGroup, true);
 		NGUITools.SetActive(oddsGroup, false);
 		NGUITools.SetActive(spinGroup, false);
-		EasyFontTextMesh easyFontTextMesh = glowTitleText;
 		string text = Localization.Localize("pickYourBonusPrize", "PICK YOUR BONUS PRIZE");
 		titleText.Text = text;
-		easyFontTextMesh.Text = text;
+		glowTitleText.Text = text;
 		bonusTallyGroup.SetActive(false);
 		multiplierTallyGroup.SetActive(false);
 		spinsTallyGroup.SetActive(false);
@@ -497,10 +496,9 @@ public class UIBattleArena : MonoBehaviour
 		NGUITools.SetActive(prizeGroup, false);
 		NGUITools.SetActive(oddsGroup, true);
 		NGUITools.SetActive(spinGroup, false);
-		EasyFontTextMesh easyFontTextMesh = glowTitleText;
 		string text = Localization.Localize("pick_multiplier", "PICK MULTIPLIER");
 		titleText.Text = text;
-		easyFontTextMesh.Text = text;
+		glowTitleText.Text = text;
 	}
 
 	private void SwitchToSpins()
@@ -508,10 +506,9 @@ public class UIBattleArena : MonoBehaviour
 		NGUITools.SetActive(prizeGroup, false);
 		NGUITools.SetActive(oddsGroup, false);
 		NGUITools.SetActive(spinGroup, true);
-		EasyFontTextMesh easyFontTextMesh = glowTitleText;
 		string text = Localization.Localize("pick_spins", "PICK NUMBER OF SPINS");
 		titleText.Text = text;
-		easyFontTextMesh.Text = text;
+		glowTitleText.Text = text;
 	}
 
 	/// <summary>
