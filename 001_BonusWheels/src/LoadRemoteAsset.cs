@@ -111,8 +111,9 @@ public class LoadRemoteAsset : MonoBehaviour
 
     /// <summary>
     /// A version below zero skips the cache check, so a bundle that is not yet loaded then reports
-    /// false. For a cached version the bundle is opened on the spot, and the method reports true
-    /// unless the request already shows an error.
+    /// false. For a cached version the bundle is opened on the spot, or by LoadFromCache once a
+    /// request still running is done, and the method reports true unless the request already shows
+    /// an error.
     /// </summary>
     public bool AssetLoaded(string bundleName, int version = -1)
     {
@@ -148,8 +149,6 @@ public class LoadRemoteAsset : MonoBehaviour
                     {
                         StartCoroutine(LoadFromCache(urlToLoad + bundleName.ToLower() + fileExtension, bundleName, version));
                     }
-                    loadingClass.Dispose();
-                    return true;
                 }
                 loadingClass.Dispose();
             }
