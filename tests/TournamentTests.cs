@@ -108,6 +108,23 @@ public class TournamentTests
 		Assert.Empty(World.Errors);
 	}
 
+	// One that ended more than a catch-up step (60000 s) after its last update runs its bots up to its end before it pays.
+	[Fact]
+	public void ATournamentThatEndedLongAgoCatchesUpToItsEndBeforeItPays()
+	{
+		BYOCTournament tournament = StartWithServerTournament();
+		GameHost.Execute("click CasinoDeluxe");
+		World.RunFor(5f);
+		Play.WinningSpin();
+		tournament.lastTimestamp = DateTime.Now.AddDays(-2);
+		tournament.timeEnd = DateTime.Now.AddDays(-1);
+		string result = Play.ScreenWhen("resultLabel: You finished", 5f);
+
+		Assert.True(tournament.lastTimestamp >= tournament.timeEnd);
+		Assert.Contains("resultLabel: You finished", result);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void AJoinedTournamentAndItsScoreAreThereAfterARestart()
 	{

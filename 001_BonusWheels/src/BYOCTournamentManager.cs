@@ -83,7 +83,7 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
         {
             if (t.timeEnd.CompareTo(DateTime.Now) < 0)
             {
-                if (t.getPlayerPayout() <= 0 || t.timeEnd.CompareTo(t.lastTimestamp) <= 1)
+                if (t.getPlayerPayout() <= 0 || t.timeEnd.Subtract(t.lastTimestamp).TotalSeconds <= 1)
                 {
                     finishingTourney = t;
                     
