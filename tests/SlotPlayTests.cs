@@ -65,6 +65,7 @@ public class SlotPlayTests
 		Assert.Contains("label: 13", spun);
 		Assert.Contains("WinLabel: 26", spun);
 		Assert.Contains("CreditsLabel: 9,976", spun);
+		Assert.Contains("tipLabel: TAP SPIN TO PLAY", spun);
 		Assert.True(SlotsEngine.Instance.IsIdle());
 		Assert.Empty(World.Errors);
 	}

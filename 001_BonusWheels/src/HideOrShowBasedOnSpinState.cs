@@ -1,7 +1,7 @@
 /*
  * Schedules Show or Hide, as whenSpinning chooses, for the object in whoToHide, after delay,
- * whenever a spin starts or ends. Awake defaults the target to this transform, registers both
- * notifications and caches the target's widget or panel for SetVisible.
+ * whenever a spin starts, and the opposite when it ends. Awake defaults the target to this
+ * transform, registers both notifications and caches the target's widget or panel for SetVisible.
  */
 using UnityEngine;
 
@@ -78,12 +78,12 @@ public class HideOrShowBasedOnSpinState : MonoBehaviour
 		if (whenSpinning == ShowOrHide.Show)
 		{
 			CancelInvoke();
-			Invoke("Show", delay);
+			Invoke("Hide", delay);
 		}
 		else
 		{
 			CancelInvoke();
-			Invoke("Hide", delay);
+			Invoke("Show", delay);
 		}
 	}
 	
