@@ -132,7 +132,7 @@ public class StatViewReplicator : MonoBehaviour
 
 	void Update ()
 	{
-		if (matchStatScreenPosition && lastMatchedPosition != CurrentSceneStatView.transform.position)
+		if (matchStatScreenPosition && null != StatViewDuplicateObject && null != CurrentSceneStatView && lastMatchedPosition != CurrentSceneStatView.transform.position)
 		{
 			Camera srcCamera = CurrentSceneStatView.transform.GetComponentInParent<Camera>();
 			Camera dstCamera = StatViewDuplicateObject.transform.GetComponentInParent<Camera>();
