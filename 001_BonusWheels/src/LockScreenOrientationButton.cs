@@ -10,10 +10,10 @@ public class LockScreenOrientationButton : MonoBehaviour {
 			return;
 		}
 			
-		previousOrientation = Screen.orientation;
 		if (unlockInstead) {
 			Screen.orientation = previousOrientation;
 		} else {
+			previousOrientation = Screen.orientation;
 			if(UISavedLayoutsManager.currentLayoutType == UISavedLayoutType.Portrait) {
 				Screen.orientation = ScreenOrientation.LandscapeLeft;
 				UISavedLayoutsManager.Instance.ToggleLayouts(UISavedLayoutType.Landscape);
